@@ -1,0 +1,145 @@
+using System;
+using System.Xml;
+using System.IO;
+using System.Collections;
+
+namespace CybeNex
+{
+	public partial class MultiLang
+	{
+		public MultiLang()
+		{ 
+		}
+
+		public static void start()
+		{
+			lang = new Hashtable();
+
+			//default language is english...
+			langList = new XmlDocument();
+			langList.Load(@"DaldeLix_ext_data\language\english-obrolix.lng");
+
+			processLangFile();
+		}
+
+		public static void ChangeLanguageFile(string newLangFile)
+		{
+			// Accepts either slash style; the path is taken relative to the language folder.
+			newLangFile = newLangFile.Replace(@"/", @"\");
+			newLangFile = currentDirectory + @"\DaldeLix_ext_data\language\"+newLangFile;
+
+			//in case of an error, english is loaded...
+			langList.Load(@"DaldeLix_ext_data\language\english-obrolix.lng");
+
+			if (File.Exists(newLangFile))
+			{
+				try
+				{
+					langList.Load(newLangFile);
+				}
+				catch (Exception)
+				{
+				}
+			}
+
+			processLangFile();
+		}
+
+		/// <summary>
+		/// lang is never cleared here and Hashtable.Add throws on a duplicate id, so loading a
+		/// second file that repeats an id fails.
+		/// </summary>
+		private static void processLangFile()
+		{
+			XmlNodeList lista;
+			XmlNode recept;
+			XmlNodeList gyerekek;
+
+			//indexed language elements..
+			lista = langList.GetElementsByTagName("textitem");
+
+			XmlLangElement textElement;
+
+			for (int i=0; i<lista.Count; i++)
+			{
+				recept = lista.Item(i);
+				gyerekek = recept.ChildNodes;
+			
+				textElement = new XmlLangElement();
+				textElement.id = gyerekek.Item(0).InnerText;
+				textElement.Text = gyerekek.Item(1).InnerText;
+
+				lang.Add(textElement.id, textElement);
+			}
+
+			//how many numerical names are there?
+			lista = langList.GetElementsByTagName("numerical_name");
+			recept = lista.Item(0);
+			gyerekek = recept.ChildNodes;
+			// The count is taken from the second child of the first numerical_name element.
+			numerical_name_count = Convert.ToInt32(gyerekek.Item(1).InnerText);
+
+			numname = new string[numerical_name_count];
+
+			//numerical language elements..
+			lista = langList.GetElementsByTagName("numerical_texitem");
+
+			for (int i=0; i<lista.Count; i++)
+			{
+				recept = lista.Item(i);
+				gyerekek = recept.ChildNodes;
+
+				// Each entry's first child is its index, which must lie below
+				// numerical_name_count.
+				numname[Convert.ToInt32(gyerekek.Item(0).InnerText)] = gyerekek.Item(1).InnerText;
+			}
+		}
+
+		public static string Item(string LangObject)
+		{
+			XmlLangElement element = (XmlLangElement)lang[LangObject];
+
+			if (element != null)
+				return element.Text;
+			
+			// Unknown keys come back unchanged, so a missing text shows its key.
+			return LangObject; //element not found!
+		}
+
+		public static string numericalName(int nameindex)
+		{
+			if (nameindex < 0)	return numname[0];
+
+			// Indexes at or past the last entry all map to the last one.
+			if (nameindex >= (numerical_name_count-1))
+				return numname[(numerical_name_count-1)]; //last item...
+			else
+				return numname[(nameindex)];
+		}
+
+		public static string numericalName(int nameindex, int extraint)
+		{
+			if (nameindex < 0)	return numname[0];
+			
+			if (nameindex >= (numerical_name_count-1))
+				return numname[(numerical_name_count-1)]; //last item...
+			else
+				return string.Format(numname[(nameindex)], extraint);
+		}
+		
+		public static XmlDocument langList;
+		public static Hashtable lang;
+
+		public static string[] numname;
+		public static int numerical_name_count;
+	}
+
+
+	public class XmlLangElement
+	{
+		public string id;
+		public string Text;
+		public string Values;
+	}
+
+}
