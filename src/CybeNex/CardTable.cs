@@ -199,14 +199,14 @@ namespace CybeNex
 				if (rightCards.Count == 0)
 				{
 					ScreenObjArgs newArgs2 = new ScreenObjArgs();
-					newArgs2.screenEvent = ScreenEvents.GameMessage;
+					newArgs2.screenEvent = screenObject.objectEvent.Message;
 					newArgs2.message = "small_left:action:invisible";
 					engineCore.gameControlEvents(newArgs2);
 				}
 				if (leftCards.Count > 0)
 				{
 					ScreenObjArgs newArgs2 = new ScreenObjArgs();
-					newArgs2.screenEvent = ScreenEvents.GameMessage;
+					newArgs2.screenEvent = screenObject.objectEvent.Message;
 					newArgs2.message = "small_right:action:visible";
 					engineCore.gameControlEvents(newArgs2);
 				}
@@ -216,23 +216,23 @@ namespace CybeNex
 				foreach (cardColumn col in leftCards)
 				{
 					newArgs = new ScreenObjArgs();
-					newArgs.screenEvent = ScreenEvents.GameMessage;
+					newArgs.screenEvent = screenObject.objectEvent.Message;
 					newArgs.message = col.upCard + ":action:invisible";
 					engineCore.gameControlEvents(newArgs);
 					newArgs = new ScreenObjArgs();
-					newArgs.screenEvent = ScreenEvents.GameMessage;
+					newArgs.screenEvent = screenObject.objectEvent.Message;
 					newArgs.message = col.downCard + ":action:invisible";
 					engineCore.gameControlEvents(newArgs);
 					newArgs = new ScreenObjArgs();
 
-					newArgs.screenEvent = ScreenEvents.GameMessage;
+					newArgs.screenEvent = screenObject.objectEvent.Message;
 					newArgs.message = col.upCard + ":MOVE_TO";
 					newArgs.X = col.upRect.X + 1;
 					newArgs.Y = col.upRect.Y + 1;
 					newArgs.Speed = 1000;
 					engineCore.gameControlEvents(newArgs);
 					newArgs = new ScreenObjArgs();
-					newArgs.screenEvent = ScreenEvents.GameMessage;
+					newArgs.screenEvent = screenObject.objectEvent.Message;
 					newArgs.message = col.downCard + ":MOVE_TO";
 					newArgs.X = col.downRect.X + 1;
 					newArgs.Y = col.downRect.Y + 1;
@@ -244,22 +244,22 @@ namespace CybeNex
 				foreach (cardColumn col in cards)
 				{
 					newArgs = new ScreenObjArgs();
-					newArgs.screenEvent = ScreenEvents.GameMessage;
+					newArgs.screenEvent = screenObject.objectEvent.Message;
 					newArgs.message = col.upCard + ":action:visible";
 					engineCore.gameControlEvents(newArgs);
 					newArgs = new ScreenObjArgs();
-					newArgs.screenEvent = ScreenEvents.GameMessage;
+					newArgs.screenEvent = screenObject.objectEvent.Message;
 					newArgs.message = col.downCard + ":action:visible";
 					engineCore.gameControlEvents(newArgs);
 					newArgs = new ScreenObjArgs();
-					newArgs.screenEvent = ScreenEvents.GameMessage;
+					newArgs.screenEvent = screenObject.objectEvent.Message;
 					newArgs.message = col.upCard + ":MOVE_TO";
 					newArgs.X = col.upRect.X + 1;
 					newArgs.Y = col.upRect.Y + 1;
 					newArgs.Speed = 400;
 					engineCore.gameControlEvents(newArgs);
 					newArgs = new ScreenObjArgs();
-					newArgs.screenEvent = ScreenEvents.GameMessage;
+					newArgs.screenEvent = screenObject.objectEvent.Message;
 					newArgs.message = col.downCard + ":MOVE_TO";
 					newArgs.X = col.downRect.X + 1;
 					newArgs.Y = col.downRect.Y + 1;
@@ -294,14 +294,14 @@ namespace CybeNex
 				if (leftCards.Count == 0)
 				{
 					ScreenObjArgs newArgs2 = new ScreenObjArgs();
-					newArgs2.screenEvent = ScreenEvents.GameMessage;
+					newArgs2.screenEvent = screenObject.objectEvent.Message;
 					newArgs2.message = "small_right:action:invisible";
 					engineCore.gameControlEvents(newArgs2);
 				}
 				if (rightCards.Count > 0)
 				{
 					ScreenObjArgs newArgs2 = new ScreenObjArgs();
-					newArgs2.screenEvent = ScreenEvents.GameMessage;
+					newArgs2.screenEvent = screenObject.objectEvent.Message;
 					newArgs2.message = "small_left:action:visible";
 					engineCore.gameControlEvents(newArgs2);
 				}
@@ -309,22 +309,22 @@ namespace CybeNex
 				foreach (cardColumn col in rightCards)
 				{
 					newArgs = new ScreenObjArgs();
-					newArgs.screenEvent = ScreenEvents.GameMessage;
+					newArgs.screenEvent = screenObject.objectEvent.Message;
 					newArgs.message = col.upCard + ":action:invisible";
 					engineCore.gameControlEvents(newArgs);
 					newArgs = new ScreenObjArgs();
-					newArgs.screenEvent = ScreenEvents.GameMessage;
+					newArgs.screenEvent = screenObject.objectEvent.Message;
 					newArgs.message = col.downCard + ":action:invisible";
 					engineCore.gameControlEvents(newArgs);
 					newArgs = new ScreenObjArgs();
-					newArgs.screenEvent = ScreenEvents.GameMessage;
+					newArgs.screenEvent = screenObject.objectEvent.Message;
 					newArgs.message = col.upCard + ":MOVE_TO";
 					newArgs.X = col.upRect.X + 1;
 					newArgs.Y = col.upRect.Y + 1;
 					newArgs.Speed = 1000;
 					engineCore.gameControlEvents(newArgs);
 					newArgs = new ScreenObjArgs();
-					newArgs.screenEvent = ScreenEvents.GameMessage;
+					newArgs.screenEvent = screenObject.objectEvent.Message;
 					newArgs.message = col.downCard + ":MOVE_TO";
 					newArgs.X = col.downRect.X + 1;
 					newArgs.Y = col.downRect.Y + 1;
@@ -334,22 +334,22 @@ namespace CybeNex
 				foreach (cardColumn col in cards)
 				{
 					newArgs = new ScreenObjArgs();
-					newArgs.screenEvent = ScreenEvents.GameMessage;
+					newArgs.screenEvent = screenObject.objectEvent.Message;
 					newArgs.message = col.upCard + ":action:visible";
 					engineCore.gameControlEvents(newArgs);
 					newArgs = new ScreenObjArgs();
-					newArgs.screenEvent = ScreenEvents.GameMessage;
+					newArgs.screenEvent = screenObject.objectEvent.Message;
 					newArgs.message = col.downCard + ":action:visible";
 					engineCore.gameControlEvents(newArgs);
 					newArgs = new ScreenObjArgs();
-					newArgs.screenEvent = ScreenEvents.GameMessage;
+					newArgs.screenEvent = screenObject.objectEvent.Message;
 					newArgs.message = col.upCard + ":MOVE_TO";
 					newArgs.X = col.upRect.X + 1;
 					newArgs.Y = col.upRect.Y + 1;
 					newArgs.Speed = 400;
 					engineCore.gameControlEvents(newArgs);
 					newArgs = new ScreenObjArgs();
-					newArgs.screenEvent = ScreenEvents.GameMessage;
+					newArgs.screenEvent = screenObject.objectEvent.Message;
 					newArgs.message = col.downCard + ":MOVE_TO";
 					newArgs.X = col.downRect.X + 1;
 					newArgs.Y = col.downRect.Y + 1;
@@ -367,7 +367,7 @@ namespace CybeNex
 			
 			switch (ev.screenEvent)
 			{
-				case ScreenEvents.MouseUp:
+				case screenObject.objectEvent.MouseUp:
 					if(leftRect.Contains(ev.X, ev.Y))
 					{
 						// The left and right arrows are tested separately and do not overlap, so
@@ -380,11 +380,11 @@ namespace CybeNex
 					}
 					break;
 
-				case ScreenEvents.DroppedObjectOnTop:
+				case screenObject.objectEvent.ObjectDropped:
 					processDroppedObject(ev.message, ev.X, ev.Y, ev.Width, ev.Height);
 					break;
 
-				case ScreenEvents.GameMessage:
+				case screenObject.objectEvent.Message:
 					{
 						messageProcessor ms = new messageProcessor(ev.message);
 						if (ms.ok == true)
@@ -410,11 +410,11 @@ namespace CybeNex
 									leftCards.Clear();
 									rightCards.Clear();
 									newArgs = new ScreenObjArgs();
-									newArgs.screenEvent = ScreenEvents.GameMessage;
+									newArgs.screenEvent = screenObject.objectEvent.Message;
 									newArgs.message = "small_right:action:invisible";
 									engineCore.gameControlEvents(newArgs);
 									newArgs = new ScreenObjArgs();
-									newArgs.screenEvent = ScreenEvents.GameMessage;
+									newArgs.screenEvent = screenObject.objectEvent.Message;
 									newArgs.message = "small_left:action:invisible";
 									engineCore.gameControlEvents(newArgs);
 									break;
@@ -430,7 +430,7 @@ namespace CybeNex
 										UpDownState = true;
 									}
 									newArgs = new ScreenObjArgs();
-									newArgs.screenEvent = ScreenEvents.Invalidate;
+									newArgs.screenEvent = screenObject.objectEvent.Redraw;
 									newArgs.X = UpDownRect.X;
 									newArgs.Y = UpDownRect.Y;
 									newArgs.Width = UpDownRect.Width;
@@ -444,11 +444,11 @@ namespace CybeNex
 									if (found != -1 && cardPlacedNotProcessed != "")
 									{
 										newArgs = new ScreenObjArgs();
-										newArgs.screenEvent = ScreenEvents.GameMessage;
+										newArgs.screenEvent = screenObject.objectEvent.Message;
 										newArgs.message = cardPlacedNotProcessed + ":action:unmovable";
 										engineCore.gameControlEvents(newArgs);
 										newArgs = new ScreenObjArgs();
-										newArgs.screenEvent = ScreenEvents.GameMessage;
+										newArgs.screenEvent = screenObject.objectEvent.Message;
 										newArgs.message = cardPlacedNotProcessed + ":MOVE_TO";
 										newArgs.X = ((cardColumn)cards[found]).downRect.X + 1;
 										newArgs.Y = ((cardColumn)cards[found]).downRect.Y + 1;
@@ -499,11 +499,11 @@ namespace CybeNex
 										{
 											((cardColumn)cards[found]).downCard = ms.getParm(0);
 											newArgs = new ScreenObjArgs();
-											newArgs.screenEvent = ScreenEvents.GameMessage;
+											newArgs.screenEvent = screenObject.objectEvent.Message;
 											newArgs.message = ms.getParm(0) + ":action:unmovable";
 											engineCore.gameControlEvents(newArgs);
 											newArgs = new ScreenObjArgs();
-											newArgs.screenEvent = ScreenEvents.GameMessage;
+											newArgs.screenEvent = screenObject.objectEvent.Message;
 											newArgs.message = ms.getParm(0) + ":MOVE_TO";
 											newArgs.X = ((cardColumn)cards[found]).downRect.X + 1;
 											newArgs.Y = ((cardColumn)cards[found]).downRect.Y + 1;
@@ -514,11 +514,11 @@ namespace CybeNex
 										{
 											((cardColumn)cards[found]).upCard = ms.getParm(0);
 											newArgs = new ScreenObjArgs();
-											newArgs.screenEvent = ScreenEvents.GameMessage;
+											newArgs.screenEvent = screenObject.objectEvent.Message;
 											newArgs.message = ms.getParm(0) + ":action:unmovable";
 											engineCore.gameControlEvents(newArgs);
 											newArgs = new ScreenObjArgs();
-											newArgs.screenEvent = ScreenEvents.GameMessage;
+											newArgs.screenEvent = screenObject.objectEvent.Message;
 											newArgs.message = ms.getParm(0) + ":MOVE_TO";
 											newArgs.X = ((cardColumn)cards[found]).upRect.X + 1;
 											newArgs.Y = ((cardColumn)cards[found]).upRect.Y + 1;
@@ -540,7 +540,7 @@ namespace CybeNex
 			if( processed == true )
 			{
 				ScreenObjArgs newArgs = new ScreenObjArgs();
-				newArgs.screenEvent = ScreenEvents.Invalidate;
+				newArgs.screenEvent = screenObject.objectEvent.Redraw;
 				newArgs.X = borderRect.X;
 				newArgs.Y = borderRect.Y;
 				newArgs.Width = borderRect.Width;
@@ -588,30 +588,30 @@ namespace CybeNex
 			if (leftCards.Count > 0)
 			{
 				newArgs = new ScreenObjArgs();
-				newArgs.screenEvent = ScreenEvents.GameMessage;
+				newArgs.screenEvent = screenObject.objectEvent.Message;
 				newArgs.message = "small_right:action:visible";
 				engineCore.gameControlEvents(newArgs);
 			}
 			foreach (cardColumn col in leftCards)
 			{
 				newArgs = new ScreenObjArgs();
-				newArgs.screenEvent = ScreenEvents.GameMessage;
+				newArgs.screenEvent = screenObject.objectEvent.Message;
 				newArgs.message = col.upCard + ":action:invisible";
 				engineCore.gameControlEvents(newArgs);
 				newArgs = new ScreenObjArgs();
-				newArgs.screenEvent = ScreenEvents.GameMessage;
+				newArgs.screenEvent = screenObject.objectEvent.Message;
 				newArgs.message = col.downCard + ":action:invisible";
 				engineCore.gameControlEvents(newArgs);
 				newArgs = new ScreenObjArgs();
 
-				newArgs.screenEvent = ScreenEvents.GameMessage;
+				newArgs.screenEvent = screenObject.objectEvent.Message;
 				newArgs.message = col.upCard + ":MOVE_TO";
 				newArgs.X = col.upRect.X + 1;
 				newArgs.Y = col.upRect.Y + 1;
 				newArgs.Speed = 1000;
 				engineCore.gameControlEvents(newArgs);
 				newArgs = new ScreenObjArgs();
-				newArgs.screenEvent = ScreenEvents.GameMessage;
+				newArgs.screenEvent = screenObject.objectEvent.Message;
 				newArgs.message = col.downCard + ":MOVE_TO";
 				newArgs.X = col.downRect.X + 1;
 				newArgs.Y = col.downRect.Y + 1;
@@ -621,14 +621,14 @@ namespace CybeNex
 			foreach (cardColumn col in cards)
 			{
 				newArgs = new ScreenObjArgs();
-				newArgs.screenEvent = ScreenEvents.GameMessage;
+				newArgs.screenEvent = screenObject.objectEvent.Message;
 				newArgs.message = col.upCard + ":MOVE_TO";
 				newArgs.X = col.upRect.X + 1;
 				newArgs.Y = col.upRect.Y + 1;
 				newArgs.Speed = 400;
 				engineCore.gameControlEvents(newArgs);
 				newArgs = new ScreenObjArgs();
-				newArgs.screenEvent = ScreenEvents.GameMessage;
+				newArgs.screenEvent = screenObject.objectEvent.Message;
 				newArgs.message = col.downCard + ":MOVE_TO";
 				newArgs.X = col.downRect.X + 1;
 				newArgs.Y = col.downRect.Y + 1;
@@ -644,7 +644,7 @@ namespace CybeNex
 			// kept, and it is not cleared afterwards.
 			cardPlacedNotProcessed = objectID;
 			ScreenObjArgs newArgs = new ScreenObjArgs();
-			newArgs.screenEvent = ScreenEvents.GameMessage;
+			newArgs.screenEvent = screenObject.objectEvent.Message;
 			// Reports the drop to game control as GAMECONTROL:OBJECTDROPPED:<card id>:<table id>.
 			// The table does not place the card itself.
 			newArgs.message = @"GAMECONTROL:OBJECTDROPPED:" + objectID + ":" + id;

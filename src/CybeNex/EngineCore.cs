@@ -6,11 +6,6 @@ using System.Collections;
 
 namespace CybeNex
 {
-	/// <summary>
-	/// Signature of the engine's command and key notifications to the host window.
-	/// </summary>
-	public delegate void EngineHandler(object sender, EngineArgs e);
-
 
 	/// <summary>
 	/// Holds on-screen objects in ten levels, draws them through one off-screen bitmap and routes
@@ -200,7 +195,7 @@ namespace CybeNex
 		{
 			switch(so.Level)
 			{
-				case gameObjectInterface.LEVELS.level0:
+				case screenObject.objectLevel.Level0:
 					if(so.Drawable)
 					{
 						level0Objects.Add(so);
@@ -210,7 +205,7 @@ namespace CybeNex
 						level0EvObj.Add(so);
 					}
 					break;
-				case gameObjectInterface.LEVELS.level1:
+				case screenObject.objectLevel.Level1:
 					if(so.Drawable)
 					{
 						level1Objects.Add(so);
@@ -220,7 +215,7 @@ namespace CybeNex
 						level1EvObj.Add(so);
 					}
 					break;
-				case gameObjectInterface.LEVELS.level2:
+				case screenObject.objectLevel.Level2:
 					if(so.Drawable)
 					{
 						level2Objects.Add(so);
@@ -230,7 +225,7 @@ namespace CybeNex
 						level2EvObj.Add(so);
 					}				
 					break;
-				case gameObjectInterface.LEVELS.level3:
+				case screenObject.objectLevel.Level3:
 					if(so.Drawable)
 					{
 						level3Objects.Add(so);
@@ -240,7 +235,7 @@ namespace CybeNex
 						level3EvObj.Add(so);
 					}
 					break;
-				case gameObjectInterface.LEVELS.level4:
+				case screenObject.objectLevel.Level4:
 					if(so.Drawable)
 					{
 						level4Objects.Add(so);
@@ -250,7 +245,7 @@ namespace CybeNex
 						level4EvObj.Add(so);
 					}
 					break;
-				case gameObjectInterface.LEVELS.level5:
+				case screenObject.objectLevel.Level5:
 					if(so.Drawable)
 					{
 						level5Objects.Add(so);
@@ -260,7 +255,7 @@ namespace CybeNex
 						level5EvObj.Add(so);
 					}
 					break;
-				case gameObjectInterface.LEVELS.level6:
+				case screenObject.objectLevel.Level6:
 					if(so.Drawable)
 					{
 						level6Objects.Add(so);
@@ -270,7 +265,7 @@ namespace CybeNex
 						level6EvObj.Add(so);
 					}
 					break;
-				case gameObjectInterface.LEVELS.level7:
+				case screenObject.objectLevel.Level7:
 					if(so.Drawable)
 					{
 						level7Objects.Add(so);
@@ -280,7 +275,7 @@ namespace CybeNex
 						level7EvObj.Add(so);
 					}
 					break;
-				case gameObjectInterface.LEVELS.level8:
+				case screenObject.objectLevel.Level8:
 					if(so.Drawable)
 					{
 						level8Objects.Add(so);
@@ -290,7 +285,7 @@ namespace CybeNex
 						level8EvObj.Add(so);
 					}
 					break;
-				case gameObjectInterface.LEVELS.level9:
+				case screenObject.objectLevel.Level9:
 					if(so.Drawable)
 					{
 						level9Objects.Add(so);
@@ -471,7 +466,7 @@ namespace CybeNex
 					ScreenObjArgs	args = new ScreenObjArgs();
 					args.X = ev.X;
 					args.Y = ev.Y;
-					args.screenEvent = gameObjectInterface.SCREEN_EVENTS.SCREEN_MOUSEMOVE;
+					args.screenEvent = screenObject.objectEvent.MouseMove;
 
 					if(selectedObject.Enabled)
 						selectedObject.handleEvent(args);
@@ -507,7 +502,7 @@ namespace CybeNex
 				ScreenObjArgs	args = new ScreenObjArgs();
 				args.X = ev.X;
 				args.Y = ev.Y;
-				args.screenEvent = gameObjectInterface.SCREEN_EVENTS.SCREEN_MOUSEMOVE;
+				args.screenEvent = screenObject.objectEvent.MouseMove;
 				exclusiveFocusedObject.handleEvent(args);
 			}
 
@@ -535,7 +530,7 @@ namespace CybeNex
 							args1.Y = droppedObj.getBounds().Y;
 							args1.Width = droppedObj.getBounds().Width;
 							args1.Height = droppedObj.getBounds().Height;
-							args1.screenEvent = gameObjectInterface.SCREEN_EVENTS.SCREEN_OBJECTDROP;
+							args1.screenEvent = screenObject.objectEvent.ObjectDropped;
 							args1.message = droppedObj.ID;
 							if(selectedObject.Enabled)
 								selectedObject.handleEvent(args1);
@@ -545,7 +540,7 @@ namespace CybeNex
 							args2.Y = selectedObject.getBounds().Y;
 							args2.Width = selectedObject.getBounds().Width;
 							args2.Height = selectedObject.getBounds().Height;
-							args2.screenEvent = gameObjectInterface.SCREEN_EVENTS.SCREEN_OBJECTDROP;
+							args2.screenEvent = screenObject.objectEvent.ObjectDropped;
 							args2.message = selectedObject.ID;
 							if(droppedObj.Enabled)
 								droppedObj.handleEvent(args2);
@@ -557,7 +552,7 @@ namespace CybeNex
 					ScreenObjArgs	args = new ScreenObjArgs();
 					args.X = ev.X;
 					args.Y = ev.Y;
-					args.screenEvent = gameObjectInterface.SCREEN_EVENTS.SCREEN_MOUSEUP;
+					args.screenEvent = screenObject.objectEvent.MouseUp;
 					if(selectedObject.Enabled)
 					{
 						// The selection is cleared before the handler runs, so code started by the
@@ -575,7 +570,7 @@ namespace CybeNex
 				ScreenObjArgs	args = new ScreenObjArgs();
 				args.X = ev.X;
 				args.Y = ev.Y;
-				args.screenEvent = gameObjectInterface.SCREEN_EVENTS.SCREEN_MOUSEUP;
+				args.screenEvent = screenObject.objectEvent.MouseUp;
 				exclusiveFocusedObject.handleEvent(args);
 			}
 		}
@@ -671,7 +666,7 @@ namespace CybeNex
 		/// </summary>
 		public				void	gameControlEvents(ScreenObjArgs e)
 		{
-			if(e.screenEvent == gameObjectInterface.SCREEN_EVENTS.SCREEN_CONTROLSIGNAL)
+			if(e.screenEvent == screenObject.objectEvent.Message)
 			{
 				if(e.message != null && e.message != "")
 				{
@@ -692,20 +687,20 @@ namespace CybeNex
 				}
 			}
 
-			if(e.screenEvent == gameObjectInterface.SCREEN_EVENTS.SCREEN_ANIMATION)
+			if(e.screenEvent == screenObject.objectEvent.ExitRequest)
 			{
 				OnEngineSystemEvent(e);
 			}
-			if(e.screenEvent == gameObjectInterface.SCREEN_EVENTS.SCREEN_DRAW)
+			if(e.screenEvent == screenObject.objectEvent.StartDrawing)
 			{
 				OnEngineSystemEvent(e);
 			}
-			if(e.screenEvent == gameObjectInterface.SCREEN_EVENTS.SCREEN_SAVELOAD_AVAILABLE || e.screenEvent == gameObjectInterface.SCREEN_EVENTS.SCREEN_LOAD_AVAILABLE)
+			if(e.screenEvent == screenObject.objectEvent.StopDrawing || e.screenEvent == screenObject.objectEvent.StopDrawing)
 			{
 				OnEngineSystemEvent(e);
 			}
 
-			if(e.screenEvent == gameObjectInterface.SCREEN_EVENTS.SCREEN_SETZORDER)
+			if(e.screenEvent == screenObject.objectEvent.ZOrder)
 			{
 				// A zorder of 0 sends the object to the bottom and 1 brings it to the top; other
 				// values are ignored.
@@ -777,7 +772,7 @@ namespace CybeNex
 				if(selectedObject.getBounds() != Rectangle.Empty)
 				{
 					ScreenObjArgs	args = new ScreenObjArgs();
-					args.screenEvent = gameObjectInterface.SCREEN_EVENTS.SCREEN_REDRAW;
+					args.screenEvent = screenObject.objectEvent.Redraw;
 					Rectangle		rect = selectedObject.getBounds();
 					args.X = rect.X;
 					args.Y = rect.Y;
@@ -819,7 +814,7 @@ namespace CybeNex
 				ScreenObjArgs	args = new ScreenObjArgs();
 				args.X = ev.X;
 				args.Y = ev.Y;
-				args.screenEvent = gameObjectInterface.SCREEN_EVENTS.SCREEN_MOUSEDOWN;
+				args.screenEvent = screenObject.objectEvent.MouseDown;
 				exclusiveFocusedObject.handleEvent(args);
 			}
 
@@ -900,14 +895,14 @@ namespace CybeNex
 					if(keySelectedObject != null)
 					{
 						arg = new ScreenObjArgs();
-						arg.screenEvent = gameObjectInterface.SCREEN_EVENTS.SCREEN_KEYDOWN;
+						arg.screenEvent = screenObject.objectEvent.KeyDown;
 						arg.message = eventMsg;
 						keySelectedObject.handleEvent(arg);
 					}
 					else
 					{
 						EngineArgs		args = new EngineArgs();
-						args.engineEvent = gameObjectInterface.ENGINE_EVENTS.ENG_KEYDOWN;
+						args.engineEvent = screenObject.objectEvent.KeyDown;
 						args.message = eventMsg;
 						OnEngineEvent(args);
 					}
@@ -916,7 +911,7 @@ namespace CybeNex
 				else
 				{
 					arg = new ScreenObjArgs();
-					arg.screenEvent = gameObjectInterface.SCREEN_EVENTS.SCREEN_KEYDOWN;
+					arg.screenEvent = screenObject.objectEvent.KeyDown;
 					arg.message = eventMsg;
 					exclusiveFocusedObject.handleEvent(arg);
 				}
@@ -938,15 +933,15 @@ namespace CybeNex
 				args.Y = ev.Y;
 				if((int)(ev.Button) == 0)		// mouse move
 				{
-					args.screenEvent = gameObjectInterface.SCREEN_EVENTS.SCREEN_MOUSEMOVE;
+					args.screenEvent = screenObject.objectEvent.MouseMove;
 				}
 				else
 				{
-					args.screenEvent = gameObjectInterface.SCREEN_EVENTS.SCREEN_MOUSEDOWN;
+					args.screenEvent = screenObject.objectEvent.MouseDown;
 				}
 				if(soi.Enabled && soi.Visible)
 				{
-					if(args.screenEvent == gameObjectInterface.SCREEN_EVENTS.SCREEN_MOUSEDOWN)
+					if(args.screenEvent == screenObject.objectEvent.MouseDown)
 					{
 						soi.handleEvent(args);
 					}
@@ -977,29 +972,29 @@ namespace CybeNex
 		{
 			switch(e.screenEvent)
 			{
-				case gameObjectInterface.SCREEN_EVENTS.SCREEN_REDRAW:
+				case screenObject.objectEvent.Redraw:
 					OnEngineSystemEvent(e);
 					break;
-				case gameObjectInterface.SCREEN_EVENTS.SCREEN_ANIMATION:
+				case screenObject.objectEvent.ExitRequest:
 					OnEngineSystemEvent(e);
 					break;
-				case gameObjectInterface.SCREEN_EVENTS.SCREEN_SETZORDER:
+				case screenObject.objectEvent.ZOrder:
 					if(e.zorder == 0)
 						pushDown(e.message);
 
 					if(e.zorder == 1)
 						pushUp(e.message);
 					break;
-				case gameObjectInterface.SCREEN_EVENTS.SCREEN_CONTROLMSG:
+				case screenObject.objectEvent.Message:
 					EngineArgs		args = new EngineArgs();
-					args.engineEvent = gameObjectInterface.ENGINE_EVENTS.ENG_COMMAND;
+					args.engineEvent = screenObject.objectEvent.Message;
 					args.message = e.message;
 					OnEngineEvent(args);
 					break;
-				case gameObjectInterface.SCREEN_EVENTS.SCREEN_DESTROY:
+				case screenObject.objectEvent.DestroyMe:
 					Destroy(ref soi);
 					break;
-				case gameObjectInterface.SCREEN_EVENTS.SCREEN_EXCLUSIVE:
+				case screenObject.objectEvent.ExclusiveFocus:
 					if(e.message == "focus")
 					{
 						// Only one holder at a time: a second "focus" request is ignored while the
@@ -1013,7 +1008,7 @@ namespace CybeNex
 							exclusiveFocusedObject = null;
 					}
 					break;
-				case gameObjectInterface.SCREEN_EVENTS.SCREEN_SETKEYFOCUS:
+				case screenObject.objectEvent.ObjectKeySelected:
 					if(keySelectedObject != soi)
 					{
 						// The previous owner is told to clear its focus mark, so only one object
@@ -1038,7 +1033,7 @@ namespace CybeNex
 		public				void	FastRenderOn()
 		{
 			ScreenObjArgs				args = new ScreenObjArgs();
-			args.screenEvent = gameObjectInterface.SCREEN_EVENTS.SCREEN_FASTDRAW;
+			args.screenEvent = screenObject.objectEvent.FastRender;
 			args.message = "start";
 			FastDrawObjectsCount++;
 			if(FastDrawObjectsCount == 1)
@@ -1048,7 +1043,7 @@ namespace CybeNex
 		public				void	FastRenderOff()
 		{
 			ScreenObjArgs				args = new ScreenObjArgs();
-			args.screenEvent = gameObjectInterface.SCREEN_EVENTS.SCREEN_FASTDRAW;
+			args.screenEvent = screenObject.objectEvent.FastRender;
 			args.message = "stop";
 			FastDrawObjectsCount--;
 			if(FastDrawObjectsCount == 0)
@@ -1065,7 +1060,7 @@ namespace CybeNex
 			switch(e.screenEvent)
 			{
 
-				case gameObjectInterface.SCREEN_EVENTS.SCREEN_FASTDRAW:
+				case screenObject.objectEvent.FastRender:
 					if(e.message == "start")
 					{
 						FastDrawObjectsCount++;
@@ -1079,26 +1074,26 @@ namespace CybeNex
 							OnEngineSystemEvent(e);
 					}
 					break;
-				case gameObjectInterface.SCREEN_EVENTS.SCREEN_REDRAW:
+				case screenObject.objectEvent.Redraw:
 					OnEngineSystemEvent(e);
 					break;
-				case gameObjectInterface.SCREEN_EVENTS.SCREEN_ANIMATION:
+				case screenObject.objectEvent.ExitRequest:
 					OnEngineSystemEvent(e);
 					break;
-				case gameObjectInterface.SCREEN_EVENTS.SCREEN_SETZORDER:
+				case screenObject.objectEvent.ZOrder:
 					if(e.zorder == 0)
 						pushDown(e.message);
 
 					if(e.zorder == 1)
 						pushUp(e.message);
 					break;
-				case gameObjectInterface.SCREEN_EVENTS.SCREEN_CONTROLMSG:
+				case screenObject.objectEvent.Message:
 					EngineArgs		args = new EngineArgs();
-					args.engineEvent = gameObjectInterface.ENGINE_EVENTS.ENG_COMMAND;
+					args.engineEvent = screenObject.objectEvent.Message;
 					args.message = e.message;
 					OnEngineEvent(args);
 					break;
-				case gameObjectInterface.SCREEN_EVENTS.SCREEN_DESTROY:
+				case screenObject.objectEvent.DestroyMe:
 					break;
 				default:
 
@@ -1120,7 +1115,7 @@ namespace CybeNex
 	//*****************************************************
 	//Engine Arguments class
 	//*****************************************************
-	public class EngineArgs : System.EventArgs
+	public partial class EngineArgs : System.EventArgs
 	{
 		public	int				engineEvent;
 		public	string			message;

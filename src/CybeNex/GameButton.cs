@@ -110,14 +110,14 @@ namespace CybeNex
             pushTimer.Enabled = false;
             pushed = false;
             ScreenObjArgs reDrawArgs = new ScreenObjArgs();
-            reDrawArgs.screenEvent = (int)ScreenEvents.addRedrawRect;
+            reDrawArgs.screenEvent = (int)screenObject.objectEvent.Redraw;
             reDrawArgs.X = borderRect.X;
             reDrawArgs.Y = borderRect.Y;
             reDrawArgs.Width = borderRect.Width;
             reDrawArgs.Height = borderRect.Height;
             engineCore.processScreenObjectEvent(ref gameObject, reDrawArgs);
             reDrawArgs = new ScreenObjArgs();
-            reDrawArgs.screenEvent = (int)ScreenEvents.sendMessage;
+            reDrawArgs.screenEvent = (int)screenObject.objectEvent.Message;
             reDrawArgs.message = "GAMECONTROL:BUTTON_PUSHED:" + id;
             engineCore.processScreenObjectEvent(ref gameObject, reDrawArgs);
         }
@@ -270,7 +270,7 @@ namespace CybeNex
         {
             gameObjectInterface gameObject = this;
             ScreenObjArgs reDrawArgs = new ScreenObjArgs();
-            reDrawArgs.screenEvent = (int)ScreenEvents.addRedrawRect;
+            reDrawArgs.screenEvent = (int)screenObject.objectEvent.Redraw;
             reDrawArgs.X = borderRect.X;
             reDrawArgs.Y = borderRect.Y;
             reDrawArgs.Width = buttonBmp.Width;
@@ -289,7 +289,7 @@ namespace CybeNex
             int tempX, tempY;
             switch (ev.screenEvent)
             {
-                case (int)ScreenEvents.message:
+                case (int)screenObject.objectEvent.Message:
                     mp = new messageProcessor(ev.message);
                     if (mp.ok)
                     {
@@ -304,10 +304,10 @@ namespace CybeNex
                             case "SET_KEYSELECTED":
                                 keyFocused = true;
                                 reDrawArgs = new ScreenObjArgs();
-                                reDrawArgs.screenEvent = (int)ScreenEvents.clearKeySelected;
+                                reDrawArgs.screenEvent = (int)screenObject.objectEvent.ObjectKeySelected;
                                 engineCore.processScreenObjectEvent(ref gameObject, reDrawArgs);
                                 reDrawArgs = new ScreenObjArgs();
-                                reDrawArgs.screenEvent = (int)ScreenEvents.sendMessage;
+                                reDrawArgs.screenEvent = (int)screenObject.objectEvent.Message;
                                 reDrawArgs.message = "menu_select:PLAY";
                                 engineCore.gameControlEvents(reDrawArgs);
                                 this.Redraw();
@@ -322,7 +322,7 @@ namespace CybeNex
                                 if (visible)
                                 {
                                     reDrawArgs = new ScreenObjArgs();
-                                    reDrawArgs.screenEvent = (int)ScreenEvents.addRedrawRect;
+                                    reDrawArgs.screenEvent = (int)screenObject.objectEvent.Redraw;
                                     reDrawArgs.X = tempX;
                                     reDrawArgs.Y = tempY;
                                     reDrawArgs.Width = buttonBmp.Width;
@@ -346,7 +346,7 @@ namespace CybeNex
                         }
                     }
                     break;
-                case (int)ScreenEvents.mouseDown:
+                case (int)screenObject.objectEvent.MouseDown:
                     // wasPushed remembers that the press began here, so moving back inside after
                     // leaving restores the pushed look.
                     pushed = wasPushed = true;
@@ -357,7 +357,7 @@ namespace CybeNex
                         keyFocused = true;
                     }
                     break;
-                case (int)ScreenEvents.mouseMove:
+                case (int)screenObject.objectEvent.MouseMove:
                     // Inside while not pushed: resume a press in progress, or else take hover
                     // focus once, clearing other key focus and the menu selection.
                     if (borderRect.Contains(ev.X, ev.Y) && !pushed)
@@ -378,11 +378,11 @@ namespace CybeNex
                                     this.Redraw();
                                     //Let's clear key selected:
                                     reDrawArgs = new ScreenObjArgs();
-                                    reDrawArgs.screenEvent = (int)ScreenEvents.clearKeySelected;
+                                    reDrawArgs.screenEvent = (int)screenObject.objectEvent.ObjectKeySelected;
                                     engineCore.processScreenObjectEvent(ref gameObject, reDrawArgs);
                                     //Let's also clear our menu:
                                     reDrawArgs = new ScreenObjArgs();
-                                    reDrawArgs.screenEvent = (int)ScreenEvents.sendMessage;
+                                    reDrawArgs.screenEvent = (int)screenObject.objectEvent.Message;
                                     reDrawArgs.message = "menu_select:PLAY";
                                     engineCore.gameControlEvents(reDrawArgs);
                                     hasBeenReDrawn = true;
@@ -403,7 +403,7 @@ namespace CybeNex
                         hasBeenReDrawn = true;
                     }
                     break;
-                case (int)ScreenEvents.mouseUp:
+                case (int)screenObject.objectEvent.MouseUp:
                     // A release anywhere ends the press, but only a release inside the button
                     // reports it.
                     pushed = wasPushed = false;
@@ -412,12 +412,12 @@ namespace CybeNex
                     if (borderRect.Contains(ev.X, ev.Y))
                     {
                         reDrawArgs = new ScreenObjArgs();
-                        reDrawArgs.screenEvent = (int)ScreenEvents.sendMessage;
+                        reDrawArgs.screenEvent = (int)screenObject.objectEvent.Message;
                         reDrawArgs.message = "GAMECONTROL:BUTTON_PUSHED:" + id;
                         engineCore.processScreenObjectEvent(ref gameObject, reDrawArgs);
                     }
                     break;
-                case (int)ScreenEvents.fire:
+                case (int)screenObject.objectEvent.KeyDown:
                     if (keyFocused)
                     {
                         // Only the "fire" key animates a press; any other key name is passed on
@@ -431,7 +431,7 @@ namespace CybeNex
                         else
                         {
                             reDrawArgs = new ScreenObjArgs();
-                            reDrawArgs.screenEvent = (int)ScreenEvents.sendMessage;
+                            reDrawArgs.screenEvent = (int)screenObject.objectEvent.Message;
                             reDrawArgs.message = "GAMECONTROL:KEY_PUSHED:" + id + ":" + ev.message;
                             engineCore.processScreenObjectEvent(ref gameObject, reDrawArgs);
                         }

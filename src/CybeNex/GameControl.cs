@@ -68,7 +68,7 @@ namespace CybeNex{
 			screenObject add = pt;
 			lEngineCore.AddObject(ref add);
 			ScreenObjArgs sc = new ScreenObjArgs();
-			sc.screenEvent = GameEvents.AddScreenObject;
+			sc.screenEvent = screenObject.objectEvent.Message;
 			sc.X = (lEngineCore.mainSize.Width - resourceCollector.getSize("popup_body").Width)/2;
 			sc.Y = (lEngineCore.mainSize.Height - resourceCollector.getSize("popup_body").Height)/2;
 			sc.message = "system_message:XY";
@@ -79,21 +79,21 @@ namespace CybeNex{
 		/// </summary>
 		protected void placeAboutBox()
 		{
-			ab = new AboutBox("about", "kernel", ref lEngineCore, "about", "about_ok_button", "about_register_button", MultiLang.Item("ok"), MultiLang.Item("register"), registered, lEngineCore.mainSize.Width, lEngineCore.mainSize.Height, GameEvents.AddScreenObject);
+			ab = new AboutBox("about", "kernel", ref lEngineCore, "about", "about_ok_button", "about_register_button", MultiLang.Item("ok"), MultiLang.Item("register"), registered, lEngineCore.mainSize.Width, lEngineCore.mainSize.Height, screenObject.objectEvent.Message);
 			screenObject add = ab;
 			lEngineCore.AddObject(ref add);
 
 			if (!registered)
 			{
 				ScreenObjArgs sc = new ScreenObjArgs();
-				sc.screenEvent = GameEvents.AddScreenObject;
+				sc.screenEvent = screenObject.objectEvent.Message;
                 sc.message = "about:action:visible";
 				lEngineCore.gameControlEvents(sc);
 			}
 			string regcode;
 			prop.getSecureValue("registration_code", out regcode);
 			// registration
-			RegisterBox rb = new RegisterBox("register", "kernel", ref lEngineCore, "register_background", "about_ok_button", "about_register_button", regcode, lEngineCore.mainSize.Width, lEngineCore.mainSize.Height, GameEvents.AddScreenObject);
+			RegisterBox rb = new RegisterBox("register", "kernel", ref lEngineCore, "register_background", "about_ok_button", "about_register_button", regcode, lEngineCore.mainSize.Width, lEngineCore.mainSize.Height, screenObject.objectEvent.Message);
 			add = rb;
 			lEngineCore.AddObject(ref add);
 		}
@@ -101,7 +101,7 @@ namespace CybeNex{
 		{
 			// notify about box
 			ScreenObjArgs a = new ScreenObjArgs();
-			a.screenEvent = GameEvents.AddScreenObject;
+			a.screenEvent = screenObject.objectEvent.Message;
 			a.message = "about:action:visible";
 			lEngineCore.gameControlEvents(a);
 		}
@@ -203,8 +203,8 @@ namespace CybeNex{
 		{
 			switch (e.engineEvent)
 			{
-				case GameEvents.KeyPushed: KeyPushedDown(e.message); break;
-				case GameEvents.AddScreenObject : 
+				case screenObject.objectEvent.KeyDown: KeyPushedDown(e.message); break;
+				case screenObject.objectEvent.Message : 
 					messageProcessor mp = new messageProcessor(e.message);
 					if (mp.ok)
 					{
@@ -289,7 +289,7 @@ namespace CybeNex{
 			{
 				// send message invalid registration code
 				ScreenObjArgs sc = new ScreenObjArgs();
-				sc.screenEvent = GameEvents.AddScreenObject;
+				sc.screenEvent = screenObject.objectEvent.Message;
 				sc.message = "system_message:SHOW_TEXT:" + MultiLang.Item("bad_activation_code") + ":" + MultiLang.Item("information");
 				lEngineCore.gameControlEvents(sc);
 			}
@@ -297,7 +297,7 @@ namespace CybeNex{
 			{
 				// send message valid registration code
 				ScreenObjArgs sc = new ScreenObjArgs();
-				sc.screenEvent = GameEvents.AddScreenObject;
+				sc.screenEvent = screenObject.objectEvent.Message;
 				sc.message = "system_message:SHOW_TEXT:" + MultiLang.Item("good_activation_code") + ":" + MultiLang.Item("information");
 				lEngineCore.gameControlEvents(sc);
 				// registering
@@ -306,12 +306,12 @@ namespace CybeNex{
 
 			// hiding register box
 			ScreenObjArgs sc1 = new ScreenObjArgs();
-			sc1.screenEvent = GameEvents.AddScreenObject;
+			sc1.screenEvent = screenObject.objectEvent.Message;
 			sc1.message = "register:action:invisible";
 			lEngineCore.gameControlEvents(sc1);
 			// showing about box
 			sc1 = new ScreenObjArgs();
-			sc1.screenEvent = GameEvents.AddScreenObject;
+			sc1.screenEvent = screenObject.objectEvent.Message;
 			sc1.message = "about:action:visible";
 			lEngineCore.gameControlEvents(sc1);
 		}
@@ -322,7 +322,7 @@ namespace CybeNex{
 		{
 			// hiding message
 			ScreenObjArgs sc = new ScreenObjArgs();
-			sc.screenEvent = GameEvents.AddScreenObject;
+			sc.screenEvent = screenObject.objectEvent.Message;
 			sc.message = "system_message:action:invisible";
 			lEngineCore.gameControlEvents(sc);
 		}
@@ -340,7 +340,7 @@ namespace CybeNex{
 		{
 			// showing register box
 			ScreenObjArgs sc1 = new ScreenObjArgs();
-			sc1.screenEvent = GameEvents.AddScreenObject;
+			sc1.screenEvent = screenObject.objectEvent.Message;
 			sc1.message = "register:action:visible";
 			lEngineCore.gameControlEvents(sc1);
 		}
@@ -387,7 +387,7 @@ namespace CybeNex{
 		protected virtual void GameExit()
 		{
 			ScreenObjArgs so = new ScreenObjArgs();
-			so.screenEvent = GameEvents.Exit;
+			so.screenEvent = screenObject.objectEvent.ExitRequest;
 			lEngineCore.gameControlEvents(so);
 		}
 		/// <summary>
@@ -397,7 +397,7 @@ namespace CybeNex{
 		{
 			// blocking drawing
 			ScreenObjArgs sc2 = new ScreenObjArgs();
-			sc2.screenEvent = GameEvents.StopDrawing;
+			sc2.screenEvent = screenObject.objectEvent.StopDrawing;
 			lEngineCore.gameControlEvents(sc2);
 		}
 		/// <summary>
@@ -408,7 +408,7 @@ namespace CybeNex{
 			// releasing drawing
 			lEngineCore.FastRenderOn();
 			ScreenObjArgs sc2 = new ScreenObjArgs();
-			sc2.screenEvent = GameEvents.StartDrawing;
+			sc2.screenEvent = screenObject.objectEvent.StartDrawing;
 			lEngineCore.gameControlEvents(sc2);
 			lEngineCore.FastRenderOff();
 		}

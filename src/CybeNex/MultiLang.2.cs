@@ -16,8 +16,8 @@ namespace CybeNex
 			lang = new Hashtable();
 
 			//default language is english...
-			langList = new XmlDocument();
-			langList.Load(@"DaldeLix_ext_data\language\english-obrolix.lng");
+			langFile = new XmlDocument();
+			langFile.Load(@"DaldeLix_ext_data\language\english-obrolix.lng");
 
 			processLangFile();
 		}
@@ -29,13 +29,13 @@ namespace CybeNex
 			newLangFile = currentDirectory + @"\DaldeLix_ext_data\language\"+newLangFile;
 
 			//in case of an error, english is loaded...
-			langList.Load(@"DaldeLix_ext_data\language\english-obrolix.lng");
+			langFile.Load(@"DaldeLix_ext_data\language\english-obrolix.lng");
 
 			if (File.Exists(newLangFile))
 			{
 				try
 				{
-					langList.Load(newLangFile);
+					langFile.Load(newLangFile);
 				}
 				catch (Exception)
 				{
@@ -56,7 +56,7 @@ namespace CybeNex
 			XmlNodeList gyerekek;
 
 			//indexed language elements..
-			lista = langList.GetElementsByTagName("textitem");
+			lista = langFile.GetElementsByTagName("textitem");
 
 			XmlLangElement textElement;
 
@@ -73,7 +73,7 @@ namespace CybeNex
 			}
 
 			//how many numerical names are there?
-			lista = langList.GetElementsByTagName("numerical_name");
+			lista = langFile.GetElementsByTagName("numerical_name");
 			recept = lista.Item(0);
 			gyerekek = recept.ChildNodes;
 			// The count is taken from the second child of the first numerical_name element.
@@ -82,7 +82,7 @@ namespace CybeNex
 			numname = new string[numerical_name_count];
 
 			//numerical language elements..
-			lista = langList.GetElementsByTagName("numerical_texitem");
+			lista = langFile.GetElementsByTagName("numerical_texitem");
 
 			for (int i=0; i<lista.Count; i++)
 			{
@@ -93,17 +93,6 @@ namespace CybeNex
 				// numerical_name_count.
 				numname[Convert.ToInt32(gyerekek.Item(0).InnerText)] = gyerekek.Item(1).InnerText;
 			}
-		}
-
-		public static string Item(string LangObject)
-		{
-			XmlLangElement element = (XmlLangElement)lang[LangObject];
-
-			if (element != null)
-				return element.Text;
-			
-			// Unknown keys come back unchanged, so a missing text shows its key.
-			return LangObject; //element not found!
 		}
 
 		public static string numericalName(int nameindex)
@@ -127,7 +116,8 @@ namespace CybeNex
 				return string.Format(numname[(nameindex)], extraint);
 		}
 		
-		public static XmlDocument langList;
+		public static XmlDocument langFile;
+		private static string currentDirectory = Directory.GetCurrentDirectory();
 		public static Hashtable lang;
 
 		public static string[] numname;

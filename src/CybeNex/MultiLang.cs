@@ -6,7 +6,7 @@ using System.Reflection;
 
 namespace CybeNex
 {
-    public static class MultiLang
+    public partial class MultiLang
     {
         class langItem
         {

@@ -6,27 +6,12 @@ using System.Windows.Forms;
 
 namespace CybeNex
 {
-	public class ScreenObjArgs : EventArgs
+	public partial class ScreenObjArgs : EventArgs
 	{
-		/// <summary>
-		/// Event code; in the dialogs 1 is mouse down, 5 up, 11 keypress, 2 redraw request, 8 game
-		/// control message, 13 focus claim.
-		/// </summary>
-		public int screenEvent;
-		public int X;
-		public int Y;
-		public int Width;
-		public int Height;
-		public string message;
-
 		public Bitmap bmp;
-
-		public ScreenObjArgs()
-		{
-		}
 	}
 
-	public class EngineArgs : EventArgs
+	public partial class EngineArgs : EventArgs
 	{
 		public double avgFps;
 		public int cX;

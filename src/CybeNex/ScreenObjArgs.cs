@@ -2,7 +2,7 @@ using System;
 
 namespace CybeNex
 {
-    public class ScreenObjArgs : System.EventArgs
+    public partial class ScreenObjArgs : System.EventArgs
     {
         public int zorder;
         public int X, Y, Width, Height, Speed;

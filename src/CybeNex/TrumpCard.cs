@@ -32,7 +32,7 @@ namespace CybeNex
 			{
 				gameObjectInterface scr = this;
 				ScreenObjArgs newArgs = new ScreenObjArgs();
-				newArgs.screenEvent = ScreenEvents.Invalidate;
+				newArgs.screenEvent = screenObject.objectEvent.Redraw;
 				newArgs.X = borderRect.X;
 				newArgs.Y = borderRect.Y;
 				newArgs.Width = borderRect.Width;
@@ -54,7 +54,7 @@ namespace CybeNex
 
 			switch (ev.screenEvent)
 			{
-				case ScreenEvents.GameMessage:
+				case screenObject.objectEvent.Message:
 					{
 						messageProcessor ms = new messageProcessor(ev.message);
 						if (ms.ok == true)

@@ -85,7 +85,7 @@ namespace CybeNex
 		{
 			gameObjectInterface go = this;
 			ScreenObjArgs resArgs = new ScreenObjArgs();
-			resArgs.screenEvent = (int)eScreenObjEvents.SCREEN_OBJECT_VISIBLE_CHANGED;
+			resArgs.screenEvent = (int)screenObject.objectEvent.Redraw;
 			resArgs.X = X;
 			resArgs.Y = Y;
 			resArgs.Width = borderRect.Width;
@@ -107,7 +107,7 @@ namespace CybeNex
 	
 			switch(ev.screenEvent)
 			{
-				case(int)eScreenObjEvents.KEYDOWN:
+				case(int)screenObject.objectEvent.KeyDown:
 				{ 
 					if (!keyFocused){ break; }
 					if (ev.message == "fire")
@@ -122,25 +122,25 @@ namespace CybeNex
 						}
 						Redraw();
 						resArgs = new ScreenObjArgs();
-						resArgs.screenEvent = (int)eScreenObjEvents.CUSTOM_EVENT;
+						resArgs.screenEvent = (int)screenObject.objectEvent.Message;
 						// The state is sent in lower case, as "true" or "false".
 						resArgs.message = "GAMECONTROL:CHECK_CHANGED:"+id+":"+oChecked.ToString().ToLower();
 						engineCore.processScreenObjectEvent(ref go, resArgs);
 						resArgs = new ScreenObjArgs();
-						resArgs.screenEvent = (int)CybeNex.eScreenObjEvents.CUSTOM_EVENT;
+						resArgs.screenEvent = (int)screenObject.objectEvent.Message;
 						resArgs.message = "switch_item:PLAY";
 						engineCore.gameControlEvents(resArgs);
 					}
 					else
 					{
 						resArgs = new ScreenObjArgs();
-						resArgs.screenEvent = (int)eScreenObjEvents.CUSTOM_EVENT;
+						resArgs.screenEvent = (int)screenObject.objectEvent.Message;
 						resArgs.message = "GAMECONTROL:KEY_PUSHED:"+id+":"+ev.message;
 						engineCore.processScreenObjectEvent(ref go, resArgs);
 					}
 					break; 
 				}
-				case(int)eScreenObjEvents.CUSTOM_EVENT:
+				case(int)screenObject.objectEvent.Message:
 				{
 					messageProcessor mp = new messageProcessor(ev.message);
 					if(!mp.ok){ break; }
@@ -156,10 +156,10 @@ namespace CybeNex
 						{
 							keyFocused = true;
 							resArgs = new ScreenObjArgs();
-							resArgs.screenEvent = (int)CybeNex.eScreenObjEvents.SCREEN_OBJECT_UNSELECTED;
+							resArgs.screenEvent = (int)screenObject.objectEvent.ObjectKeySelected;
 							engineCore.processScreenObjectEvent(ref go, resArgs);
 							resArgs = new ScreenObjArgs();
-							resArgs.screenEvent = (int)CybeNex.eScreenObjEvents.CUSTOM_EVENT;
+							resArgs.screenEvent = (int)screenObject.objectEvent.Message;
 							resArgs.message = "menu_select:PLAY";
 							engineCore.gameControlEvents(resArgs);
 							Redraw();
@@ -192,7 +192,7 @@ namespace CybeNex
 					}
 					break;
 				}
-				case(int)eScreenObjEvents.LEFT_BUTTON_PUSHED:
+				case(int)screenObject.objectEvent.MouseDown:
 				{
 				
 					// A press anywhere on the control toggles it at once, on press rather than
@@ -201,7 +201,7 @@ namespace CybeNex
 					{
 						keyFocused = true;
 						resArgs = new ScreenObjArgs();
-						resArgs.screenEvent = (int)CybeNex.eScreenObjEvents.SCREEN_OBJECT_UNSELECTED;
+						resArgs.screenEvent = (int)screenObject.objectEvent.ObjectKeySelected;
 						engineCore.processScreenObjectEvent(ref go, resArgs);
 						if (oChecked)
 						{
@@ -213,11 +213,11 @@ namespace CybeNex
 						}
 						Redraw();
 						resArgs = new ScreenObjArgs();
-						resArgs.screenEvent = (int)eScreenObjEvents.CUSTOM_EVENT;
+						resArgs.screenEvent = (int)screenObject.objectEvent.Message;
 						resArgs.message = "GAMECONTROL:CHECK_CHANGED:"+id+":"+oChecked.ToString().ToLower();
 						engineCore.processScreenObjectEvent(ref go, resArgs);
 						resArgs = new ScreenObjArgs();
-						resArgs.screenEvent = (int)CybeNex.eScreenObjEvents.CUSTOM_EVENT;
+						resArgs.screenEvent = (int)screenObject.objectEvent.Message;
 						resArgs.message = "switch_item:PLAY";
 						engineCore.gameControlEvents(resArgs);
 					}

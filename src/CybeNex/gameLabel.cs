@@ -63,7 +63,7 @@ namespace CybeNex
 			if (visible != beforeHandling)
 			{
 				resArgs = new ScreenObjArgs();
-				resArgs.screenEvent = (int)eScreenObjEvents.SCREEN_OBJECT_VISIBLE_CHANGED;
+				resArgs.screenEvent = (int)screenObject.objectEvent.Redraw;
 				resArgs.X = borderRect.X;
 				resArgs.Y = borderRect.Y;
 				resArgs.Width = borderRect.Width;
@@ -73,7 +73,7 @@ namespace CybeNex
 
 			 switch (ev.screenEvent)
 			{
-				case(int)eScreenObjEvents.CUSTOM_EVENT:
+				case(int)screenObject.objectEvent.Message:
 				{
 					messageProcessor mp = new messageProcessor(ev.message);
 					if(!mp.ok){ break; }
@@ -92,14 +92,14 @@ namespace CybeNex
 								// Both the old and the new area are repainted, so no copy of the
 								// text is left behind.
 								resArgs = new ScreenObjArgs();
-								resArgs.screenEvent = (int)CybeNex.eScreenObjEvents.SCREEN_OBJECT_VISIBLE_CHANGED;
+								resArgs.screenEvent = (int)screenObject.objectEvent.Redraw;
 								resArgs.X = oldX;
 								resArgs.Y = oldY;
 								resArgs.Width = borderRect.Width;
 								resArgs.Height = borderRect.Height;					
 								engineCore.processScreenObjectEvent(ref go, resArgs);
 								resArgs = new ScreenObjArgs();
-								resArgs.screenEvent = (int)CybeNex.eScreenObjEvents.SCREEN_OBJECT_VISIBLE_CHANGED;
+								resArgs.screenEvent = (int)screenObject.objectEvent.Redraw;
 								resArgs.X = X;
 								resArgs.Y = Y;
 								resArgs.Width = borderRect.Width;

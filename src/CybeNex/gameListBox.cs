@@ -152,7 +152,7 @@ namespace CybeNex
 		{
 			gameObjectInterface go = this;
 			ScreenObjArgs resArgs = new ScreenObjArgs();
-			resArgs.screenEvent = (int)eScreenObjEvents.SCREEN_OBJECT_VISIBLE_CHANGED;
+			resArgs.screenEvent = (int)screenObject.objectEvent.Redraw;
 			resArgs.X = X;
 			resArgs.Y = Y;
 			resArgs.Width = fullWidth;
@@ -174,7 +174,7 @@ namespace CybeNex
 			ScreenObjArgs resArgs;
 			switch (ev.screenEvent)
 			{
-				case (int)eScreenObjEvents.CUSTOM_EVENT:
+				case (int)screenObject.objectEvent.Message:
 				{
 					messageProcessor mp = new messageProcessor(ev.message);
 					if(!mp.ok){ break; }
@@ -185,10 +185,10 @@ namespace CybeNex
 							{
 								keyFocused = true;
 								resArgs = new ScreenObjArgs();
-								resArgs.screenEvent = (int)CybeNex.eScreenObjEvents.SCREEN_OBJECT_UNSELECTED;
+								resArgs.screenEvent = (int)screenObject.objectEvent.ObjectKeySelected;
 								engineCore.processScreenObjectEvent(ref go, resArgs);
 								resArgs = new ScreenObjArgs();
-								resArgs.screenEvent = (int)CybeNex.eScreenObjEvents.CUSTOM_EVENT;
+								resArgs.screenEvent = (int)screenObject.objectEvent.Message;
 								resArgs.message = "menu_select:PLAY";
 								engineCore.gameControlEvents(resArgs);
 								Redraw();
@@ -205,7 +205,7 @@ namespace CybeNex
 								if (visible)
 								{
 									resArgs = new ScreenObjArgs();
-									resArgs.screenEvent = (int)CybeNex.eScreenObjEvents.SCREEN_OBJECT_VISIBLE_CHANGED;
+									resArgs.screenEvent = (int)screenObject.objectEvent.Redraw;
 									resArgs.X = oldX;
 									resArgs.Y = oldY;
 									resArgs.Width = fullWidth;
@@ -243,7 +243,7 @@ namespace CybeNex
 
 					break;
 				}
-				case(int)eScreenObjEvents.LEFT_BUTTON_PUSHED:
+				case(int)screenObject.objectEvent.MouseDown:
 				{
 					// A press outside both buttons leaves bPushed as it was.
 					if (leftRect.Contains(ev.X, ev.Y))
@@ -265,12 +265,12 @@ namespace CybeNex
 					// unselect the other objects.
 					keyFocused = true;
 					resArgs = new ScreenObjArgs();
-					resArgs.screenEvent = (int)CybeNex.eScreenObjEvents.SCREEN_OBJECT_UNSELECTED;
+					resArgs.screenEvent = (int)screenObject.objectEvent.ObjectKeySelected;
 					engineCore.processScreenObjectEvent(ref go, resArgs);
 					
 					break;
 				}
-				case(int)eScreenObjEvents.MOUSE_MOVE:{ 
+				case(int)screenObject.objectEvent.MouseMove:{ 
 														  bool reDraw = false;
 
 														  if (bPushed == 1 && !leftRect.Contains(ev.X, ev.Y))
@@ -300,10 +300,10 @@ namespace CybeNex
 													 	  {
 														     keyFocused = true;
 													 	     resArgs = new ScreenObjArgs();
-													 	     resArgs.screenEvent = (int)CybeNex.eScreenObjEvents.SCREEN_OBJECT_UNSELECTED;
+													 	     resArgs.screenEvent = (int)screenObject.objectEvent.ObjectKeySelected;
 													 	     engineCore.processScreenObjectEvent(ref go, resArgs);
 													 	     resArgs = new ScreenObjArgs();
-													 	     resArgs.screenEvent = (int)CybeNex.eScreenObjEvents.CUSTOM_EVENT;
+													 	     resArgs.screenEvent = (int)screenObject.objectEvent.Message;
 													 	     resArgs.message = "menu_select:PLAY";
 													 	     engineCore.gameControlEvents(resArgs);
 															 reDraw = true;
@@ -315,7 +315,7 @@ namespace CybeNex
 														  break;
 													  }
 													  
-				case(int)eScreenObjEvents.LEFT_BUTTON_RELEASED:{
+				case(int)screenObject.objectEvent.MouseUp:{
 																   // A step happens only when the release lands on the
 																   // same button the press started on.
 																   if (leftRect.Contains(ev.X, ev.Y) && bPushed == 1)
@@ -331,14 +331,14 @@ namespace CybeNex
 																			current --;
 																		}
 																	    resArgs = new ScreenObjArgs();
-																		resArgs.screenEvent = (int)eScreenObjEvents.CUSTOM_EVENT;
+																		resArgs.screenEvent = (int)screenObject.objectEvent.Message;
 																		// The engine gets the control id and the new entry
 																		// text, for example
 																		// "GAMECONTROL:LIST_DATA_CHANGED:lang:English".
 																		resArgs.message = "GAMECONTROL:LIST_DATA_CHANGED:"+id+":"+(string)list[current];
 																		engineCore.processScreenObjectEvent(ref go, resArgs);
 																		resArgs = new ScreenObjArgs();
-																		resArgs.screenEvent = (int)CybeNex.eScreenObjEvents.CUSTOM_EVENT;
+																		resArgs.screenEvent = (int)screenObject.objectEvent.Message;
 																		resArgs.message = "switch_item:PLAY";
 																		engineCore.gameControlEvents(resArgs);
 
@@ -356,11 +356,11 @@ namespace CybeNex
 																		   current ++;
 																	   }
 																	   resArgs = new ScreenObjArgs();
-																	   resArgs.screenEvent = (int)eScreenObjEvents.CUSTOM_EVENT;
+																	   resArgs.screenEvent = (int)screenObject.objectEvent.Message;
 																	   resArgs.message = "GAMECONTROL:LIST_DATA_CHANGED:"+id+":"+(string)list[current];
 																	   engineCore.processScreenObjectEvent(ref go, resArgs);
 																	   resArgs = new ScreenObjArgs();
-																	   resArgs.screenEvent = (int)CybeNex.eScreenObjEvents.CUSTOM_EVENT;
+																	   resArgs.screenEvent = (int)screenObject.objectEvent.Message;
 																	   resArgs.message = "switch_item:PLAY";
 																	   engineCore.gameControlEvents(resArgs);
 																   }
@@ -376,8 +376,8 @@ namespace CybeNex
 																	
 																	break; 
 																}
-				case(int)eScreenObjEvents.SCREEN_OBJECT_VISIBLE_CHANGED:{break;}
-				case(int)eScreenObjEvents.KEYDOWN:
+				case(int)screenObject.objectEvent.Redraw:{break;}
+				case(int)screenObject.objectEvent.KeyDown:
 				{
 					// Keys are ignored until the control holds focus.
 					if (!keyFocused){ break; }
@@ -394,11 +394,11 @@ namespace CybeNex
 								current ++;
 							}
 							resArgs = new ScreenObjArgs();
-							resArgs.screenEvent = (int)eScreenObjEvents.CUSTOM_EVENT;
+							resArgs.screenEvent = (int)screenObject.objectEvent.Message;
 							resArgs.message = "GAMECONTROL:LIST_DATA_CHANGED:"+id+":"+(string)list[current];
 							engineCore.processScreenObjectEvent(ref go, resArgs);
 							resArgs = new ScreenObjArgs();
-							resArgs.screenEvent = (int)CybeNex.eScreenObjEvents.CUSTOM_EVENT;
+							resArgs.screenEvent = (int)screenObject.objectEvent.Message;
 							resArgs.message = "switch_item:PLAY";
 							engineCore.gameControlEvents(resArgs);
 							if (visible)
@@ -419,11 +419,11 @@ namespace CybeNex
 								current--;
 							}
 							resArgs = new ScreenObjArgs();
-							resArgs.screenEvent = (int)eScreenObjEvents.CUSTOM_EVENT;
+							resArgs.screenEvent = (int)screenObject.objectEvent.Message;
 							resArgs.message = "GAMECONTROL:LIST_DATA_CHANGED:"+id+":"+(string)list[current];
 							engineCore.processScreenObjectEvent(ref go, resArgs);
 							resArgs = new ScreenObjArgs();
-							resArgs.screenEvent = (int)CybeNex.eScreenObjEvents.CUSTOM_EVENT;
+							resArgs.screenEvent = (int)screenObject.objectEvent.Message;
 							resArgs.message = "switch_item:PLAY";
 							engineCore.gameControlEvents(resArgs);
 							if (visible)
@@ -437,7 +437,7 @@ namespace CybeNex
 					// Keys other than left and right are passed on to the engine with the control
 					// id.
 					resArgs = new ScreenObjArgs();
-					resArgs.screenEvent = (int)eScreenObjEvents.CUSTOM_EVENT;
+					resArgs.screenEvent = (int)screenObject.objectEvent.Message;
 					resArgs.message = "GAMECONTROL:KEY_PUSHED:"+id+":"+ev.message;
 					engineCore.processScreenObjectEvent(ref go, resArgs);
 					break;

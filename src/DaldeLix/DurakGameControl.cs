@@ -178,13 +178,13 @@ namespace DaldeLix
 			ScreenObjArgs soa=new ScreenObjArgs();
 			if(act)
 			{
-				soa.screenEvent=enScreenEvent.gameControlEvents;
+				soa.screenEvent=screenObject.objectEvent.Message;
 				soa.message="continue_game:action:enable";
 				lEngineCore.gameControlEvents(soa);
 			}
 			else
 			{
-				soa.screenEvent=enScreenEvent.gameControlEvents;
+				soa.screenEvent=screenObject.objectEvent.Message;
 				soa.message="continue_game:action:disable";
 				lEngineCore.gameControlEvents(soa);
 			}
@@ -463,14 +463,14 @@ namespace DaldeLix
 				if(soundOn)
 				{
 					ScreenObjArgs so=new ScreenObjArgs();
-					so.screenEvent=enScreenEvent.gameControlEvents;
+					so.screenEvent=screenObject.objectEvent.Message;
 					so.message="g.sounds:BREAK_SILENCE";
 					lEngineCore.gameControlEvents(so);
 				}
 				else
 				{
 					ScreenObjArgs so=new ScreenObjArgs();
-					so.screenEvent=enScreenEvent.gameControlEvents;
+					so.screenEvent=screenObject.objectEvent.Message;
 					so.message="g.sounds:SET_SILENCE";
 					lEngineCore.gameControlEvents(so);
 				}
@@ -487,14 +487,14 @@ namespace DaldeLix
 					if(soundOn)
 					{
 						ScreenObjArgs so=new ScreenObjArgs();
-						so.screenEvent=enScreenEvent.gameControlEvents;
+						so.screenEvent=screenObject.objectEvent.Message;
 						so.message="g.sounds:BREAK_SILENCE";
 						lEngineCore.gameControlEvents(so);
 					}
 					else
 					{
 						ScreenObjArgs so=new ScreenObjArgs();
-						so.screenEvent=enScreenEvent.gameControlEvents;
+						so.screenEvent=screenObject.objectEvent.Message;
 						so.message="g.sounds:SET_SILENCE";
 						lEngineCore.gameControlEvents(so);
 					}
@@ -512,19 +512,19 @@ namespace DaldeLix
 			if(SoundOn)
 			{
 				soa=new ScreenObjArgs();
-				soa.screenEvent=enScreenEvent.gameControlEvents;
+				soa.screenEvent=screenObject.objectEvent.Message;
 				soa.message="back_sound:PLAY:LOOP";
 				lEngineCore.gameControlEvents(soa);
 				
 				soa=new ScreenObjArgs();
-                soa.screenEvent=enScreenEvent.gameControlEvents;
+                soa.screenEvent=screenObject.objectEvent.Message;
 				soa.message="sound_on:SET:true";
                 lEngineCore.gameControlEvents(soa);
 			}
 			else
             {
             	soa=new ScreenObjArgs();
-                soa.screenEvent=enScreenEvent.gameControlEvents;
+                soa.screenEvent=screenObject.objectEvent.Message;
 				soa.message="sound_on:SET:false";
                 lEngineCore.gameControlEvents(soa);                
             }
@@ -532,20 +532,20 @@ namespace DaldeLix
 			if(TipsOn)
 			{
             	soa=new ScreenObjArgs();
-                soa.screenEvent=enScreenEvent.gameControlEvents;
+                soa.screenEvent=screenObject.objectEvent.Message;
 				soa.message="tips_on:SET:true";
                 lEngineCore.gameControlEvents(soa);
 			}
 			else
             {
             	soa=new ScreenObjArgs();
-                soa.screenEvent=enScreenEvent.gameControlEvents;
+                soa.screenEvent=screenObject.objectEvent.Message;
 				soa.message="tips_on:SET:false";
                 lEngineCore.gameControlEvents(soa);                
             }
 			
 			soa=new ScreenObjArgs();
-            soa.screenEvent=enScreenEvent.gameControlEvents;
+            soa.screenEvent=screenObject.objectEvent.Message;
 			soa.message="language:SELECTED:"+MultiLang.GetLanguage();
             lEngineCore.gameControlEvents(soa);
 			
@@ -564,7 +564,7 @@ namespace DaldeLix
 					break;
 			}
 			soa=new ScreenObjArgs();
-            soa.screenEvent=enScreenEvent.gameControlEvents;
+            soa.screenEvent=screenObject.objectEvent.Message;
 			soa.message="ai:SELECTED:"+temp;
             lEngineCore.gameControlEvents(soa);			
 		}
@@ -703,40 +703,40 @@ namespace DaldeLix
 					if(tcard.player1!="")
 					{
 						ScreenObjArgs sa=new ScreenObjArgs();
-						sa.screenEvent=enScreenEvent.cardPositionEvent;
+						sa.screenEvent=screenObject.objectEvent.ZOrder;
 						sa.zorder=1;
 						sa.message=tcard.player1;
 						lEngineCore.processObjectEvent(sa);
 						ScreenObjArgs soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message=tcard.player1+":OPEN_CARD";
 						lEngineCore.gameControlEvents(soa);
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message=tcard.player1+":SET_VERTICAL";
 						lEngineCore.gameControlEvents(soa);
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="card_table:TAKE_PLAYER1_CARD:"+tcard.player1;
 						lEngineCore.gameControlEvents(soa);
 					}
 					if(tcard.player2!="")
 					{
 						ScreenObjArgs sa=new ScreenObjArgs();
-						sa.screenEvent=enScreenEvent.cardPositionEvent;
+						sa.screenEvent=screenObject.objectEvent.ZOrder;
 						sa.zorder=1;
 						sa.message=tcard.player2;
 						lEngineCore.processObjectEvent(sa);
 						ScreenObjArgs soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message=tcard.player2+":OPEN_CARD";
 						lEngineCore.gameControlEvents(soa);
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message=tcard.player2+":SET_VERTICAL";
 						lEngineCore.gameControlEvents(soa);
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="card_table:TAKE_PLAYER2_CARD:"+tcard.player2;
 						lEngineCore.gameControlEvents(soa);
 					}
@@ -744,7 +744,7 @@ namespace DaldeLix
 				foreach(string answCard in EndPack)
 				{
 					ScreenObjArgs soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message=answCard+":MOVE_TO";
 					soa.X=-100;
 					soa.Y=lEngineCore.mainSize.Height/2;
@@ -780,7 +780,7 @@ namespace DaldeLix
 			temp=open_menu;
 			lEngineCore.AddObject(ref temp);
 			ScreenObjArgs soa=new ScreenObjArgs();
-			soa.screenEvent=enScreenEvent.gameControlEvents;
+			soa.screenEvent=screenObject.objectEvent.Message;
 			soa.X=resourceCollector.getX("open_menu");
 			soa.Y=resourceCollector.getY("open_menu");
 			soa.message="open_menu:XY";
@@ -790,7 +790,7 @@ namespace DaldeLix
 			temp=pass_turn;
 			lEngineCore.AddObject(ref temp);
 			soa=new ScreenObjArgs();
-			soa.screenEvent=enScreenEvent.gameControlEvents;
+			soa.screenEvent=screenObject.objectEvent.Message;
 			soa.X=resourceCollector.getX("pass_turn");
 			soa.Y=resourceCollector.getY("pass_turn");
 			soa.message="pass_turn:XY";
@@ -800,7 +800,7 @@ namespace DaldeLix
 			temp=take_cards;
 			lEngineCore.AddObject(ref temp);
 			soa=new ScreenObjArgs();
-			soa.screenEvent=enScreenEvent.gameControlEvents;
+			soa.screenEvent=screenObject.objectEvent.Message;
 			soa.X=resourceCollector.getX("take_cards");
 			soa.Y=resourceCollector.getY("take_cards");
 			soa.message="take_cards:XY";
@@ -987,21 +987,21 @@ namespace DaldeLix
 		private void MoveCardsToBase()
 		{
 			ScreenObjArgs sa=new ScreenObjArgs();
-			sa.screenEvent=enScreenEvent.gameControlEvents;
+			sa.screenEvent=screenObject.objectEvent.Message;
 			sa.X=resourceCollector.getX("card_pack");
 			sa.Y=resourceCollector.getY("card_pack");
 			sa.message="g.card_objects:XY";
 			lEngineCore.gameControlEvents(sa);
 			sa=new ScreenObjArgs();
-			sa.screenEvent=enScreenEvent.gameControlEvents;
+			sa.screenEvent=screenObject.objectEvent.Message;
 			sa.message="g.card_objects:action:unmovable";
 			lEngineCore.gameControlEvents(sa);
 			sa=new ScreenObjArgs();
-			sa.screenEvent=enScreenEvent.gameControlEvents;
+			sa.screenEvent=screenObject.objectEvent.Message;
 			sa.message="g.card_objects:SET_VERTICAL";
 			lEngineCore.gameControlEvents(sa);
 			sa=new ScreenObjArgs();
-			sa.screenEvent=enScreenEvent.gameControlEvents;
+			sa.screenEvent=screenObject.objectEvent.Message;
 			sa.message="g.card_objects:CLOSE_CARD";
 			lEngineCore.gameControlEvents(sa);
 		}
@@ -1009,7 +1009,7 @@ namespace DaldeLix
 		private void ShowCards()
 		{
 			ScreenObjArgs sa=new ScreenObjArgs();
-			sa.screenEvent=enScreenEvent.gameControlEvents;
+			sa.screenEvent=screenObject.objectEvent.Message;
 			sa.message="g.card_objects:action:visible";
 			lEngineCore.gameControlEvents(sa);
 		}
@@ -1033,7 +1033,7 @@ namespace DaldeLix
 			temp=ba;
 			lEngineCore.AddObject(ref temp);
 			soa=new ScreenObjArgs();
-			soa.screenEvent=enScreenEvent.gameControlEvents;
+			soa.screenEvent=screenObject.objectEvent.Message;
 			soa.X=mainMenuX+resourceCollector.getX("new_game_menu_button");
 			soa.Y=mainMenuY+resourceCollector.getY("new_game_menu_button");
 			soa.message="new_game:XY";
@@ -1044,7 +1044,7 @@ namespace DaldeLix
 			temp=bb2;
 			lEngineCore.AddObject(ref temp);
 			soa=new ScreenObjArgs();
-			soa.screenEvent=enScreenEvent.gameControlEvents;
+			soa.screenEvent=screenObject.objectEvent.Message;
 			soa.X=mainMenuX+resourceCollector.getX("continue_menu_button");
 			soa.Y=mainMenuY+resourceCollector.getY("continue_menu_button");
 			soa.message="continue_game:XY";
@@ -1055,7 +1055,7 @@ namespace DaldeLix
 			temp=bb;
 			lEngineCore.AddObject(ref temp);
 			soa=new ScreenObjArgs();
-			soa.screenEvent=enScreenEvent.gameControlEvents;
+			soa.screenEvent=screenObject.objectEvent.Message;
 			soa.X=mainMenuX+resourceCollector.getX("options_menu_button");
 			soa.Y=mainMenuY+resourceCollector.getY("options_menu_button");
 			soa.message="options:XY";
@@ -1064,7 +1064,7 @@ namespace DaldeLix
 			temp=bb2;
 			lEngineCore.AddObject(ref temp);
 			soa=new ScreenObjArgs();
-			soa.screenEvent=enScreenEvent.gameControlEvents;
+			soa.screenEvent=screenObject.objectEvent.Message;
 			soa.X=mainMenuX+resourceCollector.getX("score_menu_button");
 			soa.Y=mainMenuY+resourceCollector.getY("score_menu_button");
 			soa.message="score:XY";
@@ -1075,7 +1075,7 @@ namespace DaldeLix
 			temp=bc;
 			lEngineCore.AddObject(ref temp);
 			soa=new ScreenObjArgs();
-			soa.screenEvent=enScreenEvent.gameControlEvents;
+			soa.screenEvent=screenObject.objectEvent.Message;
 			soa.X=mainMenuX+resourceCollector.getX("help_menu_button");
 			soa.Y=mainMenuY+resourceCollector.getY("help_menu_button");
 			soa.message="help:XY";
@@ -1086,7 +1086,7 @@ namespace DaldeLix
 			temp=bd;
 			lEngineCore.AddObject(ref temp);
 			soa=new ScreenObjArgs();
-			soa.screenEvent=enScreenEvent.gameControlEvents;
+			soa.screenEvent=screenObject.objectEvent.Message;
 			soa.X=mainMenuX+resourceCollector.getX("exit_menu_button");
 			soa.Y=mainMenuY+resourceCollector.getY("exit_menu_button");
 			soa.message="exit:XY";
@@ -1102,7 +1102,7 @@ namespace DaldeLix
 			lEngineCore.AddObject(ref temp);
 			pBar.SetProcent(15);
 			soa=new ScreenObjArgs();
-			soa.screenEvent=enScreenEvent.gameControlEvents;
+			soa.screenEvent=screenObject.objectEvent.Message;
 			soa.X=nmeMenuX+resourceCollector.getX("single_game_menu_button");
 			soa.Y=nmeMenuY+resourceCollector.getY("single_game_menu_button");
 			soa.message="single_game:XY";
@@ -1112,7 +1112,7 @@ namespace DaldeLix
 			temp=ngd;
 			lEngineCore.AddObject(ref temp);
 			soa=new ScreenObjArgs();
-			soa.screenEvent=enScreenEvent.gameControlEvents;
+			soa.screenEvent=screenObject.objectEvent.Message;
 			soa.X=nmeMenuX+resourceCollector.getX("gambling_game_menu_button");
 			soa.Y=nmeMenuY+resourceCollector.getY("gambling_game_menu_button");
 			soa.message="gambling_game:XY";
@@ -1122,14 +1122,14 @@ namespace DaldeLix
 			temp=nge;
 			lEngineCore.AddObject(ref temp);
 			soa=new ScreenObjArgs();
-			soa.screenEvent=enScreenEvent.gameControlEvents;
+			soa.screenEvent=screenObject.objectEvent.Message;
 			soa.X=nmeMenuX+resourceCollector.getX("network_game_menu_button");
 			soa.Y=nmeMenuY+resourceCollector.getY("network_game_menu_button");
 			soa.message="network_game:XY";
 			lEngineCore.gameControlEvents(soa);
 			pBar.SetProcent(16);
 			soa=new ScreenObjArgs();
-			soa.screenEvent=enScreenEvent.gameControlEvents;
+			soa.screenEvent=screenObject.objectEvent.Message;
 			// The network and bluetooth entries are created but always disabled here.
 			soa.message="network_game:action:disable";
 			lEngineCore.gameControlEvents(soa);
@@ -1142,13 +1142,13 @@ namespace DaldeLix
 			temp=loadButt;
 			lEngineCore.AddObject(ref temp);
 			soa=new ScreenObjArgs();
-			soa.screenEvent=enScreenEvent.gameControlEvents;
+			soa.screenEvent=screenObject.objectEvent.Message;
 			soa.X=nmeMenuX+resourceCollector.getX("bluetooth_game_menu_button");
 			soa.Y=nmeMenuY+resourceCollector.getY("bluetooth_game_menu_button");
 			soa.message="bluetooth_game:XY";
 			lEngineCore.gameControlEvents(soa);
 			soa=new ScreenObjArgs();
-			soa.screenEvent=enScreenEvent.gameControlEvents;
+			soa.screenEvent=screenObject.objectEvent.Message;
 			soa.message="bluetooth_game:action:disable";
 			lEngineCore.gameControlEvents(soa);
 			pBar.SetProcent(17);
@@ -1157,7 +1157,7 @@ namespace DaldeLix
 			temp=ngf;
 			lEngineCore.AddObject(ref temp);
 			soa=new ScreenObjArgs();
-			soa.screenEvent=enScreenEvent.gameControlEvents;
+			soa.screenEvent=screenObject.objectEvent.Message;
 			soa.X=nmeMenuX+resourceCollector.getX("demo_game_menu_button");
 			soa.Y=nmeMenuY+resourceCollector.getY("demo_game_menu_button");
 			soa.message="demo_game:XY";
@@ -1168,7 +1168,7 @@ namespace DaldeLix
 			temp=ngb;
 			lEngineCore.AddObject(ref temp);
 			soa=new ScreenObjArgs();
-			soa.screenEvent=enScreenEvent.gameControlEvents;
+			soa.screenEvent=screenObject.objectEvent.Message;
 			soa.X=nmeMenuX+resourceCollector.getX("new_game_back_menu_button");
 			soa.Y=nmeMenuY+resourceCollector.getY("new_game_back_menu_button");
 			soa.message="new_game_back:XY";
@@ -1185,7 +1185,7 @@ namespace DaldeLix
 			temp=opb;
 			lEngineCore.AddObject(ref temp);
 			soa=new ScreenObjArgs();
-			soa.screenEvent=enScreenEvent.gameControlEvents;
+			soa.screenEvent=screenObject.objectEvent.Message;
 			soa.X=opMenuX+resourceCollector.getX("options_back_menu_button");
 			soa.Y=opMenuY+resourceCollector.getY("options_back_menu_button");
 			soa.message="options_back:XY";
@@ -1199,7 +1199,7 @@ namespace DaldeLix
 			temp=aim;
 			lEngineCore.AddObject(ref temp);
 			soa=new ScreenObjArgs();
-			soa.screenEvent=enScreenEvent.gameControlEvents;
+			soa.screenEvent=screenObject.objectEvent.Message;
 			soa.X=opMenuX+resourceCollector.getX("ai_menu_list");
 			soa.Y=opMenuY+resourceCollector.getY("ai_menu_list");
 			soa.message="ai:XY";
@@ -1210,7 +1210,7 @@ namespace DaldeLix
 			temp=soundon;
 			lEngineCore.AddObject(ref temp);
 			soa=new ScreenObjArgs();
-			soa.screenEvent=enScreenEvent.gameControlEvents;
+			soa.screenEvent=screenObject.objectEvent.Message;
 			soa.X=opMenuX+resourceCollector.getX("sound_on_checkbox");
 			soa.Y=opMenuY+resourceCollector.getY("sound_on_checkbox");
 			soa.message="sound_on:XY";
@@ -1219,7 +1219,7 @@ namespace DaldeLix
 			temp=tipsOn;
 			lEngineCore.AddObject(ref temp);
 			soa=new ScreenObjArgs();
-			soa.screenEvent=enScreenEvent.gameControlEvents;
+			soa.screenEvent=screenObject.objectEvent.Message;
 			soa.X=opMenuX+resourceCollector.getX("tips_on_checkbox");
 			soa.Y=opMenuY+resourceCollector.getY("tips_on_checkbox");
 			soa.message="tips_on:XY";
@@ -1229,7 +1229,7 @@ namespace DaldeLix
 			temp=ai_label;
 			lEngineCore.AddObject(ref temp);
 			soa=new ScreenObjArgs();
-			soa.screenEvent=enScreenEvent.gameControlEvents;
+			soa.screenEvent=screenObject.objectEvent.Message;
 			soa.X=opMenuX+resourceCollector.getX("ai_label");
 			soa.Y=opMenuY+resourceCollector.getY("ai_label");
 			soa.message="ai_label:XY";
@@ -1241,7 +1241,7 @@ namespace DaldeLix
 			temp=ai_label;
 			lEngineCore.AddObject(ref temp);
 			soa=new ScreenObjArgs();
-			soa.screenEvent=enScreenEvent.gameControlEvents;
+			soa.screenEvent=screenObject.objectEvent.Message;
 			soa.X=opMenuX+resourceCollector.getX("lang_label");
 			soa.Y=opMenuY+resourceCollector.getY("lang_label");
 			soa.message="lang_label:XY";
@@ -1251,7 +1251,7 @@ namespace DaldeLix
 			temp=ai_label;
 			lEngineCore.AddObject(ref temp);
 			soa=new ScreenObjArgs();
-			soa.screenEvent=enScreenEvent.gameControlEvents;
+			soa.screenEvent=screenObject.objectEvent.Message;
 			soa.X=opMenuX+resourceCollector.getX("options_label");
 			soa.Y=opMenuY+resourceCollector.getY("options_label");
 			soa.message="options_label:XY";
@@ -1268,7 +1268,7 @@ namespace DaldeLix
 			temp=langm;
 			lEngineCore.AddObject(ref temp);
 			soa=new ScreenObjArgs();
-			soa.screenEvent=enScreenEvent.gameControlEvents;
+			soa.screenEvent=screenObject.objectEvent.Message;
 			soa.X=opMenuX+resourceCollector.getX("lang_menu_list");
 			soa.Y=opMenuY+resourceCollector.getY("lang_menu_list");
 			soa.message="language:XY";
@@ -1291,18 +1291,18 @@ namespace DaldeLix
 			ScreenObjArgs soa=new ScreenObjArgs();
 			if(en)
 			{
-				soa.screenEvent=enScreenEvent.gameControlEvents;
+				soa.screenEvent=screenObject.objectEvent.Message;
 				soa.message="g.game_objects:action:visible";
 				lEngineCore.gameControlEvents(soa);
 				soa=new ScreenObjArgs();
-				soa.screenEvent=enScreenEvent.gameControlEvents;
+				soa.screenEvent=screenObject.objectEvent.Message;
 				soa.message="bottom_card_pool:SET_KEYSELECTED";
 				lEngineCore.gameControlEvents(soa);
 				SetActiveButton();
 			}
 			else
 			{
-				soa.screenEvent=enScreenEvent.gameControlEvents;
+				soa.screenEvent=screenObject.objectEvent.Message;
 				soa.message="g.game_objects:action:invisible";
 				lEngineCore.gameControlEvents(soa);
 			}
@@ -1313,13 +1313,13 @@ namespace DaldeLix
 			ScreenObjArgs soa=new ScreenObjArgs();
 			if(en)
 			{
-				soa.screenEvent=enScreenEvent.gameControlEvents;
+				soa.screenEvent=screenObject.objectEvent.Message;
 				soa.message="g.card_objects:action:enable";
 				lEngineCore.gameControlEvents(soa);
 			}
 			else
 			{
-				soa.screenEvent=enScreenEvent.gameControlEvents;
+				soa.screenEvent=screenObject.objectEvent.Message;
 				soa.message="g.card_objects:action:disable";
 				lEngineCore.gameControlEvents(soa);
 			}
@@ -1330,17 +1330,17 @@ namespace DaldeLix
 			ScreenObjArgs soa=new ScreenObjArgs();
 			if(en)
 			{
-				soa.screenEvent=enScreenEvent.gameControlEvents;
+				soa.screenEvent=screenObject.objectEvent.Message;
 				soa.message="g.options_menu:action:visible";
 				lEngineCore.gameControlEvents(soa);	
 				soa=new ScreenObjArgs();		
-				soa.screenEvent=enScreenEvent.gameControlEvents;
+				soa.screenEvent=screenObject.objectEvent.Message;
 				soa.message="options_back:SET_KEYSELECTED";
 				lEngineCore.gameControlEvents(soa);				
 			}
 			else
 			{
-				soa.screenEvent=enScreenEvent.gameControlEvents;
+				soa.screenEvent=screenObject.objectEvent.Message;
 				soa.message="g.options_menu:action:invisible";
 				lEngineCore.gameControlEvents(soa);
 			}
@@ -1351,17 +1351,17 @@ namespace DaldeLix
 			ScreenObjArgs soa=new ScreenObjArgs();
 			if(en)
 			{
-				soa.screenEvent=enScreenEvent.gameControlEvents;
+				soa.screenEvent=screenObject.objectEvent.Message;
 				soa.message="g.new_game_menu:action:visible";
 				lEngineCore.gameControlEvents(soa);		
 				soa=new ScreenObjArgs();		
-				soa.screenEvent=enScreenEvent.gameControlEvents;
+				soa.screenEvent=screenObject.objectEvent.Message;
 				soa.message="single_game:SET_KEYSELECTED";
 				lEngineCore.gameControlEvents(soa);					
 			}
 			else
 			{
-				soa.screenEvent=enScreenEvent.gameControlEvents;
+				soa.screenEvent=screenObject.objectEvent.Message;
 				soa.message="g.new_game_menu:action:invisible";
 				lEngineCore.gameControlEvents(soa);
 			}
@@ -1372,18 +1372,18 @@ namespace DaldeLix
 			ScreenObjArgs soa=new ScreenObjArgs();
 			if(en)
 			{
-				soa.screenEvent=enScreenEvent.gameControlEvents;
+				soa.screenEvent=screenObject.objectEvent.Message;
 				soa.message="g.main_menu:action:visible";
 				lEngineCore.gameControlEvents(soa);		
 				soa=new ScreenObjArgs();		
-				soa.screenEvent=enScreenEvent.gameControlEvents;
+				soa.screenEvent=screenObject.objectEvent.Message;
 				// Focus returns to the last main-menu entry used, defaulting to "new_game".
 				soa.message=lastPushedInMainMenu+":SET_KEYSELECTED";
 				lEngineCore.gameControlEvents(soa);
 			}
 			else
 			{
-				soa.screenEvent=enScreenEvent.gameControlEvents;
+				soa.screenEvent=screenObject.objectEvent.Message;
 				soa.message="g.main_menu:action:invisible";
 				lEngineCore.gameControlEvents(soa);
 			}
@@ -1439,7 +1439,7 @@ namespace DaldeLix
 					{
 						SoundOn=true;
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="back_sound:PLAY:LOOP";
 						lEngineCore.gameControlEvents(soa);
 					}
@@ -1447,7 +1447,7 @@ namespace DaldeLix
 					{
 						SoundOn=false;
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="back_sound:STOP";
 						lEngineCore.gameControlEvents(soa);
 					}
@@ -1463,7 +1463,7 @@ namespace DaldeLix
 			lEngineCore.AddObject(ref temp);
 			
 			ScreenObjArgs soa=new ScreenObjArgs();
-			soa.screenEvent=enScreenEvent.gameControlEvents;
+			soa.screenEvent=screenObject.objectEvent.Message;
 			soa.message="background:action:visible";
 			lEngineCore.gameControlEvents(soa);
 
@@ -1472,7 +1472,7 @@ namespace DaldeLix
 			temp=rmess;
 			lEngineCore.AddObject(ref temp);
 			soa=new ScreenObjArgs();
-			soa.screenEvent=enScreenEvent.gameControlEvents;
+			soa.screenEvent=screenObject.objectEvent.Message;
 			soa.X=resourceCollector.getX("popup_message");
 			soa.Y=resourceCollector.getY("popup_message");
 			soa.message="popup_message:XY";
@@ -1483,7 +1483,7 @@ namespace DaldeLix
 			temp=dmess;
 			lEngineCore.AddObject(ref temp);
 			soa=new ScreenObjArgs();
-			soa.screenEvent=enScreenEvent.gameControlEvents;
+			soa.screenEvent=screenObject.objectEvent.Message;
 			soa.X=resourceCollector.getX("demo_message");
 			soa.Y=resourceCollector.getY("demo_message");
 			soa.message="demo_message:XY";
@@ -1643,13 +1643,13 @@ namespace DaldeLix
 			ScreenObjArgs soa=new ScreenObjArgs();
 			if(en)
 			{
-				soa.screenEvent=enScreenEvent.gameControlEvents;
+				soa.screenEvent=screenObject.objectEvent.Message;
 				soa.message="gamble_on:action:visible";
 				lEngineCore.gameControlEvents(soa);
 			}
 			else
 			{
-				soa.screenEvent=enScreenEvent.gameControlEvents;
+				soa.screenEvent=screenObject.objectEvent.Message;
 				soa.message="gamble_on:action:invisible";
 				lEngineCore.gameControlEvents(soa);
 			}
@@ -1660,7 +1660,7 @@ namespace DaldeLix
 			if(lastLanguage!=MultiLang.GetLanguage())
 			{
 				ScreenObjArgs soa=new ScreenObjArgs();
-				soa.screenEvent=enScreenEvent.gameControlEvents;
+				soa.screenEvent=screenObject.objectEvent.Message;
 				soa.message="system_message:SHOW_TEXT:"+MultiLang.Item("lang_changed_warning")+":"+MultiLang.Item("information");
 				lEngineCore.gameControlEvents(soa);
 			}
@@ -1824,22 +1824,22 @@ namespace DaldeLix
 					if(key == "up")
 					{
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="exit:CLEAR_KEYSELECTED";
 						lEngineCore.gameControlEvents(soa);
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="help:SET_KEYSELECTED";
 						lEngineCore.gameControlEvents(soa);					
 					}
 					if(key == "down")
 					{
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="exit:CLEAR_KEYSELECTED";
 						lEngineCore.gameControlEvents(soa);
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="new_game:SET_KEYSELECTED";
 						lEngineCore.gameControlEvents(soa);							
 					}
@@ -1848,22 +1848,22 @@ namespace DaldeLix
 					if(key == "down")
 					{
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="help:CLEAR_KEYSELECTED";
 						lEngineCore.gameControlEvents(soa);
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="exit:SET_KEYSELECTED";
 						lEngineCore.gameControlEvents(soa);					
 					}
 					if(key == "up")
 					{
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="help:CLEAR_KEYSELECTED";
 						lEngineCore.gameControlEvents(soa);
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="score:SET_KEYSELECTED";
 						lEngineCore.gameControlEvents(soa);					
 					}
@@ -1872,22 +1872,22 @@ namespace DaldeLix
 					if(key == "down")
 					{
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="score:CLEAR_KEYSELECTED";
 						lEngineCore.gameControlEvents(soa);
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="help:SET_KEYSELECTED";
 						lEngineCore.gameControlEvents(soa);					
 					}
 					if(key == "up")
 					{
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="score:CLEAR_KEYSELECTED";
 						lEngineCore.gameControlEvents(soa);
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="options:SET_KEYSELECTED";
 						lEngineCore.gameControlEvents(soa);					
 					}
@@ -1896,31 +1896,31 @@ namespace DaldeLix
 					if(key == "down")
 					{
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="options:CLEAR_KEYSELECTED";
 						lEngineCore.gameControlEvents(soa);
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="score:SET_KEYSELECTED";
 						lEngineCore.gameControlEvents(soa);					
 					}
 					if(key == "up")
 					{
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="options:CLEAR_KEYSELECTED";
 						lEngineCore.gameControlEvents(soa);
 						if(activeGame)
 						{
 							soa=new ScreenObjArgs();
-							soa.screenEvent=enScreenEvent.gameControlEvents;
+							soa.screenEvent=screenObject.objectEvent.Message;
 							soa.message="continue_game:SET_KEYSELECTED";
 							lEngineCore.gameControlEvents(soa);					
 						}
 						else
 						{
 							soa=new ScreenObjArgs();
-							soa.screenEvent=enScreenEvent.gameControlEvents;
+							soa.screenEvent=screenObject.objectEvent.Message;
 							soa.message="new_game:SET_KEYSELECTED";
 							lEngineCore.gameControlEvents(soa);					
 						}
@@ -1930,22 +1930,22 @@ namespace DaldeLix
 					if(key == "down")
 					{
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="continue_game:CLEAR_KEYSELECTED";
 						lEngineCore.gameControlEvents(soa);
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="options:SET_KEYSELECTED";
 						lEngineCore.gameControlEvents(soa);					
 					}
 					if(key == "up")
 					{
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="continue_game:CLEAR_KEYSELECTED";
 						lEngineCore.gameControlEvents(soa);
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="new_game:SET_KEYSELECTED";
 						lEngineCore.gameControlEvents(soa);					
 					}
@@ -1954,20 +1954,20 @@ namespace DaldeLix
 					if(key == "down")
 					{
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="new_game:CLEAR_KEYSELECTED";
 						lEngineCore.gameControlEvents(soa);
 						if(activeGame)
 						{
 							soa=new ScreenObjArgs();
-							soa.screenEvent=enScreenEvent.gameControlEvents;
+							soa.screenEvent=screenObject.objectEvent.Message;
 							soa.message="continue_game:SET_KEYSELECTED";
 							lEngineCore.gameControlEvents(soa);	
 						}
 						else
 						{
 							soa=new ScreenObjArgs();
-							soa.screenEvent=enScreenEvent.gameControlEvents;
+							soa.screenEvent=screenObject.objectEvent.Message;
 							soa.message="options:SET_KEYSELECTED";
 							lEngineCore.gameControlEvents(soa);	
 						}				
@@ -1975,11 +1975,11 @@ namespace DaldeLix
 					if(key == "up")
 					{
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="new_game:CLEAR_KEYSELECTED";
 						lEngineCore.gameControlEvents(soa);
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="exit:SET_KEYSELECTED";
 						lEngineCore.gameControlEvents(soa);				
 					}
@@ -1988,22 +1988,22 @@ namespace DaldeLix
 					if(key == "down")
 					{
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="single_game:CLEAR_KEYSELECTED";
 						lEngineCore.gameControlEvents(soa);
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="gambling_game:SET_KEYSELECTED";
 						lEngineCore.gameControlEvents(soa);					
 					}
 					if(key == "up")
 					{
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="single_game:CLEAR_KEYSELECTED";
 						lEngineCore.gameControlEvents(soa);
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="new_game_back:SET_KEYSELECTED";
 						lEngineCore.gameControlEvents(soa);				
 					}
@@ -2012,22 +2012,22 @@ namespace DaldeLix
 					if(key == "down")
 					{
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="gambling_game:CLEAR_KEYSELECTED";
 						lEngineCore.gameControlEvents(soa);
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="demo_game:SET_KEYSELECTED";
 						lEngineCore.gameControlEvents(soa);					
 					}
 					if(key == "up")
 					{
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="gambling_game:CLEAR_KEYSELECTED";
 						lEngineCore.gameControlEvents(soa);
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="single_game:SET_KEYSELECTED";
 						lEngineCore.gameControlEvents(soa);				
 					}
@@ -2036,22 +2036,22 @@ namespace DaldeLix
 					if(key == "down")
 					{
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="demo_game:CLEAR_KEYSELECTED";
 						lEngineCore.gameControlEvents(soa);
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="new_game_back:SET_KEYSELECTED";
 						lEngineCore.gameControlEvents(soa);					
 					}
 					if(key == "up")
 					{
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="demo_game:CLEAR_KEYSELECTED";
 						lEngineCore.gameControlEvents(soa);
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="gambling_game:SET_KEYSELECTED";
 						lEngineCore.gameControlEvents(soa);				
 					}
@@ -2060,22 +2060,22 @@ namespace DaldeLix
 					if(key == "down")
 					{
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="new_game_back:CLEAR_KEYSELECTED";
 						lEngineCore.gameControlEvents(soa);
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="single_game:SET_KEYSELECTED";
 						lEngineCore.gameControlEvents(soa);					
 					}
 					if(key == "up")
 					{
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="new_game_back:CLEAR_KEYSELECTED";
 						lEngineCore.gameControlEvents(soa);
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="demo_game:SET_KEYSELECTED";
 						lEngineCore.gameControlEvents(soa);				
 					}
@@ -2084,22 +2084,22 @@ namespace DaldeLix
 					if(key == "up")
 					{
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="language:CLEAR_KEYSELECTED";
 						lEngineCore.gameControlEvents(soa);
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="ai:SET_KEYSELECTED";
 						lEngineCore.gameControlEvents(soa);				
 					}
 					if(key == "down")
 					{
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="language:CLEAR_KEYSELECTED";
 						lEngineCore.gameControlEvents(soa);
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="options_back:SET_KEYSELECTED";
 						lEngineCore.gameControlEvents(soa);				
 					}
@@ -2108,22 +2108,22 @@ namespace DaldeLix
 					if(key == "up")
 					{
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="options_back:CLEAR_KEYSELECTED";
 						lEngineCore.gameControlEvents(soa);
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="language:SET_KEYSELECTED";
 						lEngineCore.gameControlEvents(soa);					
 					}
 					if(key == "down")
 					{
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="options_back:CLEAR_KEYSELECTED";
 						lEngineCore.gameControlEvents(soa);
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="sound_on:SET_KEYSELECTED";
 						lEngineCore.gameControlEvents(soa);					
 					}
@@ -2132,22 +2132,22 @@ namespace DaldeLix
 					if(key == "up")
 					{
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="ai:CLEAR_KEYSELECTED";
 						lEngineCore.gameControlEvents(soa);
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;;
+						soa.screenEvent=screenObject.objectEvent.Message;;
 						soa.message="tips_on:SET_KEYSELECTED";
 						lEngineCore.gameControlEvents(soa);				
 					}
 					if(key == "down")
 					{
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="ai:CLEAR_KEYSELECTED";
 						lEngineCore.gameControlEvents(soa);
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="language:SET_KEYSELECTED";
 						lEngineCore.gameControlEvents(soa);				
 					}
@@ -2156,22 +2156,22 @@ namespace DaldeLix
 					if(key == "up")
 					{
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="tips_on:CLEAR_KEYSELECTED";
 						lEngineCore.gameControlEvents(soa);
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="sound_on:SET_KEYSELECTED";
 						lEngineCore.gameControlEvents(soa);				
 					}
 					if(key == "down")
 					{
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="tips_on:CLEAR_KEYSELECTED";
 						lEngineCore.gameControlEvents(soa);
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="ai:SET_KEYSELECTED";
 						lEngineCore.gameControlEvents(soa);				
 					}
@@ -2180,22 +2180,22 @@ namespace DaldeLix
 					if(key == "up")
 					{
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="sound_on:CLEAR_KEYSELECTED";
 						lEngineCore.gameControlEvents(soa);
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="options_back:SET_KEYSELECTED";
 						lEngineCore.gameControlEvents(soa);				
 					}
 					if(key == "down")
 					{
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="sound_on:CLEAR_KEYSELECTED";
 						lEngineCore.gameControlEvents(soa);
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="tips_on:SET_KEYSELECTED";
 						lEngineCore.gameControlEvents(soa);				
 					}
@@ -2204,7 +2204,7 @@ namespace DaldeLix
 					if(key == "up")
 					{
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="bottom_card_pool:CLEAR_KEYSELECTED";
 						lEngineCore.gameControlEvents(soa);
 						// In play, up from the hand goes to whichever of pass or take is currently
@@ -2214,14 +2214,14 @@ namespace DaldeLix
 							if(Player1Turn)
 							{
 								soa=new ScreenObjArgs();
-								soa.screenEvent=enScreenEvent.gameControlEvents;
+								soa.screenEvent=screenObject.objectEvent.Message;
 								soa.message="pass_turn:SET_KEYSELECTED";
 								lEngineCore.gameControlEvents(soa);
 							}
 							else
 							{
 								soa=new ScreenObjArgs();
-								soa.screenEvent=enScreenEvent.gameControlEvents;
+								soa.screenEvent=screenObject.objectEvent.Message;
 								soa.message="take_cards:SET_KEYSELECTED";
 								lEngineCore.gameControlEvents(soa);
 							}
@@ -2229,7 +2229,7 @@ namespace DaldeLix
 						else
 						{
 							soa=new ScreenObjArgs();
-							soa.screenEvent=enScreenEvent.gameControlEvents;
+							soa.screenEvent=screenObject.objectEvent.Message;
 							soa.message="open_menu:SET_KEYSELECTED";
 							lEngineCore.gameControlEvents(soa);
 						}
@@ -2241,7 +2241,7 @@ namespace DaldeLix
 					if(key == "down" && gameType!=4)
 					{
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="open_menu:CLEAR_KEYSELECTED";
 						lEngineCore.gameControlEvents(soa);
 						if(tableCards.Count>0)
@@ -2249,14 +2249,14 @@ namespace DaldeLix
 							if(Player1Turn)
 							{
 								soa=new ScreenObjArgs();
-								soa.screenEvent=enScreenEvent.gameControlEvents;
+								soa.screenEvent=screenObject.objectEvent.Message;
 								soa.message="pass_turn:SET_KEYSELECTED";
 								lEngineCore.gameControlEvents(soa);
 							}
 							else
 							{
 								soa=new ScreenObjArgs();
-								soa.screenEvent=enScreenEvent.gameControlEvents;
+								soa.screenEvent=screenObject.objectEvent.Message;
 								soa.message="take_cards:SET_KEYSELECTED";
 								lEngineCore.gameControlEvents(soa);
 							}
@@ -2264,11 +2264,11 @@ namespace DaldeLix
 						else
 						{
 							soa=new ScreenObjArgs();
-							soa.screenEvent=enScreenEvent.gameControlEvents;
+							soa.screenEvent=screenObject.objectEvent.Message;
 							soa.message="bottom_card_pool:SET_KEYSELECTED";
 							lEngineCore.gameControlEvents(soa);
 							soa=new ScreenObjArgs();
-							soa.screenEvent=enScreenEvent.gameControlEvents;
+							soa.screenEvent=screenObject.objectEvent.Message;
 							soa.message="menu_select:PLAY";
 							lEngineCore.gameControlEvents(soa);
 						}
@@ -2278,26 +2278,26 @@ namespace DaldeLix
 					if(key == "down")
 					{
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="pass_turn:CLEAR_KEYSELECTED";
 						lEngineCore.gameControlEvents(soa);
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="bottom_card_pool:SET_KEYSELECTED";
 						lEngineCore.gameControlEvents(soa);
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="menu_select:PLAY";
 						lEngineCore.gameControlEvents(soa);
 					}
 					if(key == "up")
 					{
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="pass_turn:CLEAR_KEYSELECTED";
 						lEngineCore.gameControlEvents(soa);
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="open_menu:SET_KEYSELECTED";
 						lEngineCore.gameControlEvents(soa);
 					}
@@ -2310,26 +2310,26 @@ namespace DaldeLix
 					if(key == "down")
 					{
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="take_cards:CLEAR_KEYSELECTED";
 						lEngineCore.gameControlEvents(soa);
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="bottom_card_pool:SET_KEYSELECTED";
 						lEngineCore.gameControlEvents(soa);
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="menu_select:PLAY";
 						lEngineCore.gameControlEvents(soa);
 					}
 					if(key == "up")
 					{
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="take_cards:CLEAR_KEYSELECTED";
 						lEngineCore.gameControlEvents(soa);
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="open_menu:SET_KEYSELECTED";
 						lEngineCore.gameControlEvents(soa);
 					}
@@ -2344,7 +2344,7 @@ namespace DaldeLix
 		private void MoveCardsLeft()
 		{
 			ScreenObjArgs soa=new ScreenObjArgs();
-			soa.screenEvent=enScreenEvent.gameControlEvents;
+			soa.screenEvent=screenObject.objectEvent.Message;
 			soa.message="card_table:MOVE_LEFT";
 			lEngineCore.gameControlEvents(soa);
 		}
@@ -2352,7 +2352,7 @@ namespace DaldeLix
 		private void MoveCardsRight()
 		{
 			ScreenObjArgs soa=new ScreenObjArgs();
-			soa.screenEvent=enScreenEvent.gameControlEvents;
+			soa.screenEvent=screenObject.objectEvent.Message;
 			soa.message="card_table:MOVE_RIGHT";
 			lEngineCore.gameControlEvents(soa);
 		}
@@ -2488,67 +2488,67 @@ namespace DaldeLix
 		private void MoveCardsToPlayers(bool openCard)
 		{
 			ScreenObjArgs soa=new ScreenObjArgs();
-			soa.screenEvent=enScreenEvent.gameControlEvents;
+			soa.screenEvent=screenObject.objectEvent.Message;
 			soa.message="bottom_card_pool:CLEAR";
 			lEngineCore.gameControlEvents(soa);
 			soa=new ScreenObjArgs();
-			soa.screenEvent=enScreenEvent.gameControlEvents;
+			soa.screenEvent=screenObject.objectEvent.Message;
 			soa.message="top_card_pool:CLEAR";
 			lEngineCore.gameControlEvents(soa);
 			soa=new ScreenObjArgs();
-			soa.screenEvent=enScreenEvent.gameControlEvents;
+			soa.screenEvent=screenObject.objectEvent.Message;
 			soa.message="card_table:CLEAR";
 			lEngineCore.gameControlEvents(soa);
 			foreach(string s in Player1Pack)
 			{
 				soa=new ScreenObjArgs();
-				soa.screenEvent=enScreenEvent.gameControlEvents;
+				soa.screenEvent=screenObject.objectEvent.Message;
 				soa.message=s+":action:movable";
 				lEngineCore.gameControlEvents(soa);			
 				if(openCard)
 				{
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message=s+":OPEN_CARD";
 					lEngineCore.gameControlEvents(soa);			
 				}
 				soa=new ScreenObjArgs();
-				soa.screenEvent=enScreenEvent.gameControlEvents;
+				soa.screenEvent=screenObject.objectEvent.Message;
 				soa.message=s+":SET_VERTICAL";
 				lEngineCore.gameControlEvents(soa);
 				soa=new ScreenObjArgs();
-				soa.screenEvent=enScreenEvent.gameControlEvents;
+				soa.screenEvent=screenObject.objectEvent.Message;
 				soa.message="bottom_card_pool:ADD_CARD:"+s+":silent";
 				lEngineCore.gameControlEvents(soa);
 			}
 			soa=new ScreenObjArgs();
-			soa.screenEvent=enScreenEvent.gameControlEvents;
+			soa.screenEvent=screenObject.objectEvent.Message;
 			soa.message="bottom_card_pool:MOVE_CARDS";
 			lEngineCore.gameControlEvents(soa);
 			foreach(string s in Player2Pack)
 			{
 				soa=new ScreenObjArgs();
-				soa.screenEvent=enScreenEvent.gameControlEvents;
+				soa.screenEvent=screenObject.objectEvent.Message;
 				soa.message=s+":action:unmovable";
 				lEngineCore.gameControlEvents(soa);			
 				if(openGame)
 				{
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message=s+":OPEN_CARD";
 					lEngineCore.gameControlEvents(soa);			
 				}
 				soa=new ScreenObjArgs();
-				soa.screenEvent=enScreenEvent.gameControlEvents;
+				soa.screenEvent=screenObject.objectEvent.Message;
 				soa.message=s+":SET_VERTICAL";
 				lEngineCore.gameControlEvents(soa);
 				soa=new ScreenObjArgs();
-				soa.screenEvent=enScreenEvent.gameControlEvents;
+				soa.screenEvent=screenObject.objectEvent.Message;
 				soa.message="top_card_pool:ADD_CARD:"+s+":silent";
 				lEngineCore.gameControlEvents(soa);
 			}
 			soa=new ScreenObjArgs();
-			soa.screenEvent=enScreenEvent.gameControlEvents;
+			soa.screenEvent=screenObject.objectEvent.Message;
 			soa.message="top_card_pool:MOVE_CARDS";
 			lEngineCore.gameControlEvents(soa);
 		}
@@ -2597,35 +2597,35 @@ namespace DaldeLix
 			setAcctiveGame(true);
 			ShowCards();
 			soa=new ScreenObjArgs();
-			soa.screenEvent=enScreenEvent.gameControlEvents;
+			soa.screenEvent=screenObject.objectEvent.Message;
 			soa.message=trump+":SET_HORIZONTAL";
 			lEngineCore.gameControlEvents(soa);
 			if(StartPack.Count==0)
 			{
 				soa=new ScreenObjArgs();
-				soa.screenEvent=enScreenEvent.gameControlEvents;
+				soa.screenEvent=screenObject.objectEvent.Message;
 				soa.message=trump+":SET_VERTICAL";
 				lEngineCore.gameControlEvents(soa);
 			}
 			else
 			{
 				soa=new ScreenObjArgs();
-				soa.screenEvent=enScreenEvent.gameControlEvents;
+				soa.screenEvent=screenObject.objectEvent.Message;
 				soa.message=trump+":OPEN_CARD";
 				lEngineCore.gameControlEvents(soa);
 			}
 			soa=new ScreenObjArgs();
-			soa.screenEvent=enScreenEvent.gameControlEvents;
+			soa.screenEvent=screenObject.objectEvent.Message;
 			soa.message=trump+":SET_AS_TRUMP";
 			lEngineCore.gameControlEvents(soa);
 			soa=new ScreenObjArgs();
-			soa.screenEvent=enScreenEvent.gameControlEvents;
+			soa.screenEvent=screenObject.objectEvent.Message;
 			soa.X=resourceCollector.getX("trump");
 			soa.Y=resourceCollector.getY("trump");
 			soa.message=trump+":XY";
 			lEngineCore.gameControlEvents(soa);
 			soa=new ScreenObjArgs();
-			soa.screenEvent=enScreenEvent.cardPositionEvent;
+			soa.screenEvent=screenObject.objectEvent.ZOrder;
 			soa.zorder=0;
 			soa.message=trump;
 			lEngineCore.processObjectEvent(soa);
@@ -2690,24 +2690,24 @@ namespace DaldeLix
 				if(Player1Turn)
 				{
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="take_cards:action:invisible";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="pass_turn:action:visible";
 					lEngineCore.gameControlEvents(soa);
 				}
 				else
 				{
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="pass_turn:action:invisible";
 					lEngineCore.gameControlEvents(soa);
 					if(takeCanBeShown)
 					{
 						soa=new ScreenObjArgs();
-						soa.screenEvent=enScreenEvent.gameControlEvents;
+						soa.screenEvent=screenObject.objectEvent.Message;
 						soa.message="take_cards:action:visible";
 						lEngineCore.gameControlEvents(soa);
 					}
@@ -2716,11 +2716,11 @@ namespace DaldeLix
 			else
 			{
 				soa=new ScreenObjArgs();
-				soa.screenEvent=enScreenEvent.gameControlEvents;
+				soa.screenEvent=screenObject.objectEvent.Message;
 				soa.message="take_cards:action:invisible";
 				lEngineCore.gameControlEvents(soa);
 				soa=new ScreenObjArgs();
-				soa.screenEvent=enScreenEvent.gameControlEvents;
+				soa.screenEvent=screenObject.objectEvent.Message;
 				soa.message="pass_turn:action:invisible";
 				lEngineCore.gameControlEvents(soa);
 			}
@@ -2730,11 +2730,11 @@ namespace DaldeLix
 			else
 				playerTurn="up";
 			soa=new ScreenObjArgs();
-			soa.screenEvent=enScreenEvent.gameControlEvents;
+			soa.screenEvent=screenObject.objectEvent.Message;
 			soa.message="card_table:SET_TURN:"+playerTurn;
 			lEngineCore.gameControlEvents(soa);
 			soa=new ScreenObjArgs();
-			soa.screenEvent=enScreenEvent.gameControlEvents;
+			soa.screenEvent=screenObject.objectEvent.Message;
 			soa.message="bottom_card_pool:SET_KEYSELECTED";
 			lEngineCore.gameControlEvents(soa);
 		}
@@ -2758,23 +2758,23 @@ namespace DaldeLix
 			gameType=4;
 			ShowCards();
 			ScreenObjArgs soa=new ScreenObjArgs();
-			soa.screenEvent=enScreenEvent.gameControlEvents;
+			soa.screenEvent=screenObject.objectEvent.Message;
 			soa.message="take_cards:action:invisible";
 			lEngineCore.gameControlEvents(soa);
 			soa=new ScreenObjArgs();
-			soa.screenEvent=enScreenEvent.gameControlEvents;
+			soa.screenEvent=screenObject.objectEvent.Message;
 			soa.message="pass_turn:action:invisible";
 			lEngineCore.gameControlEvents(soa);
 			soa=new ScreenObjArgs();
-			soa.screenEvent=enScreenEvent.gameControlEvents;
+			soa.screenEvent=screenObject.objectEvent.Message;
 			soa.message="card_table:CLEAR";
 			lEngineCore.gameControlEvents(soa);
 			soa=new ScreenObjArgs();
-			soa.screenEvent=enScreenEvent.gameControlEvents;
+			soa.screenEvent=screenObject.objectEvent.Message;
 			soa.message="open_menu:SET_KEYSELECTED";
 			lEngineCore.gameControlEvents(soa);
 			soa=new ScreenObjArgs();
-			soa.screenEvent=enScreenEvent.gameControlEvents;
+			soa.screenEvent=screenObject.objectEvent.Message;
 			soa.message="demo_message:SHOW_TEXT:"+MultiLang.Item("demo_m0")+":10000";
 			lEngineCore.gameControlEvents(soa);
 			demoGameTimer.Interval=10500;
@@ -2792,30 +2792,30 @@ namespace DaldeLix
 				case 0:
 					demoCycle++;
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="h8:OPEN_CARD";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="h8:SET_HORIZONTAL";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="h8:SET_AS_TRUMP";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.X=resourceCollector.getX("trump");
 					soa.Y=resourceCollector.getY("trump");
 					soa.message="h8:XY";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.cardPositionEvent;
+					soa.screenEvent=screenObject.objectEvent.ZOrder;
 					soa.zorder=0;
 					soa.message="h8";
 					lEngineCore.processObjectEvent(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="demo_message:SHOW_TEXT:"+MultiLang.Item("demo_m1")+":10000";
 					lEngineCore.gameControlEvents(soa);
 					demoGameTimer.Interval=11000;
@@ -2824,95 +2824,95 @@ namespace DaldeLix
 				case 1:
 					demoCycle++;
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="bottom_card_pool:CLEAR";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="bottom_card_pool:ADD_CARD:p9:silent";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="p9:OPEN_CARD";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="bottom_card_pool:ADD_CARD:h9:silent";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="h9:OPEN_CARD";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="bottom_card_pool:ADD_CARD:c6:silent";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="c6:OPEN_CARD";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="bottom_card_pool:ADD_CARD:h6:silent";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="h6:OPEN_CARD";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="bottom_card_pool:ADD_CARD:c7:silent";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="c7:OPEN_CARD";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="bottom_card_pool:ADD_CARD:ca:silent";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="ca:OPEN_CARD";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="bottom_card_pool:MOVE_CARDS";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="top_card_pool:CLEAR";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="top_card_pool:ADD_CARD:pa:silent";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="top_card_pool:ADD_CARD:pk:silent";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="top_card_pool:ADD_CARD:b8:silent";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="top_card_pool:ADD_CARD:h7:silent";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="top_card_pool:ADD_CARD:cj:silent";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="top_card_pool:ADD_CARD:b0:silent";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="top_card_pool:MOVE_CARDS";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="demo_message:SHOW_TEXT:"+MultiLang.Item("demo_m2")+":9000";
 					lEngineCore.gameControlEvents(soa);
 					demoGameTimer.Interval=11000;
@@ -2921,31 +2921,31 @@ namespace DaldeLix
 				case 2:
 					demoCycle++;
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="pa:OPEN_CARD";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="pk:OPEN_CARD";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="b8:OPEN_CARD";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="h7:OPEN_CARD";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="cj:OPEN_CARD";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="b0:OPEN_CARD";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="demo_message:SHOW_TEXT:"+MultiLang.Item("demo_m3")+":10000";
 					lEngineCore.gameControlEvents(soa);
 					demoGameTimer.Interval=13000;
@@ -2954,7 +2954,7 @@ namespace DaldeLix
 				case 3:
 					demoCycle++;
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="card_table:SET_TURN:down";
 					lEngineCore.gameControlEvents(soa);
 					demoGameTimer.Interval=4000;
@@ -2963,15 +2963,15 @@ namespace DaldeLix
 				case 4:
 					demoCycle++;
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="card_table:TAKE_PLAYER1_CARD:c6";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="bottom_card_pool:REMOVE_CARD:c6";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="demo_message:SHOW_TEXT:"+MultiLang.Item("demo_m4")+":10000";
 					lEngineCore.gameControlEvents(soa);
 					demoGameTimer.Interval=12000;
@@ -2980,15 +2980,15 @@ namespace DaldeLix
 				case 5:
 					demoCycle++;
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="card_table:TAKE_PLAYER2_CARD:cj";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="top_card_pool:REMOVE_CARD:cj";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="demo_message:SHOW_TEXT:"+MultiLang.Item("demo_m5")+":10000";
 					lEngineCore.gameControlEvents(soa);
 					demoGameTimer.Interval=12000;
@@ -2997,29 +2997,29 @@ namespace DaldeLix
 				case 6:
 					demoCycle++;
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="card_table:CLEAR";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="c6:MOVE_TO";
 					soa.X=-100;
 					soa.Y=lEngineCore.mainSize.Height/2;
 					soa.Speed=400;
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="cj:MOVE_TO";
 					soa.X=-100;
 					soa.Y=lEngineCore.mainSize.Height/2;
 					soa.Speed=400;
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="card_table:SET_TURN:up";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="demo_message:SHOW_TEXT:"+MultiLang.Item("demo_m6")+":10000";
 					lEngineCore.gameControlEvents(soa);
 					demoGameTimer.Interval=14000;
@@ -3028,31 +3028,31 @@ namespace DaldeLix
 				case 7:
 					demoCycle++;
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="bottom_card_pool:ADD_CARD:p7:silent";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="p7:OPEN_CARD";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="top_card_pool:ADD_CARD:p8:silent";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="p8:OPEN_CARD";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="bottom_card_pool:MOVE_CARDS";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="top_card_pool:MOVE_CARDS";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="demo_message:SHOW_TEXT:"+MultiLang.Item("demo_m7")+":10000";
 					lEngineCore.gameControlEvents(soa);
 					demoGameTimer.Interval=14000;
@@ -3061,11 +3061,11 @@ namespace DaldeLix
 				case 8:
 					demoCycle++;
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="card_table:TAKE_PLAYER2_CARD:p8";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="top_card_pool:REMOVE_CARD:p8";
 					lEngineCore.gameControlEvents(soa);
 					demoGameTimer.Interval=4000;
@@ -3074,11 +3074,11 @@ namespace DaldeLix
 				case 9:
 					demoCycle++;
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="card_table:TAKE_PLAYER1_CARD:p9";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="bottom_card_pool:REMOVE_CARD:p9";
 					lEngineCore.gameControlEvents(soa);
 					demoGameTimer.Interval=4000;
@@ -3087,15 +3087,15 @@ namespace DaldeLix
 				case 10:
 					demoCycle++;
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="card_table:TAKE_PLAYER2_CARD:b8";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="top_card_pool:REMOVE_CARD:b8";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="demo_message:SHOW_TEXT:"+MultiLang.Item("demo_m8")+":10000";
 					lEngineCore.gameControlEvents(soa);
 					demoGameTimer.Interval=13000;
@@ -3104,11 +3104,11 @@ namespace DaldeLix
 				case 11:
 					demoCycle++;
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="card_table:TAKE_PLAYER1_CARD:h6";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="bottom_card_pool:REMOVE_CARD:h6";
 					lEngineCore.gameControlEvents(soa);
 					demoGameTimer.Interval=4000;
@@ -3117,79 +3117,79 @@ namespace DaldeLix
 				case 12:
 					demoCycle++;
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="card_table:CLEAR";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="p8:MOVE_TO";
 					soa.X=-100;
 					soa.Y=lEngineCore.mainSize.Height/2;
 					soa.Speed=400;
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="p9:MOVE_TO";
 					soa.X=-100;
 					soa.Y=lEngineCore.mainSize.Height/2;
 					soa.Speed=400;
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="h6:MOVE_TO";
 					soa.X=-100;
 					soa.Y=lEngineCore.mainSize.Height/2;
 					soa.Speed=400;
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="b8:MOVE_TO";
 					soa.X=-100;
 					soa.Y=lEngineCore.mainSize.Height/2;
 					soa.Speed=400;
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="bottom_card_pool:ADD_CARD:ha:silent";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="ha:OPEN_CARD";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="bottom_card_pool:ADD_CARD:bk:silent";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="bk:OPEN_CARD";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="top_card_pool:ADD_CARD:h0:silent";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="h0:OPEN_CARD";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="top_card_pool:ADD_CARD:p0:silent";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="p0:OPEN_CARD";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="top_card_pool:MOVE_CARDS";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="bottom_card_pool:MOVE_CARDS";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="card_table:SET_TURN:down";
 					lEngineCore.gameControlEvents(soa);
 					demoGameTimer.Interval=4000;
@@ -3198,11 +3198,11 @@ namespace DaldeLix
 				case 13:
 					demoCycle++;
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="card_table:TAKE_PLAYER1_CARD:c7";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="bottom_card_pool:REMOVE_CARD:c7";
 					lEngineCore.gameControlEvents(soa);
 					demoGameTimer.Interval=4000;
@@ -3211,11 +3211,11 @@ namespace DaldeLix
 				case 14:
 					demoCycle++;
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="card_table:TAKE_PLAYER2_CARD:h7";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="top_card_pool:REMOVE_CARD:h7";
 					lEngineCore.gameControlEvents(soa);
 					demoGameTimer.Interval=4000;
@@ -3224,11 +3224,11 @@ namespace DaldeLix
 				case 15:
 					demoCycle++;
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="card_table:TAKE_PLAYER1_CARD:p7";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="bottom_card_pool:REMOVE_CARD:p7";
 					lEngineCore.gameControlEvents(soa);
 					demoGameTimer.Interval=4000;
@@ -3237,11 +3237,11 @@ namespace DaldeLix
 				case 16:
 					demoCycle++;
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="card_table:TAKE_PLAYER2_CARD:p0";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="top_card_pool:REMOVE_CARD:p0";
 					lEngineCore.gameControlEvents(soa);
 					demoGameTimer.Interval=4000;
@@ -3250,79 +3250,79 @@ namespace DaldeLix
 				case 17:
 					demoCycle++;
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="card_table:CLEAR";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="h7:MOVE_TO";
 					soa.X=-100;
 					soa.Y=lEngineCore.mainSize.Height/2;
 					soa.Speed=400;
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="p0:MOVE_TO";
 					soa.X=-100;
 					soa.Y=lEngineCore.mainSize.Height/2;
 					soa.Speed=400;
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="c7:MOVE_TO";
 					soa.X=-100;
 					soa.Y=lEngineCore.mainSize.Height/2;
 					soa.Speed=400;
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="p7:MOVE_TO";
 					soa.X=-100;
 					soa.Y=lEngineCore.mainSize.Height/2;
 					soa.Speed=400;
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="bottom_card_pool:ADD_CARD:cq:silent";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="cq:OPEN_CARD";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="bottom_card_pool:ADD_CARD:bq:silent";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="bq:OPEN_CARD";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="top_card_pool:ADD_CARD:b7:silent";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="b7:OPEN_CARD";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="top_card_pool:ADD_CARD:p6:silent";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="p6:OPEN_CARD";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="top_card_pool:MOVE_CARDS";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="bottom_card_pool:MOVE_CARDS";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="card_table:SET_TURN:up";
 					lEngineCore.gameControlEvents(soa);
 					demoGameTimer.Interval=4000;
@@ -3331,19 +3331,19 @@ namespace DaldeLix
 				case 18:
 					demoCycle++;
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="card_table:TAKE_PLAYER2_CARD:b0";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="top_card_pool:REMOVE_CARD:b0";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="card_table:TAKE_PLAYER1_CARD:bq";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="bottom_card_pool:REMOVE_CARD:bq";
 					lEngineCore.gameControlEvents(soa);
 					demoGameTimer.Interval=4000;
@@ -3352,49 +3352,49 @@ namespace DaldeLix
 				case 19:
 					demoCycle++;
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="card_table:CLEAR";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="b0:MOVE_TO";
 					soa.X=-100;
 					soa.Y=lEngineCore.mainSize.Height/2;
 					soa.Speed=400;
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="bq:MOVE_TO";
 					soa.X=-100;
 					soa.Y=lEngineCore.mainSize.Height/2;
 					soa.Speed=400;
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="card_table:SET_TURN:down";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="bottom_card_pool:ADD_CARD:b9:silent";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="b9:OPEN_CARD";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="top_card_pool:ADD_CARD:b6:silent";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="b6:OPEN_CARD";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="top_card_pool:MOVE_CARDS";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="bottom_card_pool:MOVE_CARDS";
 					lEngineCore.gameControlEvents(soa);
 					demoGameTimer.Interval=4000;
@@ -3403,15 +3403,15 @@ namespace DaldeLix
 				case 20:
 					demoCycle++;
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="bottom_card_pool:REMOVE_CARD:b9";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="card_table:TAKE_PLAYER1_CARD:b9";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="demo_message:SHOW_TEXT:"+MultiLang.Item("demo_m9")+":10000";
 					lEngineCore.gameControlEvents(soa);
 					demoGameTimer.Interval=13000;
@@ -3420,19 +3420,19 @@ namespace DaldeLix
 				case 21:
 					demoCycle++;
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="top_card_pool:ADD_CARD:b9";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="card_table:CLEAR";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="bottom_card_pool:ADD_CARD:hq";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="hq:OPEN_CARD";
 					lEngineCore.gameControlEvents(soa);
 					demoGameTimer.Interval=4000;
@@ -3441,7 +3441,7 @@ namespace DaldeLix
 				case 22:
 					demoCycle++;
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="demo_message:SHOW_TEXT:"+MultiLang.Item("demo_m10")+":10000";
 					lEngineCore.gameControlEvents(soa);
 					demoGameTimer.Interval=15500;
@@ -3567,24 +3567,24 @@ namespace DaldeLix
 				StartPack.RemoveAt(StartPack.Count-1);
 				Player1Pack.Add(pp);
 				soa=new ScreenObjArgs();
-				soa.screenEvent=enScreenEvent.gameControlEvents;
+				soa.screenEvent=screenObject.objectEvent.Message;
 				soa.message=pp+":action:movable";
 				lEngineCore.gameControlEvents(soa);			
 				soa=new ScreenObjArgs();
-				soa.screenEvent=enScreenEvent.gameControlEvents;
+				soa.screenEvent=screenObject.objectEvent.Message;
 				soa.message=pp+":OPEN_CARD";
 				lEngineCore.gameControlEvents(soa);			
 				soa=new ScreenObjArgs();
-				soa.screenEvent=enScreenEvent.gameControlEvents;
+				soa.screenEvent=screenObject.objectEvent.Message;
 				soa.message=pp+":SET_VERTICAL";
 				lEngineCore.gameControlEvents(soa);
 				soa=new ScreenObjArgs();
-				soa.screenEvent=enScreenEvent.gameControlEvents;
+				soa.screenEvent=screenObject.objectEvent.Message;
 				soa.message="bottom_card_pool:ADD_CARD:"+pp+":silent";
 				lEngineCore.gameControlEvents(soa);
 			}
 			soa=new ScreenObjArgs();
-			soa.screenEvent=enScreenEvent.gameControlEvents;
+			soa.screenEvent=screenObject.objectEvent.Message;
 			soa.message="bottom_card_pool:MOVE_CARDS";
 			lEngineCore.gameControlEvents(soa);
 		}
@@ -3599,34 +3599,34 @@ namespace DaldeLix
 				StartPack.RemoveAt(StartPack.Count-1);
 				Player2Pack.Add(pp);
 				soa=new ScreenObjArgs();
-				soa.screenEvent=enScreenEvent.gameControlEvents;
+				soa.screenEvent=screenObject.objectEvent.Message;
 				soa.message=pp+":action:unmovable";
 				lEngineCore.gameControlEvents(soa);			
 				if(openGame)
 				{
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message=pp+":OPEN_CARD";
 					lEngineCore.gameControlEvents(soa);			
 				}
 				else
 				{
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message=pp+":CLOSE_CARD";
 					lEngineCore.gameControlEvents(soa);							
 				}
 				soa=new ScreenObjArgs();
-				soa.screenEvent=enScreenEvent.gameControlEvents;
+				soa.screenEvent=screenObject.objectEvent.Message;
 				soa.message=pp+":SET_VERTICAL";
 				lEngineCore.gameControlEvents(soa);
 				soa=new ScreenObjArgs();
-				soa.screenEvent=enScreenEvent.gameControlEvents;
+				soa.screenEvent=screenObject.objectEvent.Message;
 				soa.message="top_card_pool:ADD_CARD:"+pp+":silent";
 				lEngineCore.gameControlEvents(soa);
 			}			
 			soa=new ScreenObjArgs();
-			soa.screenEvent=enScreenEvent.gameControlEvents;
+			soa.screenEvent=screenObject.objectEvent.Message;
 			soa.message="top_card_pool:MOVE_CARDS";
 			lEngineCore.gameControlEvents(soa);
 		}
@@ -3713,7 +3713,7 @@ namespace DaldeLix
 				if(CheckRules(cardPlacedByHuman))
 				{
 					ScreenObjArgs soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="take_cards:action:invisible";
 					lEngineCore.gameControlEvents(soa);
 					MoveHumanCardToTable(cardPlacedByHuman);
@@ -3724,7 +3724,7 @@ namespace DaldeLix
 				else
 				{
 					ScreenObjArgs soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="bottom_card_pool:MOVE_CARDS";
 					lEngineCore.gameControlEvents(soa);
 					PopupWrongMove();
@@ -4274,11 +4274,11 @@ namespace DaldeLix
 		private void EndHumanTurn()
 		{
 			ScreenObjArgs soa=new ScreenObjArgs();
-			soa.screenEvent=enScreenEvent.gameControlEvents;
+			soa.screenEvent=screenObject.objectEvent.Message;
 			soa.message="pass_turn:action:invisible";
 			lEngineCore.gameControlEvents(soa);
 			soa=new ScreenObjArgs();
-			soa.screenEvent=enScreenEvent.gameControlEvents;
+			soa.screenEvent=screenObject.objectEvent.Message;
 			soa.message="take_cards:action:invisible";
 			lEngineCore.gameControlEvents(soa);
 			MoveCardsAwayFromTable();
@@ -4294,7 +4294,7 @@ namespace DaldeLix
 		private void EndComputerTurn()
 		{
 			ScreenObjArgs soa=new ScreenObjArgs();
-			soa.screenEvent=enScreenEvent.gameControlEvents;
+			soa.screenEvent=screenObject.objectEvent.Message;
 			soa.message="take_cards:action:invisible";
 			lEngineCore.gameControlEvents(soa);
 			takeCanBeShown=false;
@@ -4316,13 +4316,13 @@ namespace DaldeLix
 		private void MoveCardsAwayFromTable()
 		{ 
 			ScreenObjArgs soa=new ScreenObjArgs();
-			soa.screenEvent=enScreenEvent.gameControlEvents;
+			soa.screenEvent=screenObject.objectEvent.Message;
 			soa.message="card_table:CLEAR";
 			lEngineCore.gameControlEvents(soa);
 			foreach(tableCard card in tableCards)
 			{
 				soa=new ScreenObjArgs();
-				soa.screenEvent=enScreenEvent.gameControlEvents;
+				soa.screenEvent=screenObject.objectEvent.Message;
 				soa.message=card.player1+":MOVE_TO";
 				soa.X=-100;
 				soa.Y=lEngineCore.mainSize.Height/2;
@@ -4330,7 +4330,7 @@ namespace DaldeLix
 				lEngineCore.gameControlEvents(soa);
 				EndPack.Add(card.player1);
 				soa=new ScreenObjArgs();
-				soa.screenEvent=enScreenEvent.gameControlEvents;
+				soa.screenEvent=screenObject.objectEvent.Message;
 				soa.message=card.player2+":MOVE_TO";
 				soa.X=-100;
 				soa.Y=lEngineCore.mainSize.Height/2;
@@ -4348,20 +4348,20 @@ namespace DaldeLix
 		private void MoveComputerCardToTable(string turnCard)
 		{
 			ScreenObjArgs soa=new ScreenObjArgs();
-			soa.screenEvent=enScreenEvent.cardPositionEvent;
+			soa.screenEvent=screenObject.objectEvent.ZOrder;
 			soa.zorder=1;
 			soa.message=turnCard;
 			lEngineCore.processObjectEvent(soa);
 			soa=new ScreenObjArgs();
-			soa.screenEvent=enScreenEvent.gameControlEvents;
+			soa.screenEvent=screenObject.objectEvent.Message;
 			soa.message=turnCard+":OPEN_CARD";
 			lEngineCore.gameControlEvents(soa);
 			soa=new ScreenObjArgs();
-			soa.screenEvent=enScreenEvent.gameControlEvents;
+			soa.screenEvent=screenObject.objectEvent.Message;
 			soa.message="card_table:TAKE_PLAYER2_CARD:"+turnCard;
 			lEngineCore.gameControlEvents(soa);
 			soa=new ScreenObjArgs();
-			soa.screenEvent=enScreenEvent.gameControlEvents;
+			soa.screenEvent=screenObject.objectEvent.Message;
 			soa.message="top_card_pool:REMOVE_CARD:"+turnCard;
 			lEngineCore.gameControlEvents(soa);
 		}
@@ -4369,16 +4369,16 @@ namespace DaldeLix
 		private void MoveHumanCardToTable(string turnCard)
 		{
 			ScreenObjArgs soa=new ScreenObjArgs();
-			soa.screenEvent=enScreenEvent.cardPositionEvent;
+			soa.screenEvent=screenObject.objectEvent.ZOrder;
 			soa.zorder=1;
 			soa.message=turnCard;
 			lEngineCore.processObjectEvent(soa);
 			soa=new ScreenObjArgs();
-			soa.screenEvent=enScreenEvent.gameControlEvents;
+			soa.screenEvent=screenObject.objectEvent.Message;
 			soa.message="card_table:TAKE_PLAYER1_CARD:"+turnCard;
 			lEngineCore.gameControlEvents(soa);
 			soa=new ScreenObjArgs();
-			soa.screenEvent=enScreenEvent.gameControlEvents;
+			soa.screenEvent=screenObject.objectEvent.Message;
 			soa.message="bottom_card_pool:REMOVE_CARD:"+turnCard;
 			lEngineCore.gameControlEvents(soa);
 		}
@@ -4503,7 +4503,7 @@ namespace DaldeLix
 		private void popupScore()
 		{
 			ScreenObjArgs soa=new ScreenObjArgs();
-			soa.screenEvent=enScreenEvent.gameControlEvents;
+			soa.screenEvent=screenObject.objectEvent.Message;
 			int total=WonGenious+WonNormal+WonStupid+LostGenious+LostNormal+LostStupid;
 			soa.message="score_window:SHOW_SCORE:"+total.ToString()+":"+
 				WonStupid.ToString()+":"+
@@ -4523,7 +4523,7 @@ namespace DaldeLix
 		private void Player1TakesCards()
 		{
 			ScreenObjArgs soa=new ScreenObjArgs();
-			soa.screenEvent=enScreenEvent.gameControlEvents;
+			soa.screenEvent=screenObject.objectEvent.Message;
 			soa.message="take_cards:action:invisible";
 			lEngineCore.gameControlEvents(soa);
 			foreach(tableCard card in tableCards)
@@ -4531,15 +4531,15 @@ namespace DaldeLix
 				if(card.player1!="")
 				{
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message=card.player1+":action:visible";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message=card.player1+":action:movable";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="bottom_card_pool:ADD_CARD:"+card.player1+":silent";
 					lEngineCore.gameControlEvents(soa);
 					Player1Pack.Add(card.player1);
@@ -4547,27 +4547,27 @@ namespace DaldeLix
 				if(card.player2!="")
 				{
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message=card.player2+":action:visible";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message=card.player2+":action:movable";
 					lEngineCore.gameControlEvents(soa);
 					soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="bottom_card_pool:ADD_CARD:"+card.player2+":silent";
 					lEngineCore.gameControlEvents(soa);
 					Player1Pack.Add(card.player2);
 				}
 			}
 			soa=new ScreenObjArgs();
-			soa.screenEvent=enScreenEvent.gameControlEvents;
+			soa.screenEvent=screenObject.objectEvent.Message;
 			soa.message="bottom_card_pool:MOVE_CARDS";
 			lEngineCore.gameControlEvents(soa);
 			tableCards.Clear();
 			soa=new ScreenObjArgs();
-			soa.screenEvent=enScreenEvent.gameControlEvents;
+			soa.screenEvent=screenObject.objectEvent.Message;
 			soa.message="card_table:CLEAR";
 			lEngineCore.gameControlEvents(soa);
 			NextTurn();
@@ -4616,7 +4616,7 @@ namespace DaldeLix
 			else
 			{
 				ScreenObjArgs soa=new ScreenObjArgs();
-				soa.screenEvent=enScreenEvent.gameControlEvents;
+				soa.screenEvent=screenObject.objectEvent.Message;
 				soa.message="bottom_card_pool:MOVE_CARDS";
 				lEngineCore.gameControlEvents(soa);
 				PopupWrongAdd();
@@ -4661,7 +4661,7 @@ namespace DaldeLix
 				{						
 					takeAdditionalMode=true;
 					ScreenObjArgs soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="popup_message:SHOW_TEXT:"+MultiLang.Item("take_cards")+":2000";
 					lEngineCore.gameControlEvents(soa);
 					// Keeps at least one card of the computer's hand unanswered. For example, with
@@ -4678,22 +4678,22 @@ namespace DaldeLix
 				if(card.player1!="")
 				{
 					soa2=new ScreenObjArgs();
-					soa2.screenEvent=enScreenEvent.gameControlEvents;
+					soa2.screenEvent=screenObject.objectEvent.Message;
 					soa2.message=card.player1+":action:visible";
 					lEngineCore.gameControlEvents(soa2);
 					soa2=new ScreenObjArgs();
-					soa2.screenEvent=enScreenEvent.gameControlEvents;
+					soa2.screenEvent=screenObject.objectEvent.Message;
 					soa2.message=card.player1+":action:unmovable";
 					lEngineCore.gameControlEvents(soa2);
 					if(!openGame)
 					{
 						soa2=new ScreenObjArgs();
-						soa2.screenEvent=enScreenEvent.gameControlEvents;
+						soa2.screenEvent=screenObject.objectEvent.Message;
 						soa2.message=card.player1+":CLOSE_CARD";
 						lEngineCore.gameControlEvents(soa2);		
 					}
 					soa2=new ScreenObjArgs();
-					soa2.screenEvent=enScreenEvent.gameControlEvents;
+					soa2.screenEvent=screenObject.objectEvent.Message;
 					soa2.message="top_card_pool:ADD_CARD:"+card.player1+":silent";
 					lEngineCore.gameControlEvents(soa2);
 					Player2Pack.Add(card.player1);
@@ -4701,34 +4701,34 @@ namespace DaldeLix
 				if(card.player2!="")
 				{
 					soa2=new ScreenObjArgs();
-					soa2.screenEvent=enScreenEvent.gameControlEvents;
+					soa2.screenEvent=screenObject.objectEvent.Message;
 					soa2.message=card.player2+":action:visible";
 					lEngineCore.gameControlEvents(soa2);
 					soa2=new ScreenObjArgs();
-					soa2.screenEvent=enScreenEvent.gameControlEvents;
+					soa2.screenEvent=screenObject.objectEvent.Message;
 					soa2.message=card.player2+":action:unmovable";
 					lEngineCore.gameControlEvents(soa2);
 					if(!openGame)
 					{
 						soa2=new ScreenObjArgs();
-						soa2.screenEvent=enScreenEvent.gameControlEvents;
+						soa2.screenEvent=screenObject.objectEvent.Message;
 						soa2.message=card.player2+":CLOSE_CARD";
 						lEngineCore.gameControlEvents(soa2);		
 					}
 					soa2=new ScreenObjArgs();
-					soa2.screenEvent=enScreenEvent.gameControlEvents;
+					soa2.screenEvent=screenObject.objectEvent.Message;
 					soa2.message="top_card_pool:ADD_CARD:"+card.player2+":silent";
 					lEngineCore.gameControlEvents(soa2);
 					Player2Pack.Add(card.player2);
 				}
 			}
 			soa2=new ScreenObjArgs();
-			soa2.screenEvent=enScreenEvent.gameControlEvents;
+			soa2.screenEvent=screenObject.objectEvent.Message;
 			soa2.message="top_card_pool:MOVE_CARDS";
 			lEngineCore.gameControlEvents(soa2);
 			tableCards.Clear();
 			soa2=new ScreenObjArgs();
-			soa2.screenEvent=enScreenEvent.gameControlEvents;
+			soa2.screenEvent=screenObject.objectEvent.Message;
 			soa2.message="card_table:CLEAR";
 			lEngineCore.gameControlEvents(soa2);
 			NextTurn();
@@ -4785,7 +4785,7 @@ namespace DaldeLix
 				else
 				{
 					ScreenObjArgs soa=new ScreenObjArgs();
-					soa.screenEvent=enScreenEvent.gameControlEvents;
+					soa.screenEvent=screenObject.objectEvent.Message;
 					soa.message="bottom_card_pool:MOVE_CARDS";
 					lEngineCore.gameControlEvents(soa);
 					PopupWrongMove();
@@ -4802,7 +4802,7 @@ namespace DaldeLix
 			if(TipsOn)
 			{
 				ScreenObjArgs soa=new ScreenObjArgs();
-				soa.screenEvent=enScreenEvent.gameControlEvents;
+				soa.screenEvent=screenObject.objectEvent.Message;
 				soa.message="popup_message:SHOW_TEXT:"+MultiLang.Item("draw_game")+":4000";
 				lEngineCore.gameControlEvents(soa);
 			}
@@ -4815,7 +4815,7 @@ namespace DaldeLix
 		{
 			EnableMainMenu(true);
 			ScreenObjArgs soa=new ScreenObjArgs();
-			soa.screenEvent=enScreenEvent.gameControlEvents;
+			soa.screenEvent=screenObject.objectEvent.Message;
 			soa.message="system_message:SHOW_TEXT:"+
 				MultiLang.Item("money_account")+" "+
 				Money.ToString()+"$:"+
@@ -4849,7 +4849,7 @@ namespace DaldeLix
 						break;
 				}
 				ScreenObjArgs soa=new ScreenObjArgs();
-				soa.screenEvent=enScreenEvent.gameControlEvents;
+				soa.screenEvent=screenObject.objectEvent.Message;
 				soa.message="popup_message:SHOW_TEXT:"+sss+":3000";
 				lEngineCore.gameControlEvents(soa);
 			}
@@ -4862,7 +4862,7 @@ namespace DaldeLix
 				string sss;
 				sss = MultiLang.Item("wrong_add");
 				ScreenObjArgs soa=new ScreenObjArgs();
-				soa.screenEvent=enScreenEvent.gameControlEvents;
+				soa.screenEvent=screenObject.objectEvent.Message;
 				soa.message="popup_message:SHOW_TEXT:"+sss+":3000";
 				lEngineCore.gameControlEvents(soa);
 			}
@@ -4873,7 +4873,7 @@ namespace DaldeLix
 			if(TipsOn)
 			{
 				ScreenObjArgs soa=new ScreenObjArgs();
-				soa.screenEvent=enScreenEvent.gameControlEvents;
+				soa.screenEvent=screenObject.objectEvent.Message;
 				soa.message="popup_message:SHOW_TEXT:"+MultiLang.Item("my_turn1")+":1000";
 				lEngineCore.gameControlEvents(soa);
 			}
@@ -4884,7 +4884,7 @@ namespace DaldeLix
 			if(TipsOn)
 			{
 				ScreenObjArgs soa=new ScreenObjArgs();
-				soa.screenEvent=enScreenEvent.gameControlEvents;
+				soa.screenEvent=screenObject.objectEvent.Message;
 				soa.message="popup_message:SHOW_TEXT:"+MultiLang.Item("your_turn1")+":1000";
 				lEngineCore.gameControlEvents(soa);
 			}
@@ -4912,7 +4912,7 @@ namespace DaldeLix
 						break;
 				}
 				ScreenObjArgs soa=new ScreenObjArgs();
-				soa.screenEvent=enScreenEvent.gameControlEvents;
+				soa.screenEvent=screenObject.objectEvent.Message;
 				soa.message="popup_message:SHOW_TEXT:"+sss+":4000";
 				lEngineCore.gameControlEvents(soa);
 			}
@@ -4940,7 +4940,7 @@ namespace DaldeLix
 						break;
 				}
 				ScreenObjArgs soa=new ScreenObjArgs();
-				soa.screenEvent=enScreenEvent.gameControlEvents;
+				soa.screenEvent=screenObject.objectEvent.Message;
 				soa.message="popup_message:SHOW_TEXT:"+sss+":4000";
 				lEngineCore.gameControlEvents(soa);
 			}

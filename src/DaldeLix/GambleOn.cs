@@ -481,7 +481,7 @@ namespace DaldeLix
             if (upPushed)
             {
                 ScreenObjArgs arg = new ScreenObjArgs();
-                arg.screenEvent = (int)DaldeLix.AS_GAMECONTROL;
+                arg.screenEvent = (int)screenObject.objectEvent.Message;
                 arg.message = "switch_item:PLAY";
                 engineCore.gameControlEvents(arg);
                
@@ -490,7 +490,7 @@ namespace DaldeLix
             if (downPushed)
             {
                 ScreenObjArgs arg = new ScreenObjArgs();
-                arg.screenEvent = (int)DaldeLix.AS_GAMECONTROL;
+                arg.screenEvent = (int)screenObject.objectEvent.Message;
                 arg.message = "switch_item:PLAY";
                 engineCore.gameControlEvents(arg);
 
@@ -577,7 +577,7 @@ namespace DaldeLix
         {
             gameObjectInterface goi = this;
             ScreenObjArgs ev = new ScreenObjArgs();
-            ev.screenEvent = (int)DaldeLix.AS_GAMECONTROL;
+            ev.screenEvent = (int)screenObject.objectEvent.Message;
             // The message is built from this object's id with a "_cancel" suffix. Listeners match
             // on that full string.
             ev.message = "GAMECONTROL:BUTTON_PUSHED:" + id + "_cancel";
@@ -591,7 +591,7 @@ namespace DaldeLix
         {
             gameObjectInterface goi = this;
             ScreenObjArgs ev = new ScreenObjArgs();
-            ev.screenEvent = (int)DaldeLix.AS_GAMECONTROL;
+            ev.screenEvent = (int)screenObject.objectEvent.Message;
             // The message is built from the id with an "_ok" suffix. The chosen stake is read
             // through Stake, not carried in the message.
             ev.message = "GAMECONTROL:BUTTON_PUSHED:" + id + "_ok";
@@ -747,7 +747,7 @@ namespace DaldeLix
                     {
                         keyFocused = true;
                         ScreenObjArgs arg = new ScreenObjArgs();
-                        arg.screenEvent = (int)DaldeLix.AS_FOCUS_REQUEST;
+                        arg.screenEvent = (int)screenObject.objectEvent.ObjectKeySelected;
                         engineCore.processScreenObjectEvent(ref goi, arg);
                     }
                 }
@@ -764,7 +764,7 @@ namespace DaldeLix
 
             switch (ev.screenEvent)
             {
-                case (int)(DaldeLix.MOUSE_LEFTDOWN):
+                case (int)(screenObject.objectEvent.MouseDown):
                     {
                         // A press only arms a button and shows its pushed frame. The action waits
                         // for the release.
@@ -795,7 +795,7 @@ namespace DaldeLix
                         return;
                     }
 
-                case (int)(DaldeLix.MOUSE_LEFTUP):
+                case (int)(screenObject.objectEvent.MouseUp):
                     {
                         // A release with nothing armed, such as a press that started elsewhere, is
                         // ignored.
@@ -853,7 +853,7 @@ namespace DaldeLix
                         return;
                     }
                 
-                case (int)(DaldeLix.KEY_DOWN):
+                case (int)(screenObject.objectEvent.KeyDown):
                     {
                         if (keyFocused)
                         {
@@ -870,7 +870,7 @@ namespace DaldeLix
                                     OkSelected = true;
                                 }
                                 ScreenObjArgs arg = new ScreenObjArgs();
-                                arg.screenEvent = (int)DaldeLix.AS_GAMECONTROL;
+                                arg.screenEvent = (int)screenObject.objectEvent.Message;
                                 // A "menu_select:PLAY" game control event is sent on every focus
                                 // move.
                                 arg.message = "menu_select:PLAY";
@@ -926,7 +926,7 @@ namespace DaldeLix
         {
             gameObjectInterface goi = this;
             ScreenObjArgs arg = new ScreenObjArgs();
-            arg.screenEvent = (int)DaldeLix.AS_REDRAW_REQUEST;
+            arg.screenEvent = (int)screenObject.objectEvent.Redraw;
             // The redraw request always covers the whole dialog rectangle, whatever changed.
             arg.X = borderRect.X;
             arg.Y = borderRect.Y;

@@ -237,9 +237,9 @@ namespace DaldeLix {
 			base.handleEvent(ev);
 			switch (ev.screenEvent)
 			{
-				case GameEvents.MouseButtonDown : HideScore(); break; // clicking mouse on score object's area means close it
-				case GameEvents.KeyPushed : HideScore(); break;
-				case GameEvents.AddScreenObject :
+				case screenObject.objectEvent.MouseDown : HideScore(); break; // clicking mouse on score object's area means close it
+				case screenObject.objectEvent.KeyDown : HideScore(); break;
+				case screenObject.objectEvent.Message :
 					messageProcessor mp = new messageProcessor(ev.message);
 					if (mp.ok)
 					{
@@ -271,14 +271,14 @@ namespace DaldeLix {
 			ScreenObjArgs sc;
 			gameObjectInterface add = this;
 			sc = new ScreenObjArgs();
-			sc.screenEvent = GameEvents.RedrawRectangle;
+			sc.screenEvent = screenObject.objectEvent.Redraw;
 			sc.X = borderRect.X;
 			sc.Y = borderRect.Y;
 			sc.Width = borderRect.Width;
 			sc.Height = borderRect.Height;
 			engineCore.processScreenObjectEvent(ref add, sc);
 			sc = new ScreenObjArgs();
-			sc.screenEvent = GameEvents.SetMessageFocus;
+			sc.screenEvent = screenObject.objectEvent.ExclusiveFocus;
 			sc.message = "focus";
 			engineCore.processScreenObjectEvent(ref add, sc);
 		}
@@ -290,12 +290,12 @@ namespace DaldeLix {
 			ScreenObjArgs sc;
 			gameObjectInterface add = this;
 			sc = new ScreenObjArgs();
-			sc.screenEvent = GameEvents.SetMessageFocus;
+			sc.screenEvent = screenObject.objectEvent.ExclusiveFocus;
 			sc.message = "";
 			engineCore.processScreenObjectEvent(ref add, sc);
 			visible = false;
 			sc = new ScreenObjArgs();
-			sc.screenEvent = GameEvents.RedrawRectangle;
+			sc.screenEvent = screenObject.objectEvent.Redraw;
 			sc.X = borderRect.X;
 			sc.Y = borderRect.Y;
 			sc.Width = borderRect.Width;
@@ -303,7 +303,7 @@ namespace DaldeLix {
 			engineCore.processScreenObjectEvent(ref add, sc);
 			// send message that is done
 			sc = new ScreenObjArgs();
-			sc.screenEvent = GameEvents.AddScreenObject;
+			sc.screenEvent = screenObject.objectEvent.Message;
 			sc.message = "GAMECONTROL:BUTTON_PUSHED:" + id;
 			engineCore.processScreenObjectEvent(ref add, sc);
 		}
