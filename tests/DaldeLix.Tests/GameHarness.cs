@@ -1,0 +1,107 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using CybeNex;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace DaldeLix.Tests
+{
+    /// <summary>
+    /// Starts the game the way Program does (a MainForm on a fresh settings file) and drives it
+    /// through its EngineCore; fields that the program keeps private are read by reflection.
+    /// </summary>
+    class GameHarness : IDisposable
+    {
+        public static readonly string Folder = Path.GetDirectoryName(typeof(MainForm).Assembly.Location);
+        public static readonly string SettingsFile = Path.Combine(Folder, "daldelix.dat");
+        public MainForm Form;
+        public EngineCore Engine;
+        public DurakGameControl Control;
+
+        public GameHarness(bool freshSettings = true)
+        {
+            if (freshSettings) File.Delete(SettingsFile);
+            Form = new MainForm();
+            Engine = (EngineCore)Field(Form, "engineCore");
+            Control = (DurakGameControl)Field(Form, "controlGame");
+        }
+
+        public static object Field(object o, string name)
+        {
+            for (Type t = o.GetType(); t != null; t = t.BaseType)
+            {
+                FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+                if (f != null) return f.GetValue(o);
+            }
+            throw new MissingFieldException(name);
+        }
+
+        public T Get<T>(string name) { return (T)Field(Control, name); }
+
+        /// <summary>The screen object with this ID, from the engine's level lists.</summary>
+        public screenObject Find(string id)
+        {
+            foreach (FieldInfo f in typeof(EngineCore).GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
+            {
+                ArrayList list = f.GetValue(Engine) as ArrayList;
+                if (list == null) continue;
+                foreach (screenObject so in list)
+                    if (so.ID == id) return so;
+            }
+            return null;
+        }
+
+        public bool Shown(string id) { return Find(id).Visible; }
+
+        /// <summary>A message a screen object sends to the game, e.g. "GAMECONTROL:BUTTON_PUSHED:exit".</summary>
+        public void Report(string message)
+        {
+            ScreenObjArgs sc = new ScreenObjArgs();
+            sc.screenEvent = screenObject.objectEvent.Message;
+            sc.message = message;
+            Engine.processObjectEvent(sc);
+        }
+
+        public void Push(string button) { Report("GAMECONTROL:BUTTON_PUSHED:" + button); }
+
+        public void Click(int x, int y)
+        {
+            Engine.processMouseDownEvent(new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
+            Engine.processMouseUpEvent(new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
+        }
+
+        public void Key(Keys key) { Engine.processKeyDownEvent(new KeyEventArgs(key)); }
+
+        /// <summary>Runs the WinForms timers for a while.</summary>
+        public static void Pump(int ms)
+        {
+            DateTime end = DateTime.Now.AddMilliseconds(ms);
+            while (DateTime.Now < end)
+            {
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+        }
+
+        /// <summary>Pumps until the condition holds; false after the time-out.</summary>
+        public static bool PumpUntil(Func<bool> done, int ms = 20000)
+        {
+            DateTime end = DateTime.Now.AddMilliseconds(ms);
+            while (!done())
+            {
+                if (DateTime.Now > end) return false;
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+            return true;
+        }
+
+        // The form is left open: the engine's timers still draw on it.
+        public void Dispose() { }
+    }
+}
