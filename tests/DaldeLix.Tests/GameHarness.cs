@@ -75,6 +75,9 @@ namespace DaldeLix.Tests
             Engine.processMouseUpEvent(new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
         }
 
+        /// <summary>Presses the about box's OK, at (15,163) inside the box centred on the screen.</summary>
+        public void CloseAbout() { Click(10 + 15 + 5, 60 + 163 + 5); }
+
         public void Key(Keys key) { Engine.processKeyDownEvent(new KeyEventArgs(key)); }
 
         /// <summary>Runs the WinForms timers for a while.</summary>

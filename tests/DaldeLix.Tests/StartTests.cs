@@ -12,8 +12,7 @@ namespace DaldeLix.Tests
             {
                 Assert.True(game.Shown("about"));
                 Assert.False(game.Shown("new_game"));
-                // OK sits at (15,163) inside the about box, which is centred on the screen
-                game.Click(10 + 15 + 5, 60 + 163 + 5);
+                game.CloseAbout();
                 Assert.False(game.Shown("about"));
                 Assert.True(game.Shown("new_game"));
                 Assert.False(game.Find("continue_game").Enabled);
@@ -25,7 +24,7 @@ namespace DaldeLix.Tests
         {
             using (GameHarness game = new GameHarness())
             {
-                game.Report("GAMECONTROL:ABOUT_OK:about");
+                game.CloseAbout();
 
                 game.Push("new_game");
                 Assert.False(game.Shown("new_game"));
@@ -61,7 +60,7 @@ namespace DaldeLix.Tests
         {
             using (GameHarness game = new GameHarness())
             {
-                game.Report("GAMECONTROL:ABOUT_OK:about");
+                game.CloseAbout();
                 Assert.True(game.Find("new_game").KeyFocused);
                 // Continue is skipped while there is no saved game
                 game.Key(Keys.Down);

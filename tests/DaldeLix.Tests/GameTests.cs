@@ -1,0 +1,223 @@
+using System.Collections;
+using System.Reflection;
+using System.Windows.Forms;
+using Xunit;
+
+namespace DaldeLix.Tests
+{
+    public class GameTests
+    {
+        static string Side(object tableCard, string player)
+        {
+            return (string)tableCard.GetType().GetField(player).GetValue(tableCard);
+        }
+
+        static bool Beats(GameHarness game, string up, string down)
+        {
+            MethodInfo m = typeof(CybeNex.GameControl).Assembly.GetType("CybeNex.CardGameControl")
+                .GetMethod("compareCards", BindingFlags.Instance | BindingFlags.NonPublic);
+            return (bool)m.Invoke(game.Control, new object[] { up, down });
+        }
+
+        /// <summary>Turn delays shortened so a whole game runs in a test.</summary>
+        static void Quick(GameHarness game)
+        {
+            foreach (string t in new[] { "startGameTimer", "computerEndTurnTimer", "popupScoreTimer" })
+                game.Get<Timer>(t).Interval = 20;
+        }
+
+        static bool Busy(GameHarness game)
+        {
+            return game.Get<Timer>("startGameTimer").Enabled || game.Get<Timer>("computerEndTurnTimer").Enabled;
+        }
+
+        /// <summary>
+        /// One move of a simple human player, made as the screen objects report it: a card
+        /// double-clicked, or the Take or Pass button.
+        /// </summary>
+        static void HumanMove(GameHarness game)
+        {
+            ArrayList hand = game.Get<ArrayList>("Player1Pack");
+            ArrayList table = game.Get<ArrayList>("tableCards");
+            if (game.Get<bool>("takeAdditionalMode")) { game.Push("pass_turn"); return; }
+            if (game.Get<bool>("Player1Turn"))
+            {
+                if (table.Count == 0 && hand.Count > 0)
+                    game.Report("GAMECONTROL:DOUBLECLICK:" + hand[0]);
+                else if (table.Count > 0 && Side(table[table.Count - 1], "player2") != "")
+                    game.Push("pass_turn");
+                return;
+            }
+            foreach (object tc in table)
+            {
+                string attack = Side(tc, "player2");
+                if (Side(tc, "player1") != "" || attack == "") continue;
+                foreach (string card in hand)
+                    if (Beats(game, card, attack))
+                    {
+                        game.Report("GAMECONTROL:DOUBLECLICK:" + card);
+                        return;
+                    }
+                game.Push("take_cards");
+                return;
+            }
+        }
+
+        static void PlayToTheEnd(GameHarness game)
+        {
+            for (int step = 0; step < 2000 && game.Get<bool>("activeGame"); step++)
+            {
+                GameHarness.PumpUntil(() => !Busy(game), 5000);
+                if (game.Get<bool>("activeGame")) HumanMove(game);
+                GameHarness.Pump(5);
+            }
+        }
+
+        static int Played(GameHarness game)
+        {
+            int total = 0;
+            foreach (string p in new[] { "WonStupid", "WonNormal", "WonGenious", "LostStupid", "LostNormal", "LostGenious" })
+                total += (int)game.Control.GetType().GetProperty(p, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(game.Control, null);
+            return total;
+        }
+
+        [Fact]
+        public void SingleGamePlaysToAResultThatTheStatisticsCount()
+        {
+            GameHarness game = new GameHarness();
+            StartSingle(game);
+            Assert.Equal(6, game.Get<ArrayList>("Player1Pack").Count);
+            Assert.Equal(6, game.Get<ArrayList>("Player2Pack").Count);
+            Assert.True(game.Shown("trump"));
+
+            PlayToTheEnd(game);
+
+            Assert.False(game.Get<bool>("activeGame"));
+            ArrayList human = game.Get<ArrayList>("Player1Pack"), computer = game.Get<ArrayList>("Player2Pack");
+            Assert.True(human.Count == 0 || computer.Count == 0);
+            Assert.True(GameHarness.PumpUntil(() => game.Shown("score_window"), 3000));
+            int expected = human.Count == 0 && computer.Count == 0 ? 0 : 1;
+            Assert.Equal(expected, Played(game));
+            Assert.False(game.Find("continue_game").Enabled);
+        }
+
+        static void StartSingle(GameHarness game)
+        {
+            Quick(game);
+            game.CloseAbout();
+            game.Push("new_game");
+            game.Push("single_game");
+        }
+
+        [Fact]
+        public void AWrongDefenceIsRefusedWithItsPopupAndTheCardStaysInTheHand()
+        {
+            GameHarness game = new GameHarness();
+            StartSingle(game);
+            for (int step = 0; step < 500 && game.Get<bool>("activeGame"); step++)
+            {
+                GameHarness.PumpUntil(() => !Busy(game), 5000);
+                ArrayList table = game.Get<ArrayList>("tableCards");
+                if (!game.Get<bool>("Player1Turn") && table.Count > 0 && Side(table[table.Count - 1], "player1") == "")
+                {
+                    string attack = Side(table[table.Count - 1], "player2");
+                    foreach (string card in game.Get<ArrayList>("Player1Pack"))
+                        if (!Beats(game, card, attack))
+                        {
+                            game.Report("GAMECONTROL:DOUBLECLICK:" + card);
+                            Assert.True(game.Get<ArrayList>("Player1Pack").Contains(card));
+                            Assert.Equal("", Side(table[table.Count - 1], "player1"));
+                            Assert.True(game.Shown("popup_message"));
+                            return;
+                        }
+                }
+                HumanMove(game);
+                GameHarness.Pump(5);
+            }
+            Assert.Fail("no defence with a card that does not beat came up");
+        }
+
+        [Fact]
+        public void GamblingGameTakesTheStakeAndPaysAWin()
+        {
+            GameHarness game = new GameHarness();
+            Quick(game);
+            game.CloseAbout();
+            game.Push("new_game");
+            game.Push("gambling_game");
+            Assert.True(game.Shown("gamble_on"));
+            Assert.False(game.Shown("single_game"));
+            // up arrow: the stake goes from 10 to 20, within the 100 on the account
+            game.Key(Keys.Up);
+            GameHarness.Pump(400);
+            game.Click(20 + 20 + 5, 80 + 126 + 5);
+            GameHarness.PumpUntil(() => game.Get<bool>("activeGame"), 3000);
+            Assert.False(game.Shown("gamble_on"));
+            Assert.Equal(20, game.Get<int>("stake"));
+            Assert.Equal(80, game.Get<int>("money"));
+
+            PlayToTheEnd(game);
+
+            bool humanWon = game.Get<ArrayList>("Player1Pack").Count == 0 && game.Get<ArrayList>("Player2Pack").Count > 0;
+            Assert.Equal(humanWon ? 120 : 80, game.Get<int>("money"));
+            Assert.True(GameHarness.PumpUntil(() => game.Shown("system_message"), 3000));
+            Assert.True(game.Shown("new_game"));
+        }
+
+        [Fact]
+        public void DemoPlaysItselfAndTheMenuButtonStopsIt()
+        {
+            GameHarness game = new GameHarness();
+            game.CloseAbout();
+            game.Push("new_game");
+            game.Push("demo_game");
+            Timer demo = game.Get<Timer>("demoGameTimer");
+            Assert.True(game.Shown("demo_message"));
+            Assert.True(demo.Enabled);
+            // the script's steps, without their reading pauses
+            while (game.Get<int>("demoCycle") < 5) { demo.Interval = 10; GameHarness.Pump(30); }
+            game.Push("open_menu");
+            Assert.False(demo.Enabled);
+            Assert.True(game.Shown("single_game"));
+            Assert.False(game.Shown("open_menu"));
+
+            game.Push("demo_game");
+            Assert.Equal(0, game.Get<int>("demoCycle"));
+            for (int i = 0; i < 200 && !game.Shown("single_game"); i++) { demo.Interval = 10; GameHarness.Pump(30); }
+            Assert.True(game.Shown("single_game"));
+            Assert.False(demo.Enabled);
+        }
+
+        [Fact]
+        public void ExitSavesTheGameAndContinueResumesItAfterTheNextStart()
+        {
+            GameHarness game = new GameHarness();
+            StartSingle(game);
+            for (int step = 0; step < 3; step++)
+            {
+                GameHarness.PumpUntil(() => !Busy(game), 5000);
+                HumanMove(game);
+            }
+            GameHarness.PumpUntil(() => !Busy(game), 5000);
+            string hand = string.Join("", game.Get<ArrayList>("Player1Pack").ToArray());
+            string deck = string.Join("", game.Get<ArrayList>("StartPack").ToArray());
+            game.Push("open_menu");
+            Assert.True(game.Shown("new_game"));
+            Assert.True(game.Find("continue_game").Enabled);
+            game.Push("exit");
+
+            GameHarness next = new GameHarness(freshSettings: false);
+            Assert.True(next.Find("continue_game").Enabled);
+            Assert.Equal(hand, string.Join("", next.Get<ArrayList>("Player1Pack").ToArray()));
+            Assert.Equal(deck, string.Join("", next.Get<ArrayList>("StartPack").ToArray()));
+            Assert.Equal(game.Get<string>("trump"), next.Get<string>("trump"));
+            next.CloseAbout();
+            next.Push("continue_game");
+            Assert.True(next.Shown("bottom_card_pool"));
+            Assert.False(next.Shown("new_game"));
+            Quick(next);
+            PlayToTheEnd(next);
+            Assert.False(next.Get<bool>("activeGame"));
+        }
+    }
+}
