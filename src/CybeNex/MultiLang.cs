@@ -98,7 +98,7 @@ namespace CybeNex
                 Array.Sort(Items, 0, itemsCount, myComparer);
                 currentLanguage = -1;
                 //  сохраним список от существующих файлов перевода
-                string[] dirs = System.IO.Directory.GetFiles(LangDirectory, "*.lng");
+                string[] dirs = System.IO.Directory.GetFiles(LangDirectory.Replace('\\', Path.DirectorySeparatorChar), "*.lng");
                 if (dirs != null)
                 {
                     if (dirs.Length > 0)

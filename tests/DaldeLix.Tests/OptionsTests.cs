@@ -1,0 +1,106 @@
+using System.Collections;
+using CybeNex;
+using Xunit;
+
+namespace DaldeLix.Tests
+{
+    public class OptionsTests
+    {
+        // the options panel stands at (10,40); its controls' offsets are in resources.xml
+        const int PanelX = 10, PanelY = 40;
+
+        static GameHarness OpenOptions(bool freshSettings = true)
+        {
+            GameHarness game = new GameHarness(freshSettings);
+            game.CloseAbout();
+            game.Push("options");
+            return game;
+        }
+
+        static void ClickListRight(GameHarness game, int listY)
+        {
+            // the right arrow is the last 24 pixels of the 200 wide list
+            game.Click(PanelX + 10 + 200 - 12, PanelY + listY + 12);
+        }
+
+        static string Setting(string name)
+        {
+            string value;
+            new properties(GameHarness.SettingsFile).getValue(name, out value);
+            return value;
+        }
+
+        static object Player(GameHarness game) { return GameHarness.Field(game.Find("back_sound"), "mp3play"); }
+
+        static bool Playing(GameHarness game) { return ((bool)Player(game).GetType().GetProperty("IsPlaying").GetValue(Player(game), null)); }
+
+        [Fact]
+        public void TheSoundBoxStartsAndStopsTheBackgroundLoopAndIsRemembered()
+        {
+            GameHarness game = OpenOptions();
+            Assert.True(Playing(game));
+            // the 2 s placeholder track plays through and starts again
+            Assert.True(GameHarness.PumpUntil(() => (int)Player(game).GetType().GetProperty("ProcentPosition").GetValue(Player(game), null) > 50, 5000));
+            Assert.True(GameHarness.PumpUntil(() => (int)Player(game).GetType().GetProperty("ProcentPosition").GetValue(Player(game), null) < 20, 5000));
+            Assert.True(Playing(game));
+
+            game.Click(PanelX + 10 + 5, PanelY + 140 + 5);
+            Assert.Equal("false", Setting("sound_on").ToLower());
+            Assert.False(Playing(game));
+
+            GameHarness next = new GameHarness(freshSettings: false);
+            Assert.False(Playing(next));
+            Assert.False((bool)GameHarness.Field(next.Find("sound_on"), "oChecked"));
+        }
+
+        [Fact]
+        public void TheTipsBoxSilencesTheGamePopupsAndIsRemembered()
+        {
+            GameHarness game = OpenOptions();
+            game.Click(PanelX + 10 + 5, PanelY + 170 + 5);
+            Assert.Equal("false", Setting("tips_on").ToLower());
+            game.Push("options_back");
+            game.Push("new_game");
+            game.Push("single_game");
+            Assert.False(game.Shown("popup_message"));
+
+            GameHarness next = new GameHarness(freshSettings: false);
+            Assert.False((bool)GameHarness.Field(next.Find("tips_on"), "oChecked"));
+        }
+
+        [Fact]
+        public void TheComputerLevelIsRememberedAndUsedByTheNextGame()
+        {
+            GameHarness game = OpenOptions();
+            ClickListRight(game, 52);
+            GameHarness.Pump(300);
+            Assert.Equal(1, game.Get<int>("aiLevel"));
+
+            GameHarness next = new GameHarness(freshSettings: false);
+            next.CloseAbout();
+            next.Push("new_game");
+            next.Push("single_game");
+            Assert.Equal(1, next.Get<int>("currentGameAILevel"));
+        }
+
+        [Fact]
+        public void ASecondLanguageFromTheLangFolderSwitchesTheTextsAndIsRemembered()
+        {
+            GameHarness game = OpenOptions();
+            ArrayList languages = (ArrayList)GameHarness.Field(game.Find("language"), "list");
+            Assert.Equal(new object[] { "English", "Russian" }, languages.ToArray());
+
+            ClickListRight(game, 104);
+            GameHarness.Pump(300);
+            Assert.Equal("Russian", MultiLang.GetLanguage());
+            Assert.Equal("Назад", MultiLang.Item("back"));
+            Assert.Equal("Russian", Setting("language"));
+            game.Push("options_back");
+            Assert.True(game.Shown("system_message"));
+
+            new GameHarness(freshSettings: false);
+            Assert.Equal("Russian", MultiLang.GetLanguage());
+            MultiLang.SetLanguage("English");
+        }
+    }
+}
