@@ -78,8 +78,7 @@ namespace DaldeLix.Tests
             File.Delete(log);
             Environment.CurrentDirectory = GameHarness.Folder;
             game.Click(BoxX + 25 + 5, BoxY + 61 + 5);
-            Assert.True(GameHarness.PumpUntil(() => File.Exists(log), 15000));
-            Assert.Contains("http://www.gamesite.example", File.ReadAllText(log));
+            Assert.True(GameHarness.PumpUntil(() => File.Exists(log) && File.ReadAllText(log).Contains("http://www.gamesite.example"), 15000));
         }
     }
 }

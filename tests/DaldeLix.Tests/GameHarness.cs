@@ -15,7 +15,7 @@ namespace DaldeLix.Tests
     /// Starts the game the way Program does (a MainForm on a fresh settings file) and drives it
     /// through its EngineCore; fields that the program keeps private are read by reflection.
     /// </summary>
-    class GameHarness : IDisposable
+    class GameHarness
     {
         public static readonly string Folder = Path.GetDirectoryName(typeof(MainForm).Assembly.Location);
         public static readonly string SettingsFile = Path.Combine(Folder, "daldelix.dat");
@@ -23,8 +23,15 @@ namespace DaldeLix.Tests
         public EngineCore Engine;
         public DurakGameControl Control;
 
+        static GameHarness last;
+
         public GameHarness(bool freshSettings = true)
         {
+            // the game before keeps its forms, but its turns stop: each writes the settings file
+            if (last != null)
+                foreach (string timer in new[] { "startGameTimer", "computerEndTurnTimer", "popupScoreTimer", "demoGameTimer" })
+                    last.Get<System.Windows.Forms.Timer>(timer).Enabled = false;
+            last = this;
             if (freshSettings) File.Delete(SettingsFile);
             Form = new MainForm();
             Engine = (EngineCore)Field(Form, "engineCore");
@@ -103,8 +110,5 @@ namespace DaldeLix.Tests
             }
             return true;
         }
-
-        // The form is left open: the engine's timers still draw on it.
-        public void Dispose() { }
     }
 }

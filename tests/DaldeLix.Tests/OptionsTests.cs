@@ -73,8 +73,7 @@ namespace DaldeLix.Tests
         {
             GameHarness game = OpenOptions();
             ClickListRight(game, 52);
-            GameHarness.Pump(300);
-            Assert.Equal(1, game.Get<int>("aiLevel"));
+            Assert.True(GameHarness.PumpUntil(() => game.Get<int>("aiLevel") == 1, 3000));
 
             GameHarness next = new GameHarness(freshSettings: false);
             next.CloseAbout();
@@ -91,8 +90,7 @@ namespace DaldeLix.Tests
             Assert.Equal(new object[] { "English", "Russian" }, languages.ToArray());
 
             ClickListRight(game, 104);
-            GameHarness.Pump(300);
-            Assert.Equal("Russian", MultiLang.GetLanguage());
+            Assert.True(GameHarness.PumpUntil(() => MultiLang.GetLanguage() == "Russian", 3000));
             Assert.Equal("Назад", MultiLang.Item("back"));
             Assert.Equal("Russian", Setting("language"));
             game.Push("options_back");

@@ -8,68 +8,62 @@ namespace DaldeLix.Tests
         [Fact]
         public void UnregisteredStartShowsTheAboutBoxAndItsOkLeadsToTheMainMenu()
         {
-            using (GameHarness game = new GameHarness())
-            {
-                Assert.True(game.Shown("about"));
-                Assert.False(game.Shown("new_game"));
-                game.CloseAbout();
-                Assert.False(game.Shown("about"));
-                Assert.True(game.Shown("new_game"));
-                Assert.False(game.Find("continue_game").Enabled);
-            }
+            GameHarness game = new GameHarness();
+            Assert.True(game.Shown("about"));
+            Assert.False(game.Shown("new_game"));
+            game.CloseAbout();
+            Assert.False(game.Shown("about"));
+            Assert.True(game.Shown("new_game"));
+            Assert.False(game.Find("continue_game").Enabled);
         }
 
         [Fact]
         public void EachMenuEntryShowsItsScreenAndBackReturns()
         {
-            using (GameHarness game = new GameHarness())
-            {
-                game.CloseAbout();
+            GameHarness game = new GameHarness();
+            game.CloseAbout();
 
-                game.Push("new_game");
-                Assert.False(game.Shown("new_game"));
-                Assert.True(game.Shown("single_game") && game.Shown("demo_game"));
-                Assert.False(game.Find("network_game").Enabled);
-                Assert.False(game.Find("bluetooth_game").Enabled);
-                game.Push("new_game_back");
-                Assert.False(game.Shown("single_game"));
-                Assert.True(game.Shown("new_game"));
+            game.Push("new_game");
+            Assert.False(game.Shown("new_game"));
+            Assert.True(game.Shown("single_game") && game.Shown("demo_game"));
+            Assert.False(game.Find("network_game").Enabled);
+            Assert.False(game.Find("bluetooth_game").Enabled);
+            game.Push("new_game_back");
+            Assert.False(game.Shown("single_game"));
+            Assert.True(game.Shown("new_game"));
 
-                game.Push("options");
-                Assert.True(game.Shown("ai") && game.Shown("sound_on") && game.Shown("language"));
-                Assert.False(game.Shown("new_game"));
-                game.Push("options_back");
-                Assert.False(game.Shown("ai"));
-                Assert.True(game.Shown("new_game"));
+            game.Push("options");
+            Assert.True(game.Shown("ai") && game.Shown("sound_on") && game.Shown("language"));
+            Assert.False(game.Shown("new_game"));
+            game.Push("options_back");
+            Assert.False(game.Shown("ai"));
+            Assert.True(game.Shown("new_game"));
 
-                game.Push("score");
-                Assert.True(game.Shown("score_window"));
-                Assert.False(game.Shown("new_game"));
-                game.Key(Keys.Space);
-                Assert.False(game.Shown("score_window"));
-                Assert.True(game.Shown("new_game"));
+            game.Push("score");
+            Assert.True(game.Shown("score_window"));
+            Assert.False(game.Shown("new_game"));
+            game.Key(Keys.Space);
+            Assert.False(game.Shown("score_window"));
+            Assert.True(game.Shown("new_game"));
 
-                game.Push("help");
-                Assert.True(game.Shown("about"));
-                Assert.False(game.Shown("new_game"));
-            }
+            game.Push("help");
+            Assert.True(game.Shown("about"));
+            Assert.False(game.Shown("new_game"));
         }
 
         [Fact]
         public void ArrowKeysMoveTheMenuHighlightAndSpacePresses()
         {
-            using (GameHarness game = new GameHarness())
-            {
-                game.CloseAbout();
-                Assert.True(game.Find("new_game").KeyFocused);
-                // Continue is skipped while there is no saved game
-                game.Key(Keys.Down);
-                Assert.True(game.Find("options").KeyFocused);
-                Assert.False(game.Find("new_game").KeyFocused);
-                game.Key(Keys.Space);
-                GameHarness.PumpUntil(() => game.Shown("ai"), 3000);
-                Assert.True(game.Shown("ai"));
-            }
+            GameHarness game = new GameHarness();
+            game.CloseAbout();
+            Assert.True(game.Find("new_game").KeyFocused);
+            // Continue is skipped while there is no saved game
+            game.Key(Keys.Down);
+            Assert.True(game.Find("options").KeyFocused);
+            Assert.False(game.Find("new_game").KeyFocused);
+            game.Key(Keys.Space);
+            GameHarness.PumpUntil(() => game.Shown("ai"), 3000);
+            Assert.True(game.Shown("ai"));
         }
     }
 }
