@@ -73,6 +73,19 @@ namespace DaldeLix.Tests
             }
         }
 
+        /// <summary>Plays on as HumanMove does until the state comes up.</summary>
+        static void PlayUntil(GameHarness game, System.Func<bool> state)
+        {
+            for (int step = 0; step < 2000 && game.Get<bool>("activeGame"); step++)
+            {
+                GameHarness.PumpUntil(() => !Busy(game), 5000);
+                if (state()) return;
+                HumanMove(game);
+                GameHarness.Pump(5);
+            }
+            Assert.Fail("the state did not come up");
+        }
+
         static int Played(GameHarness game)
         {
             int total = 0;
@@ -81,11 +94,16 @@ namespace DaldeLix.Tests
             return total;
         }
 
-        [Fact]
-        public void SingleGamePlaysToAResultThatTheStatisticsCount()
+        [Theory]
+        [InlineData(0)]
+        [InlineData(1)]
+        [InlineData(2)]
+        public void SingleGamePlaysToAResultThatTheStatisticsCount(int aiLevel)
         {
             GameHarness game = new GameHarness();
+            typeof(DurakGameControl).GetProperty("AILevel", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(game.Control, aiLevel, null);
             StartSingle(game);
+            Assert.Equal(aiLevel, game.Get<int>("currentGameAILevel"));
             Assert.Equal(6, game.Get<ArrayList>("Player1Pack").Count);
             Assert.Equal(6, game.Get<ArrayList>("Player2Pack").Count);
             Assert.True(game.Shown("trump"));
@@ -218,6 +236,45 @@ namespace DaldeLix.Tests
             Quick(next);
             PlayToTheEnd(next);
             Assert.False(next.Get<bool>("activeGame"));
+        }
+
+        [Fact]
+        public void TheHumanPlaysACardWithTheKeyboardAndByDraggingItOntoTheTable()
+        {
+            GameHarness game = new GameHarness();
+            StartSingle(game);
+            ArrayList hand = game.Get<ArrayList>("Player1Pack"), table = game.Get<ArrayList>("tableCards");
+
+            PlayUntil(game, () => game.Get<bool>("Player1Turn") && table.Count == 0 && hand.Count > 1);
+            ArrayList before = (ArrayList)hand.Clone();
+            // keys reach the hand once the turn's popup has gone
+            Assert.True(GameHarness.PumpUntil(() => !game.Shown("popup_message"), 3000));
+            game.Key(Keys.Right);
+            game.Key(Keys.Space);
+            Assert.True(GameHarness.PumpUntil(() => table.Count > 0, 3000));
+            string played = Side(table[0], "player1");
+            Assert.True(before.Contains(played));
+            Assert.False(hand.Contains(played));
+
+            string defence = null;
+            PlayUntil(game, () =>
+            {
+                if (game.Get<bool>("Player1Turn") || table.Count == 0 || Side(table[table.Count - 1], "player1") != "") return false;
+                foreach (string card in hand)
+                    if (Beats(game, card, Side(table[table.Count - 1], "player2"))) defence = card;
+                return defence != null;
+            });
+            Assert.True(GameHarness.PumpUntil(() => !game.Shown("popup_message"), 3000));
+            System.Drawing.Rectangle from = game.Find(defence).getBounds(), to = game.Find("card_table").getBounds();
+            int x = from.X + from.Width / 2, y = from.Y + from.Height / 2;
+            int tx = to.X + to.Width / 2, ty = to.Y + to.Height / 2;
+            game.Engine.processMouseDownEvent(new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
+            game.Engine.processMouseMoveEvent(new MouseEventArgs(MouseButtons.Left, 0, tx, ty, 0));
+            game.Engine.processMouseUpEvent(new MouseEventArgs(MouseButtons.Left, 1, tx, ty, 0));
+            Assert.False(hand.Contains(defence));
+            bool onTable = false;
+            foreach (object tc in table) onTable |= Side(tc, "player1") == defence;
+            Assert.True(onTable);
         }
     }
 }
