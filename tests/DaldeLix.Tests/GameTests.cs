@@ -116,6 +116,11 @@ namespace DaldeLix.Tests
             Assert.True(GameHarness.PumpUntil(() => game.Shown("score_window"), 3000));
             int expected = human.Count == 0 && computer.Count == 0 ? 0 : 1;
             Assert.Equal(expected, Played(game));
+            // the score window counts the game under the computer's level
+            string level = new[] { "Stupid", "Normal", "Genious" }[aiLevel];
+            object score = game.Find("score_window");
+            Assert.Equal(expected.ToString(), GameHarness.Field(score, "playedGames"));
+            Assert.Equal(expected, int.Parse((string)GameHarness.Field(score, "wonAgainst" + level)) + int.Parse((string)GameHarness.Field(score, "lostAgainst" + level)));
             Assert.False(game.Find("continue_game").Enabled);
         }
 
