@@ -23,15 +23,19 @@ namespace DaldeLix.Tests
         public EngineCore Engine;
         public DurakGameControl Control;
 
-        static GameHarness last;
+        static readonly System.Collections.Generic.List<GameHarness> started = new System.Collections.Generic.List<GameHarness>();
 
         public GameHarness(bool freshSettings = true)
         {
-            // the game before keeps its forms, but its turns stop: each writes the settings file
-            if (last != null)
+            // The games before stay alive, so that libgdiplus does not free their images on the
+            // finalizer thread while this one draws, but their turns stop: each writes the
+            // settings file. Garbage is finalized here, while nothing else draws.
+            foreach (GameHarness game in started)
                 foreach (string timer in new[] { "startGameTimer", "computerEndTurnTimer", "popupScoreTimer", "demoGameTimer" })
-                    last.Get<System.Windows.Forms.Timer>(timer).Enabled = false;
-            last = this;
+                    game.Get<System.Windows.Forms.Timer>(timer).Enabled = false;
+            started.Add(this);
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
             if (freshSettings) File.Delete(SettingsFile);
             Form = new MainForm();
             Engine = (EngineCore)Field(Form, "engineCore");

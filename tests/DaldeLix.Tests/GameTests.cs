@@ -73,6 +73,12 @@ namespace DaldeLix.Tests
             }
         }
 
+        static string Missing(ArrayList before, ArrayList now)
+        {
+            foreach (string card in before) if (!now.Contains(card)) return card;
+            return null;
+        }
+
         /// <summary>Plays on as HumanMove does until the state comes up.</summary>
         static void PlayUntil(GameHarness game, System.Func<bool> state)
         {
@@ -253,13 +259,16 @@ namespace DaldeLix.Tests
             PlayUntil(game, () => game.Get<bool>("Player1Turn") && table.Count == 0 && hand.Count > 1);
             ArrayList before = (ArrayList)hand.Clone();
             // keys reach the hand once the turn's popup has gone
-            Assert.True(GameHarness.PumpUntil(() => !game.Shown("popup_message"), 3000));
+            Assert.True(GameHarness.PumpUntil(() => !game.Shown("popup_message"), 3000), "turn popup");
             game.Key(Keys.Right);
             game.Key(Keys.Space);
-            Assert.True(GameHarness.PumpUntil(() => table.Count > 0, 3000));
-            string played = Side(table[0], "player1");
-            Assert.True(before.Contains(played));
-            Assert.False(hand.Contains(played));
+            // the card that left the hand lies on the table, or the computer has already taken it
+            // (and the hand may have been refilled)
+            string played = null;
+            Assert.True(GameHarness.PumpUntil(() => (played = Missing(before, hand)) != null, 3000), "played by keys");
+            bool onTable = false;
+            foreach (object tc in table) onTable |= Side(tc, "player1") == played;
+            Assert.True(onTable || game.Get<ArrayList>("Player2Pack").Contains(played), "played " + played);
 
             string defence = null;
             PlayUntil(game, () =>
@@ -269,17 +278,19 @@ namespace DaldeLix.Tests
                     if (Beats(game, card, Side(table[table.Count - 1], "player2"))) defence = card;
                 return defence != null;
             });
-            Assert.True(GameHarness.PumpUntil(() => !game.Shown("popup_message"), 3000));
+            Assert.True(GameHarness.PumpUntil(() => !game.Shown("popup_message"), 3000), "popup before the drag");
+            // the card has come to rest in the hand; its left edge is not covered by its neighbour
+            Assert.True(GameHarness.PumpUntil(() => !((Timer)GameHarness.Field(game.Find(defence), "moveTimer")).Enabled, 3000), "card at rest");
             System.Drawing.Rectangle from = game.Find(defence).getBounds(), to = game.Find("card_table").getBounds();
-            int x = from.X + from.Width / 2, y = from.Y + from.Height / 2;
+            int x = from.X + 2, y = from.Y + from.Height / 2;
             int tx = to.X + to.Width / 2, ty = to.Y + to.Height / 2;
             game.Engine.processMouseDownEvent(new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
             game.Engine.processMouseMoveEvent(new MouseEventArgs(MouseButtons.Left, 0, tx, ty, 0));
             game.Engine.processMouseUpEvent(new MouseEventArgs(MouseButtons.Left, 1, tx, ty, 0));
-            Assert.False(hand.Contains(defence));
-            bool onTable = false;
+            Assert.False(hand.Contains(defence), "dragged " + defence + " from " + from);
+            onTable = false;
             foreach (object tc in table) onTable |= Side(tc, "player1") == defence;
-            Assert.True(onTable);
+            Assert.True(onTable, defence + " on the table");
         }
     }
 }
