@@ -48,29 +48,28 @@ namespace DaldeLix.Tests
                     game.Push("pass_turn");
                 return;
             }
-            foreach (object tc in table)
-            {
-                string attack = Side(tc, "player2");
-                if (Side(tc, "player1") != "" || attack == "") continue;
-                foreach (string card in hand)
-                    if (Beats(game, card, attack))
-                    {
-                        game.Report("GAMECONTROL:DOUBLECLICK:" + card);
-                        return;
-                    }
-                game.Push("take_cards");
-                return;
-            }
+            string attack = OpenAttack(game);
+            if (attack == null) return;
+            foreach (string card in hand)
+                if (Beats(game, card, attack))
+                {
+                    game.Report("GAMECONTROL:DOUBLECLICK:" + card);
+                    return;
+                }
+            game.Push("take_cards");
         }
 
         static void PlayToTheEnd(GameHarness game)
         {
-            for (int step = 0; step < 2000 && game.Get<bool>("activeGame"); step++)
-            {
-                GameHarness.PumpUntil(() => !Busy(game), 5000);
-                if (game.Get<bool>("activeGame")) HumanMove(game);
-                GameHarness.Pump(5);
-            }
+            PlayUntil(game, () => !game.Get<bool>("activeGame"));
+        }
+
+        /// <summary>The computer's attacking card that the human has yet to answer, or null.</summary>
+        static string OpenAttack(GameHarness game)
+        {
+            ArrayList table = game.Get<ArrayList>("tableCards");
+            if (game.Get<bool>("Player1Turn") || table.Count == 0 || Side(table[table.Count - 1], "player1") != "") return null;
+            return Side(table[table.Count - 1], "player2");
         }
 
         static string Missing(ArrayList before, ArrayList now)
@@ -82,10 +81,11 @@ namespace DaldeLix.Tests
         /// <summary>Plays on as HumanMove does until the state comes up.</summary>
         static void PlayUntil(GameHarness game, System.Func<bool> state)
         {
-            for (int step = 0; step < 2000 && game.Get<bool>("activeGame"); step++)
+            for (int step = 0; step < 2000; step++)
             {
                 GameHarness.PumpUntil(() => !Busy(game), 5000);
                 if (state()) return;
+                if (!game.Get<bool>("activeGame")) break;
                 HumanMove(game);
                 GameHarness.Pump(5);
             }
@@ -143,27 +143,18 @@ namespace DaldeLix.Tests
         {
             GameHarness game = new GameHarness();
             StartSingle(game);
-            for (int step = 0; step < 500 && game.Get<bool>("activeGame"); step++)
+            ArrayList hand = game.Get<ArrayList>("Player1Pack"), table = game.Get<ArrayList>("tableCards");
+            string wrong = null;
+            PlayUntil(game, () =>
             {
-                GameHarness.PumpUntil(() => !Busy(game), 5000);
-                ArrayList table = game.Get<ArrayList>("tableCards");
-                if (!game.Get<bool>("Player1Turn") && table.Count > 0 && Side(table[table.Count - 1], "player1") == "")
-                {
-                    string attack = Side(table[table.Count - 1], "player2");
-                    foreach (string card in game.Get<ArrayList>("Player1Pack"))
-                        if (!Beats(game, card, attack))
-                        {
-                            game.Report("GAMECONTROL:DOUBLECLICK:" + card);
-                            Assert.True(game.Get<ArrayList>("Player1Pack").Contains(card));
-                            Assert.Equal("", Side(table[table.Count - 1], "player1"));
-                            Assert.True(game.Shown("popup_message"));
-                            return;
-                        }
-                }
-                HumanMove(game);
-                GameHarness.Pump(5);
-            }
-            Assert.Fail("no defence with a card that does not beat came up");
+                foreach (string card in hand)
+                    if (OpenAttack(game) != null && !Beats(game, card, OpenAttack(game))) wrong = card;
+                return wrong != null;
+            });
+            game.Report("GAMECONTROL:DOUBLECLICK:" + wrong);
+            Assert.True(hand.Contains(wrong));
+            Assert.Equal("", Side(table[table.Count - 1], "player1"));
+            Assert.True(game.Shown("popup_message"));
         }
 
         [Fact]
@@ -273,9 +264,8 @@ namespace DaldeLix.Tests
             string defence = null;
             PlayUntil(game, () =>
             {
-                if (game.Get<bool>("Player1Turn") || table.Count == 0 || Side(table[table.Count - 1], "player1") != "") return false;
                 foreach (string card in hand)
-                    if (Beats(game, card, Side(table[table.Count - 1], "player2"))) defence = card;
+                    if (OpenAttack(game) != null && Beats(game, card, OpenAttack(game))) defence = card;
                 return defence != null;
             });
             Assert.True(GameHarness.PumpUntil(() => !game.Shown("popup_message"), 3000), "popup before the drag");
