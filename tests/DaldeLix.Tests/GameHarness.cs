@@ -54,6 +54,12 @@ namespace DaldeLix.Tests
 
         public T Get<T>(string name) { return (T)Field(Control, name); }
 
+        /// <summary>A statistic as the game reads it from the settings, e.g. "WonNormal".</summary>
+        public int Stat(string property)
+        {
+            return (int)typeof(DurakGameControl).GetProperty(property, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Control, null);
+        }
+
         /// <summary>The screen object with this ID, from the engine's level lists.</summary>
         public screenObject Find(string id)
         {

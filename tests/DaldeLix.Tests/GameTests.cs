@@ -96,7 +96,7 @@ namespace DaldeLix.Tests
         {
             int total = 0;
             foreach (string p in new[] { "WonStupid", "WonNormal", "WonGenious", "LostStupid", "LostNormal", "LostGenious" })
-                total += (int)game.Control.GetType().GetProperty(p, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(game.Control, null);
+                total += game.Stat(p);
             return total;
         }
 

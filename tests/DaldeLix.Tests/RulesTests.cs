@@ -26,8 +26,6 @@ namespace DaldeLix.Tests
 
         void SetTrump(string card) { game.Control.GetType().BaseType.GetField("trump", Private).SetValue(game.Control, card); }
 
-        int Stat(string property) { return (int)typeof(DurakGameControl).GetProperty(property, Private).GetValue(game.Control, null); }
-
         ArrayList Pack(string field, params string[] cards)
         {
             ArrayList pack = game.Get<ArrayList>(field);
@@ -107,15 +105,15 @@ namespace DaldeLix.Tests
             Pack("Player2Pack", "c6", "c7");
             Call("MakeTurn");
             Assert.False(game.Get<bool>("activeGame"));
-            Assert.Equal(1, Stat("WonNormal"));
-            Assert.Equal(0, Stat("LostNormal"));
+            Assert.Equal(1, game.Stat("WonNormal"));
+            Assert.Equal(0, game.Stat("LostNormal"));
 
             Call("setAcctiveGame", true);
             Pack("Player2Pack");
             Call("GameOver", false);
             Assert.False(game.Get<bool>("activeGame"));
-            Assert.Equal(1, Stat("WonNormal"));
-            Assert.Equal(0, Stat("LostNormal"));
+            Assert.Equal(1, game.Stat("WonNormal"));
+            Assert.Equal(0, game.Stat("LostNormal"));
             Assert.True(game.Shown("popup_message"));
             game.Get<Timer>("popupScoreTimer").Enabled = false;
         }
