@@ -54,6 +54,17 @@ namespace DaldeLix.Tests
 
         public T Get<T>(string name) { return (T)Field(Control, name); }
 
+        /// <summary>Calls one of the game control's own methods, private ones too.</summary>
+        public object Call(string method, params object[] args)
+        {
+            for (Type t = Control.GetType(); t != null; t = t.BaseType)
+            {
+                MethodInfo m = t.GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic);
+                if (m != null) return m.Invoke(Control, args);
+            }
+            throw new MissingMethodException(method);
+        }
+
         /// <summary>A statistic as the game reads it from the settings, e.g. "WonNormal".</summary>
         public int Stat(string property)
         {

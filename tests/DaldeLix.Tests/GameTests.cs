@@ -14,9 +14,7 @@ namespace DaldeLix.Tests
 
         static bool Beats(GameHarness game, string up, string down)
         {
-            MethodInfo m = typeof(CybeNex.GameControl).Assembly.GetType("CybeNex.CardGameControl")
-                .GetMethod("compareCards", BindingFlags.Instance | BindingFlags.NonPublic);
-            return (bool)m.Invoke(game.Control, new object[] { up, down });
+            return (bool)game.Call("compareCards", up, down);
         }
 
         /// <summary>Turn delays shortened so a whole game runs in a test.</summary>

@@ -12,15 +12,7 @@ namespace DaldeLix.Tests
         const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
         readonly GameHarness game = new GameHarness();
 
-        object Call(string method, params object[] args)
-        {
-            for (Type t = game.Control.GetType(); t != null; t = t.BaseType)
-            {
-                MethodInfo m = t.GetMethod(method, Private);
-                if (m != null) return m.Invoke(game.Control, args);
-            }
-            throw new MissingMethodException(method);
-        }
+        object Call(string method, params object[] args) { return game.Call(method, args); }
 
         void Set(string field, object value) { typeof(DurakGameControl).GetField(field, Private).SetValue(game.Control, value); }
 
