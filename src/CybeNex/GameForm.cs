@@ -20,6 +20,11 @@ namespace CybeNex
 
         Timer renderTimer;
         bool fastRenderMode;
+        /// <summary>
+        /// Set by the first exit request. Under Mono, Application.Exit raises the closing events
+        /// again, and a closing handler that asks to exit must not start it over.
+        /// </summary>
+        protected bool exiting;
 
         /// <summary>
         /// Handlers are attached only after the fields they use are set. An event raised during
@@ -89,7 +94,11 @@ namespace CybeNex
                     }
                     break;
                 case screenObject.objectEvent.ExitRequest:
-                    Application.Exit();
+                    if (!exiting)
+                    {
+                        exiting = true;
+                        Application.Exit();
+                    }
                     break;
                 case screenObject.objectEvent.StopDrawing:
                     allowDrawing = false;

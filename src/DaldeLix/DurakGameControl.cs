@@ -1545,6 +1545,10 @@ namespace DaldeLix
 					EnableGameObjects(true);
 					EnableCardObjects(true);
 					StartDrawing();
+					// A restored game has no turn timer running: the computer's pending move is
+					// made as the timer would have made it.
+					if(!Player1Turn && !AttackWaits() && !computerEndTurnTimer.Enabled)
+						startGameTimer.Enabled=true;
 					break;
                 case "open_menu":
                 	StopDrawing();
@@ -3666,8 +3670,8 @@ namespace DaldeLix
 		
 		/// <summary>
 		/// The computer is attacking. With no human card pending it adds an attack card. A pending
-		/// human card is a defence, checked and placed before the computer may attack again through
-		/// the recursive call.
+		/// human card is a defence, taken only while an attack card waits to be beaten, checked and
+		/// placed before the computer may attack again through the recursive call.
 		/// </summary>
 		private void ComputerTurn()
 		{
@@ -3710,7 +3714,7 @@ namespace DaldeLix
 			}
 			else
 			{
-				if(CheckRules(cardPlacedByHuman))
+				if(AttackWaits() && CheckRules(cardPlacedByHuman))
 				{
 					ScreenObjArgs soa=new ScreenObjArgs();
 					soa.screenEvent=screenObject.objectEvent.Message;
@@ -3730,6 +3734,15 @@ namespace DaldeLix
 					PopupWrongMove();
 				}
 			}
+		}
+		
+		/// <summary>
+		/// True while the computer's newest attack card has not been beaten. The computer attacks
+		/// one card at a time, so an unbeaten attack card is always the last one on the table.
+		/// </summary>
+		private bool AttackWaits()
+		{
+			return tableCards.Count>0 && ((tableCard)tableCards[tableCards.Count-1]).player1=="";
 		}
 		
 		/// <summary>

@@ -98,9 +98,11 @@ namespace DaldeLix
         }
         protected override void OnClosing(CancelEventArgs e)
         {
-            // Saving runs after the Closing handlers raised by the base call.
+            // Saving runs after the Closing handlers raised by the base call. When the exit was
+            // asked for by the game, the game has been saved already.
             base.OnClosing(e);
-            controlGame.SaveAndExit();
+            if (!exiting)
+                controlGame.SaveAndExit();
         }
         #endregion
         

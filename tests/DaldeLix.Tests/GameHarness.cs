@@ -29,10 +29,17 @@ namespace DaldeLix.Tests
         {
             // The games before stay alive, so that libgdiplus does not free their images on the
             // finalizer thread while this one draws, but their turns stop: each writes the
-            // settings file. Garbage is finalized here, while nothing else draws.
+            // settings file. Their windows go, as the program's own does when it quits, so that
+            // Application.Exit finds this game's window alone, and nothing draws on them any more.
+            // Garbage is finalized here, while nothing else draws.
             foreach (GameHarness game in started)
+            {
                 foreach (string timer in new[] { "startGameTimer", "computerEndTurnTimer", "popupScoreTimer", "demoGameTimer" })
                     game.Get<System.Windows.Forms.Timer>(timer).Enabled = false;
+                typeof(EngineCore).GetField("EngineSystemEvent", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(game.Engine, (EngineSystemHandler)delegate { });
+                ((System.Windows.Forms.Timer)Field(game.Form, "renderTimer")).Enabled = false;
+                game.Form.Dispose();
+            }
             started.Add(this);
             GC.Collect();
             GC.WaitForPendingFinalizers();

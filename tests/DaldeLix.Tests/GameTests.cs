@@ -207,33 +207,46 @@ namespace DaldeLix.Tests
         }
 
         [Fact]
-        public void ExitSavesTheGameAndContinueResumesItAfterTheNextStart()
+        public void ExitFromTheRunningWindowSavesTheGameAndContinueMakesTheComputersPendingMove()
         {
             GameHarness game = new GameHarness();
             StartSingle(game);
-            for (int step = 0; step < 3; step++)
+            ArrayList table = game.Get<ArrayList>("tableCards");
+            // the human's attack is beaten: Pass leaves the computer to attack next
+            PlayUntil(game, () => game.Get<bool>("Player1Turn") && table.Count > 0 && Side(table[table.Count - 1], "player2") != "");
+            string hand = null, deck = null;
+            bool exitPushed = false;
+            Timer user = new Timer { Interval = 100, Enabled = true };
+            user.Tick += (sender, e) =>
             {
-                GameHarness.PumpUntil(() => !Busy(game), 5000);
-                HumanMove(game);
-            }
-            GameHarness.PumpUntil(() => !Busy(game), 5000);
-            string hand = string.Join("", game.Get<ArrayList>("Player1Pack").ToArray());
-            string deck = string.Join("", game.Get<ArrayList>("StartPack").ToArray());
-            game.Push("open_menu");
-            Assert.True(game.Shown("new_game"));
-            Assert.True(game.Find("continue_game").Enabled);
-            game.Push("exit");
+                user.Enabled = false;
+                game.Push("pass_turn");
+                hand = string.Join("", game.Get<ArrayList>("Player1Pack").ToArray());
+                deck = string.Join("", game.Get<ArrayList>("StartPack").ToArray());
+                game.Push("open_menu");
+                Assert.True(game.Find("continue_game").Enabled);
+                exitPushed = true;
+                game.Push("exit");
+            };
+            // as Program runs the window; Exit must end the message loop at once
+            System.Diagnostics.Stopwatch running = System.Diagnostics.Stopwatch.StartNew();
+            Application.Run(game.Form);
+            Assert.True(exitPushed);
+            Assert.True(running.Elapsed.TotalSeconds < 5, "Exit took " + running.Elapsed);
 
             GameHarness next = new GameHarness(freshSettings: false);
             Assert.True(next.Find("continue_game").Enabled);
             Assert.Equal(hand, string.Join("", next.Get<ArrayList>("Player1Pack").ToArray()));
             Assert.Equal(deck, string.Join("", next.Get<ArrayList>("StartPack").ToArray()));
             Assert.Equal(game.Get<string>("trump"), next.Get<string>("trump"));
+            Assert.False(next.Get<bool>("Player1Turn"));
+            Assert.Empty(next.Get<ArrayList>("tableCards"));
             next.CloseAbout();
+            Quick(next);
             next.Push("continue_game");
             Assert.True(next.Shown("bottom_card_pool"));
             Assert.False(next.Shown("new_game"));
-            Quick(next);
+            Assert.True(GameHarness.PumpUntil(() => OpenAttack(next) != null || next.Get<bool>("Player1Turn"), 3000), "the computer's move");
             PlayToTheEnd(next);
             Assert.False(next.Get<bool>("activeGame"));
         }

@@ -71,6 +71,28 @@ namespace DaldeLix.Tests
         }
 
         [Fact]
+        public void WhileTheComputerAttacksACardIsRefusedWhenNoAttackWaitsToBeBeaten()
+        {
+            SetTrump("h6");
+            Call("setAcctiveGame", true);
+            Set("gameType", 0);
+            Set("Player1Turn", false);
+            ArrayList hand = Pack("Player1Pack", "p7", "b8");
+            Pack("Player2Pack", "b6", "ba");
+            ArrayList table = game.Get<ArrayList>("tableCards");
+            // before the computer's first attack
+            game.Report("GAMECONTROL:DOUBLECLICK:p7");
+            Assert.True(hand.Contains("p7"));
+            Assert.Empty(table);
+            // every attack beaten; p7's rank is on the table
+            Table("c9", "c7");
+            game.Report("GAMECONTROL:DOUBLECLICK:p7");
+            Assert.True(hand.Contains("p7"));
+            Assert.Single(table);
+            Assert.True(game.Shown("popup_message"));
+        }
+
+        [Fact]
         public void TheLastAttackerRefillsFirstFromTheTopOfTheDeck()
         {
             Pack("StartPack", "h6", "c6", "c7", "c8");
