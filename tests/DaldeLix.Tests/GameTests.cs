@@ -224,14 +224,13 @@ namespace DaldeLix.Tests
                 hand = string.Join("", game.Get<ArrayList>("Player1Pack").ToArray());
                 deck = string.Join("", game.Get<ArrayList>("StartPack").ToArray());
                 game.Push("open_menu");
-                Assert.True(game.Find("continue_game").Enabled);
                 exitPushed = true;
                 game.Push("exit");
             };
             // as Program runs the window; Exit must end the message loop at once
             System.Diagnostics.Stopwatch running = System.Diagnostics.Stopwatch.StartNew();
             Application.Run(game.Form);
-            Assert.True(exitPushed);
+            Assert.True(exitPushed && game.Find("continue_game").Enabled);
             Assert.True(running.Elapsed.TotalSeconds < 5, "Exit took " + running.Elapsed);
 
             GameHarness next = new GameHarness(freshSettings: false);
