@@ -312,8 +312,8 @@ namespace CybeNex
 			graph.FillRectangle(blackBrush, 0,0, helpRect.Width, helpRect.Height);
 			graph.DrawRectangle(helpPen, 0, 0, helpRect.Width - 1, helpRect.Height-1);
 			
-			// helpTextCurrent never reaches helpTextMax here, because it is reset to 0 at that
-			// point, so Substring stays in range.
+			// helpTextCurrent goes up to helpTextMax, the whole text, and is reset to 0 after
+			// that frame, so Substring stays in range.
 			string displayText = helpText.Substring(0, helpTextCurrent);
 			// The trailing underscore is a caret that blinks by toggling on each tick.
 			if(underscore)
@@ -483,6 +483,7 @@ namespace CybeNex
 				graph.DrawString("> " + str, helpFont, helpBrush, 2, 1 + (lineHeight * mult));
 				mult++;
 			}
+			graph.Dispose();
 			
 			// Normal typing speed is 150 ms per character.
 			if(helpTextCurrent == 0)
@@ -492,7 +493,7 @@ namespace CybeNex
 			
 			// After the whole text has been shown, the counter wraps to 0 and waits 5 s before
 			// typing it again from the start.
-			if(helpTextCurrent >= helpTextMax)
+			if(helpTextCurrent > helpTextMax)
 			{
 				helpTextCurrent = 0;
 				helpTimer.Interval = 5000;

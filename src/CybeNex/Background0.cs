@@ -33,6 +33,7 @@ namespace CybeNex
 					g.DrawImage(im,new Rectangle(p_col*part_width,p_row*part_height,part_width,part_height),new Rectangle(0,0,part_width,part_height),GraphicsUnit.Pixel);
 				}
 			}
+			g.Dispose();
 
 			enabled=true;
 			visible=true;

@@ -132,14 +132,13 @@ namespace CybeNex
 		
 		/// <summary>
 		/// change the doubleclick flag
-		/// a doubleclick has to take less than {interval of cardTimer}*2 (1400 ms)
+		/// a doubleclick has to take less than the interval of cardTimer (700 ms)
 		/// </summary>
 		private void cardTimer_Tick(Object sender, EventArgs e)
 		{
-			// The timer keeps running, so the click counter is cleared every interval whether or
-			// not a click came in.
+			// The timer stops here, so the next first click starts a whole interval of its own.
 			doubleClick = 0;
-			cardTimer.Enabled = true;
+			cardTimer.Enabled = false;
 		}
 				
 		public override void	drawScreenObject(ref Graphics	graph, Rectangle	redrawRect)
@@ -301,12 +300,13 @@ namespace CybeNex
 				case 5:	// mouseUp
 					
 					// A double-click sends only the game event. It skips the drag-end handling, so
-					// the card stays where mouseMove last put it.
+					// the card stays where mouseMove last put it, and only ends the drag.
 					if(doubleClick == 2 && cardTimer.Enabled == true)
 					{
 						// doubleclick happend
 						cardTimer.Enabled = false;
 						doubleClick = 0;
+						isMoving = false;
 						
 						ScreenObjArgs soObj = new ScreenObjArgs();
 						soObj.screenEvent = 8;
@@ -530,6 +530,11 @@ namespace CybeNex
 												Color c = tempBitmap.GetPixel(x, y);
 												horizontalOpen.SetPixel(y, tempBitmap.Width - x - 1, c);
 											}
+										}
+										for(int x=0;x < verticalClosed.Width;x++)
+										{
+											for(int y=0;y < verticalClosed.Height;y++)
+												horizontalClosed.SetPixel(y, verticalClosed.Width - x - 1, verticalClosed.GetPixel(x, y));
 										}
 										
 										// The rotation runs once per card and is reused for every

@@ -115,9 +115,11 @@ namespace CybeNex
 			leftButton = new Bitmap(buttonWidth, bmp2.Height);
 			System.Drawing.Graphics graph = System.Drawing.Graphics.FromImage(leftButton);
 			graph.DrawImage(bmp2, 0, 0, new Rectangle(0, 0, buttonWidth, bmp2.Height), GraphicsUnit.Pixel);
+			graph.Dispose();
 			rightButton = new Bitmap(buttonWidth, bmp2.Height);
 			graph = System.Drawing.Graphics.FromImage(rightButton);
 			graph.DrawImage(bmp2, 0, 0, new Rectangle(buttonWidth, 0, buttonWidth, bmp2.Height), GraphicsUnit.Pixel);
+			graph.Dispose();
 			
 			leftRect = new Rectangle();
 			leftRect.X = x;
@@ -667,9 +669,8 @@ namespace CybeNex
 		}
 
 		/// <summary>
-		/// Returns the overlap area of square inside localBorderRect for these cases: fully inside,
-		/// or crossing the top-left, bottom-right, top-right or bottom-left corner. Any other
-		/// partial overlap, such as a crossing along one edge only, returns 0.
+		/// Returns the overlap area of square inside localBorderRect: fully inside, or crossing a
+		/// corner or a single edge. A square that reaches over two opposite edges returns 0.
 		/// </summary>
 		private int getLocalSquare(Rectangle localBorderRect, Rectangle square)
 		{
@@ -688,19 +689,20 @@ namespace CybeNex
 			else if (square.X >= localBorderRect.X && localBorderRect.X + localBorderRect.Width > square.X &&
 					square.Y >= localBorderRect.Y && localBorderRect.Y + localBorderRect.Height > square.Y)
 			{
-				return (localBorderRect.X + localBorderRect.Width - square.X) * (localBorderRect.Y + localBorderRect.Height - square.Y);
+				return (Math.Min(localBorderRect.X + localBorderRect.Width, square.X + square.Width) - square.X) *
+					(Math.Min(localBorderRect.Y + localBorderRect.Height, square.Y + square.Height) - square.Y);
 			}
 			else if (square.X >= localBorderRect.X && square.X < localBorderRect.X + localBorderRect.Width &&
 					square.Y <= localBorderRect.Y && square.Y + square.Height > localBorderRect.Y &&
 					square.Y + square.Height <= localBorderRect.Y + localBorderRect.Height)
 			{
-				return (localBorderRect.X + localBorderRect.Width - square.X) * (square.Y + square.Height - localBorderRect.Y);
+				return (Math.Min(localBorderRect.X + localBorderRect.Width, square.X + square.Width) - square.X) * (square.Y + square.Height - localBorderRect.Y);
 			}
 			else if (square.X <= localBorderRect.X && square.X + square.Width > localBorderRect.X &&
 					square.X + square.Width <= localBorderRect.X + localBorderRect.Width &&
 					square.Y >= localBorderRect.Y && square.Y < localBorderRect.Y + localBorderRect.Height)
 			{
-				return (square.X + square.Width - localBorderRect.X) * (localBorderRect.Y + localBorderRect.Height - square.Y);
+				return (square.X + square.Width - localBorderRect.X) * (Math.Min(localBorderRect.Y + localBorderRect.Height, square.Y + square.Height) - square.Y);
 			}
 			else
 			{

@@ -173,7 +173,7 @@ namespace CybeNex
 		public      void	drawScreen(ref Graphics graph, Rectangle rect)
 		{
 			Graphics	virtualGraph = Graphics.FromImage(backPicture);
-			virtualGraph.Clip = new Region(rect);
+			virtualGraph.SetClip(rect);
 			levelDrawFullScreen(ref virtualGraph, ref level0Objects, rect);
 			levelDrawFullScreen(ref virtualGraph, ref level1Objects, rect);
 			levelDrawFullScreen(ref virtualGraph, ref level2Objects, rect);
@@ -186,6 +186,7 @@ namespace CybeNex
 			levelDrawFullScreen(ref virtualGraph, ref level9Objects, rect);
 
 			graph.DrawImage(backPicture, rect.X, rect.Y, rect, GraphicsUnit.Pixel);
+			virtualGraph.Dispose();
 		}
 		/// <summary>
 		/// An object goes into the drawing list, the event list, both or neither, depending on
@@ -575,10 +576,10 @@ namespace CybeNex
 			}
 		}
 		/// <summary>
-		/// Keeps the candidate with the largest overlap area across all levels. Only a strictly
-		/// larger area replaces it, so on a tie the one found first wins: the higher level, then
-		/// the later entry. For example, overlaps of 400, 400 and 900 pick the 900. With no overlap
-		/// above 0 the result is null.
+		/// Keeps the candidate, other than the dragged object itself, with the largest overlap area
+		/// across all levels. Only a strictly larger area replaces it, so on a tie the one found
+		/// first wins: the higher level, then the later entry. For example, overlaps of 400, 400
+		/// and 900 pick the 900. With no overlap above 0 the result is null.
 		/// </summary>
 		private		void	levelCheckDropping(ref gameObjectInterface so, ref ArrayList levelEvObj,
 												ref int maxSquare, ref gameObjectInterface foundObj)
@@ -589,7 +590,7 @@ namespace CybeNex
 			for(i = levelEvObj.Count; i > 0; i--)
 			{
 				gameObjectInterface				currObj = (gameObjectInterface)levelEvObj[i - 1];
-				if(currObj.CanTakeDroppedObj)
+				if(currObj != so && currObj.CanTakeDroppedObj)
 				{
 
 					currSquare = currObj.getSquare(so.getBounds());
@@ -648,7 +649,10 @@ namespace CybeNex
 							{
 								if(mp.getParm(i) == "enable" || mp.getParm(i) == "visible" ||
 									mp.getParm(i) == "invisible")
+								{
 									controlsToCall.Add(so);
+									break;
+								}
 							}
 						}
 					}
@@ -948,9 +952,9 @@ namespace CybeNex
 					else
 					{
 						soi.handleEvent(args);
-						// On a move, the previous key-focus object gets the event too and then
-						// loses focus.
-						if(keySelectedObject != null)
+						// On a move, the previous key-focus object, when it is another one, gets
+						// the event too and then loses focus.
+						if(keySelectedObject != null && keySelectedObject != soi)
 						{
 							keySelectedObject.handleEvent(args);
 							keySelectedObject = null;

@@ -141,15 +141,19 @@ namespace CybeNex
             Graphics graph = Graphics.FromImage(buttonBmp);
             graph.DrawImage(bmp, new Rectangle(0, 0, w, h),
                  new Rectangle(0, 0, w, h), GraphicsUnit.Pixel);
+            graph.Dispose();
             graph = Graphics.FromImage(buttonSelectedBmp);
             graph.DrawImage(bmp, new Rectangle(0, 0, w, h),
                  new Rectangle(w, 0, w, h), GraphicsUnit.Pixel);
+            graph.Dispose();
             graph = Graphics.FromImage(buttonPushedBmp);
             graph.DrawImage(bmp, new Rectangle(0, 0, w, h),
                  new Rectangle(2 * w, 0, w, h), GraphicsUnit.Pixel);
+            graph.Dispose();
             graph = Graphics.FromImage(buttonDisabledBmp);
             graph.DrawImage(bmp, new Rectangle(0, 0, w, h),
                  new Rectangle(3 * w, 0, w, h), GraphicsUnit.Pixel);
+            graph.Dispose();
         }
 
         /// <summary>
@@ -178,6 +182,7 @@ namespace CybeNex
             strSize = graph.MeasureString(text, font);
             graph.DrawImage(bmp, new Rectangle(0, 0, w, h),
                  new Rectangle(0, 0, w, h), GraphicsUnit.Pixel);
+            graph.Dispose();
 
             // Normal text sits one pixel up-left of centre and pushed text one pixel down-right,
             // so pressing appears to move the label by two pixels each way. With w=100 and a
@@ -191,14 +196,17 @@ namespace CybeNex
             strSize = graph.MeasureString(text, font);
             graph.DrawImage(bmp, new Rectangle(0, 0, w, h),
                  new Rectangle(w, 0, w, h), GraphicsUnit.Pixel);
+            graph.Dispose();
             graph = Graphics.FromImage(buttonPushedBmp);
             strSize = graph.MeasureString(text, font);
             graph.DrawImage(bmp, new Rectangle(0, 0, w, h),
                  new Rectangle(2 * w, 0, w, h), GraphicsUnit.Pixel);
+            graph.Dispose();
             graph = Graphics.FromImage(buttonDisabledBmp);
             strSize = graph.MeasureString(text, font);
             graph.DrawImage(bmp, new Rectangle(0, 0, w, h),
                  new Rectangle(3 * w, 0, w, h), GraphicsUnit.Pixel);
+            graph.Dispose();
         }
 
         public override void drawScreenObject(ref Graphics graph, Rectangle redrawRect)
@@ -335,6 +343,7 @@ namespace CybeNex
                             case "NEW_TEXT":
                                 if (textButton)
                                 {
+                                    ButtonText = mp.getParm(0);
                                     createButton(mp.getParm(0));
                                     if (visible)
                                     {

@@ -198,7 +198,6 @@ namespace CybeNex
                 this.addRect4Draw(e.ClipRectangle.X, e.ClipRectangle.Y, e.ClipRectangle.Width, e.ClipRectangle.Height);
                 Graphics g = e.Graphics;
                 this.DrawScreen(ref g);
-                g.Dispose();
             }
             else
             {

@@ -91,9 +91,11 @@ namespace CybeNex
 				buttonImagePushed=new Bitmap(but.Width/2,but.Height);
 				g=Graphics.FromImage(buttonImage);
 				g.DrawImage(but,new Rectangle(0,0,buttonImage.Width,buttonImage.Height),0,0,buttonImage.Width,buttonImage.Height,GraphicsUnit.Pixel,ia);
+				g.Dispose();
 				g=Graphics.FromImage(buttonImagePushed);
 				// Source X starts at the frame width, so this copies the right half of the strip.
 				g.DrawImage(but,new Rectangle(0,0,buttonImage.Width,buttonImage.Height),buttonImage.Width,0,buttonImage.Width,buttonImage.Height,GraphicsUnit.Pixel,ia);
+				g.Dispose();
 			}
 
 			int		height,  width;
@@ -186,14 +188,18 @@ namespace CybeNex
 				g.FillRectangle(brush,10,header.Height,width-20,height-10-header.Height);
 
 				// Концы - кнопка
-				buttonX=(width-buttonImage.Width)/2;
-				buttonY=(height-10-buttonImage.Height);
+				if (buttonImage!=null)
+				{
+					buttonX=(width-buttonImage.Width)/2;
+					buttonY=(height-10-buttonImage.Height);
+				}
 
 				// рабочая область для текста
-				textRect=new Rectangle(10,header.Height+10,width-20,height-header.Height-20-buttonImage.Height);
+				textRect=new Rectangle(10,header.Height+10,width-20,height-header.Height-20-(buttonImage==null?0:buttonImage.Height));
 
 				textImage=new Bitmap(textRect.Width,textRect.Height);
 
+				g.Dispose();
 				g=Graphics.FromImage(textImage);
 				SizeF	size;
 
@@ -201,6 +207,7 @@ namespace CybeNex
 				// Line count allows a fifth of a line height as spacing; the headerless branch
 				// allows a third.
 				strCount=(int)(textImage.Height/(size.Height+size.Height/5));
+				g.Dispose();
 
 			}
 			else
@@ -260,12 +267,14 @@ namespace CybeNex
 
 				textImage=new Bitmap(textRect.Width,textRect.Height);
 
+				g.Dispose();
 				g=Graphics.FromImage(textImage);
 				SizeF	size;
 
 				size=g.MeasureString("TEST",font);
 				// With height 120 and a 15-pixel line, 120/(15+5) gives 6 lines.
 				strCount=(int)(textImage.Height/(size.Height+size.Height/3));
+				g.Dispose();
 
 			}
 		}
@@ -308,7 +317,7 @@ namespace CybeNex
 			if (isHeader)
 			{
 				headerRect=new Rectangle(borderRect.X,borderRect.Y,popupImage.Width,headerHeight);
-				buttonRect=new Rectangle(borderRect.X+buttonX,borderRect.Y+buttonY,buttonImage.Width,buttonImage.Height);
+				if (buttonImage!=null) buttonRect=new Rectangle(borderRect.X+buttonX,borderRect.Y+buttonY,buttonImage.Width,buttonImage.Height);
 			}
 		}
 
@@ -329,13 +338,16 @@ namespace CybeNex
 				graph.DrawImage(textImage,borderRect.X+textRect.X,borderRect.Y+textRect.Y);
 				if (isHeader)
 				{
-					if (buttonPushed)
+					if (buttonImage!=null)
 					{
-						graph.DrawImage(buttonImagePushed,borderRect.X+buttonX,borderRect.Y+buttonY);
-					}
-					else
-					{
-						graph.DrawImage(buttonImage,borderRect.X+buttonX,borderRect.Y+buttonY);
+						if (buttonPushed)
+						{
+							graph.DrawImage(buttonImagePushed,borderRect.X+buttonX,borderRect.Y+buttonY);
+						}
+						else
+						{
+							graph.DrawImage(buttonImage,borderRect.X+buttonX,borderRect.Y+buttonY);
+						}
 					}
 
 					if (headerText!="") graph.DrawString(headerText,font,strbrush,borderRect.X+textHeaderX,borderRect.Y+textHeaderY);
@@ -538,6 +550,7 @@ namespace CybeNex
 			SizeF		size;
 			int		counter1;
 			int		textHeight=textRect.Height/strCount;
+			if (strbrush!=null) strbrush.Dispose();
 			strbrush=new SolidBrush(textColor);
 			int		xx;
 			int		dop=0;
@@ -559,8 +572,8 @@ namespace CybeNex
 				g.DrawString(s,font,strbrush,xx,counter1*textHeight+dop);
 				
 				counter1++;
-				// Stops once the line index passes strCount, so overflow lines are dropped.
-				if (counter1>strCount) 
+				// Stops once the line index reaches strCount, so overflow lines are dropped.
+				if (counter1>=strCount) 
 					break;
 			}
 
@@ -572,6 +585,7 @@ namespace CybeNex
 				textHeaderX=(int)((headerRect.Width-size.Width)/2);
 				textHeaderY=(int)((headerRect.Height-size.Height)/2);
 			}
+			g.Dispose();
 		}
 
 		private void SplitText(string allText)
@@ -601,7 +615,7 @@ namespace CybeNex
 				}
 			}
 			fullText.Add(curString);
-
+			g.Dispose();
 		}
 
 

@@ -96,11 +96,12 @@ namespace CybeNex
             {
                 if (procent >= 0 && procent < 100)
                 {
+                    bool wasPlaying = isPlaying;
                     Stop();
 
                     curPosition = (int)(procent / 100f * length);
                     fmod_SetPosition(soundHandle, curPosition);
-                    if (isPlaying)
+                    if (wasPlaying)
                         Play();
                 }
             }
@@ -152,6 +153,7 @@ namespace CybeNex
         {
             fmod_Close();
             isPlaying = false;
+            if (playStream != IntPtr.Zero) LocalFree(playStream);
             playStream = IntPtr.Zero;
             soundHandle = IntPtr.Zero;
             if (channel > 0) channel--;

@@ -35,7 +35,9 @@ namespace CybeNex
 			{
 				try
 				{
-					langFile.Load(newLangFile);
+					XmlDocument newFile = new XmlDocument();
+					newFile.Load(newLangFile);
+					langFile = newFile;
 				}
 				catch (Exception)
 				{
@@ -46,11 +48,11 @@ namespace CybeNex
 		}
 
 		/// <summary>
-		/// lang is never cleared here and Hashtable.Add throws on a duplicate id, so loading a
-		/// second file that repeats an id fails.
+		/// Replaces the texts in lang with those of langFile.
 		/// </summary>
 		private static void processLangFile()
 		{
+			lang.Clear();
 			XmlNodeList lista;
 			XmlNode recept;
 			XmlNodeList gyerekek;

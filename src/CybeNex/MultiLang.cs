@@ -24,7 +24,7 @@ namespace CybeNex
         private static CybeNex.MultiLang.langs[] langList = null;
         private static int itemsCount = 0;
         private static string mainLang = "";
-        private static int currentLanguage = 0;
+        private static int currentLanguage = -1;
         private static bool initialized = false;
 
         public static string Item(string tag)
@@ -97,6 +97,7 @@ namespace CybeNex
                 Array.Sort(defaultItems, 0, itemsCount, myComparer);
                 Array.Sort(Items, 0, itemsCount, myComparer);
                 currentLanguage = -1;
+                initialized = true;
                 //  сохраним список от существующих файлов перевода
                 string[] dirs = System.IO.Directory.GetFiles(LangDirectory.Replace('\\', Path.DirectorySeparatorChar), "*.lng");
                 if (dirs != null)
@@ -146,7 +147,6 @@ namespace CybeNex
             {
                 langList = null;
             }
-            initialized = true;
         }
         public static string GetLanguage()
         {
@@ -176,6 +176,9 @@ namespace CybeNex
                             XmlNode node = xDoc.DocumentElement;
 
                             XmlNodeList nodes = node.ChildNodes;
+                            // Tags that this file lacks fall back to English, not to the last language.
+                            foreach (CybeNex.MultiLang.langItem item in Items)
+                                item.tag_value = "";
                             foreach (XmlNode n in nodes)
                             {
                                 for (int itemCount = 0; itemCount < itemsCount; itemCount++)

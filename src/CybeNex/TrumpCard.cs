@@ -65,6 +65,7 @@ namespace CybeNex
 									System.Drawing.Bitmap bmp = (System.Drawing.Bitmap)ev.ptr;
 									// The card image is cloned so the recolouring below does not
 									// change the caller's bitmap.
+									if (trumpBmp != null) trumpBmp.Dispose();
 									trumpBmp = (System.Drawing.Bitmap)bmp.Clone();
 									for (int i = 0; i < trumpBmp.Width; i++)
 									{

@@ -49,6 +49,8 @@ namespace CybeNex
 			Bitmap t = new Bitmap(30, 100);
 			Graphics g = Graphics.FromImage(t);
 			SizeF strLen = g.MeasureString(text, font);
+			g.Dispose();
+			t.Dispose();
 			brush = new SolidBrush(textColor);
 			selectedBrush = new SolidBrush(selectedTextColor);
 			int tY = (int)((bbb.Height - strLen.Height)/2.0f + 1);
@@ -60,10 +62,12 @@ namespace CybeNex
 			g = Graphics.FromImage(uncheckedBmp);
 			g.FillRectangle(new SolidBrush(Color.FromArgb(34, 247, 17)), new Rectangle(0, 0, uncheckedBmp.Width, uncheckedBmp.Height));
 			g.DrawImage(bbb, new Rectangle(0, 0, bbb.Width/2, checkedBmp.Height), 0, 0, bbb.Width/2, checkedBmp.Height, GraphicsUnit.Pixel, ia);
+			g.Dispose();
 
 			g = Graphics.FromImage(checkedBmp);
 			g.FillRectangle(new SolidBrush(Color.FromArgb(34, 247, 17)), new Rectangle(0, 0, checkedBmp.Width, checkedBmp.Height));
 			g.DrawImage(bbb, new Rectangle(0, 0, bbb.Width/2, checkedBmp.Height), bbb.Width/2, 0, bbb.Width/2, checkedBmp.Height, GraphicsUnit.Pixel, ia);
+			g.Dispose();
 
 			// Text starts 5 px to the right of the box half.
 			strX = bbb.Width/2+5;
@@ -167,8 +171,10 @@ namespace CybeNex
 						}
 						case "XY":
 						{
-							// Unlike the other controls, moving does not repaint here.
+							// Both the old and the new area are repainted.
+							if (visible) Redraw();
 							setXY(ev.X, ev.Y);
+							if (visible) Redraw();
 							break;
 						}
 						case "SET":

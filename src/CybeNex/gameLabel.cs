@@ -31,6 +31,8 @@ namespace CybeNex
 			Bitmap bbb = new Bitmap(100, 100);
 			Graphics g = Graphics.FromImage(bbb);
 			SizeF strLen = g.MeasureString(text, font);
+			g.Dispose();
+			bbb.Dispose();
 			brush = new SolidBrush(textColor);
 			// Offsets are measured once in the constructor, so changing the text would need them
 			// measured again. With a 40 px box and 16 px text, dY is 12.

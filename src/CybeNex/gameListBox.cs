@@ -112,18 +112,22 @@ namespace CybeNex
 			// uncovered take that colour under the shared image attributes.
 			g.FillRectangle(new SolidBrush(Color.FromArgb(34, 247, 17)), new Rectangle(0, 0, width, height));
 			g.DrawImage(bmp, new Rectangle(0, 0, width, height), 0, 0, width, height, GraphicsUnit.Pixel, ia);
+			g.Dispose();
 
 			g = Graphics.FromImage(rightButton);
 			g.FillRectangle(new SolidBrush(Color.FromArgb(34, 247, 17)), new Rectangle(0, 0, width, height));
 			g.DrawImage(bmp, new Rectangle(0, 0, width, height), width, 0, width, height, GraphicsUnit.Pixel, ia);
+			g.Dispose();
 
 			g = Graphics.FromImage(leftButtonPushed);
 			g.FillRectangle(new SolidBrush(Color.FromArgb(34, 247, 17)), new Rectangle(0, 0, width, height));
 			g.DrawImage(bmp, new Rectangle(0, 0, width, height), width * 2, 0, width, height, GraphicsUnit.Pixel, ia);
+			g.Dispose();
 
 			g = Graphics.FromImage(rightButtonPushed);
 			g.FillRectangle(new SolidBrush(Color.FromArgb(34, 247, 17)), new Rectangle(0, 0, width, height));
 			g.DrawImage(bmp, new Rectangle(0, 0, width, height), width * 3, 0, width, height, GraphicsUnit.Pixel, ia);
+			g.Dispose();
 		}
 
 		/// <summary>
@@ -368,6 +372,7 @@ namespace CybeNex
 																   // Release always clears the pushed look, even when
 																   // no step happened.
 																   bPushed = 0;
+																   bPushedOnMove = 0;
 																   if (visible)
 																   {
 																	   Redraw();

@@ -53,6 +53,7 @@ namespace CybeNex
         public bool processMessage(string initStr)
         {
             group = "";
+            prms.Clear();
             if (initStr == null || initStr == "")
             {
                 processed = false;
@@ -89,7 +90,8 @@ namespace CybeNex
                         break;
                 }
             }
-            return true;
+            processed = true;
+            return processed;
         }
         public messageProcessor(string initStr)
         {

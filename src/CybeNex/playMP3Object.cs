@@ -92,6 +92,9 @@ namespace CybeNex
 											case "LOOP":
 												loopPlaying=true;
 												break;
+											default:
+												loopPlaying=false;
+												break;
 										}
 										
 									}

@@ -42,8 +42,8 @@ namespace CybeNex
                 Assembly asm = System.Reflection.Assembly.GetExecutingAssembly();
                 try
                 {
-                    Stream xmlStream = asm.GetManifestResourceStream(nameSpace + "." + resourceFilename);         // загружаем основной layout из dll              
-                    layoutDoc.Load(xmlStream);
+                    using (Stream xmlStream = asm.GetManifestResourceStream(nameSpace + "." + resourceFilename))         // загружаем основной layout из dll
+                        layoutDoc.Load(xmlStream);
                 }
                 catch
                 {
@@ -95,7 +95,7 @@ namespace CybeNex
                 return 0;
             }
 
-            if (position.InnerText != "")
+            if (position != null && position.InnerText != "")
             {
                 res = (int)Convert.ToInt32(position.InnerText);
             }
@@ -129,7 +129,7 @@ namespace CybeNex
                 return 0;
             }
 
-            if (position.InnerText != "")
+            if (position != null && position.InnerText != "")
             {
                 res = (int)Convert.ToInt32(position.InnerText);
             }
@@ -164,7 +164,7 @@ namespace CybeNex
                 return res;
             }
 
-            if (font.InnerText != "")
+            if (font != null && font.InnerText != "")
             {
                 res = font.InnerText;
             }
@@ -198,7 +198,7 @@ namespace CybeNex
                 return res;
             }
 
-            if (align.InnerText != "")
+            if (align != null && align.InnerText != "")
             {
                 switch (align.InnerText)
                 {
@@ -239,7 +239,7 @@ namespace CybeNex
             {
                 return res;
             }
-            if (color.InnerText != "")
+            if (color != null && color.InnerText != "")
             {
                 if (color.InnerText.Length != 7)
                     return res;
@@ -279,7 +279,7 @@ namespace CybeNex
             {
                 return res;
             }
-            if (color.InnerText != "")
+            if (color != null && color.InnerText != "")
             {
                 if (color.InnerText.Length != 7)
                     return res;
@@ -320,7 +320,7 @@ namespace CybeNex
                 return 0;
             }
 
-            if (size.InnerText != "")
+            if (size != null && size.InnerText != "")
             {
                 return (int)Convert.ToInt32(size.InnerText);
             }
@@ -355,7 +355,7 @@ namespace CybeNex
             {
                 return res;
             }
-            if (size.InnerText != "")
+            if (size != null && size.InnerText != "")
             {
                 cx = Convert.ToInt32(size.InnerText);
             }
@@ -371,7 +371,7 @@ namespace CybeNex
             {
                 return res;
             }
-            if (size.InnerText != "")
+            if (size != null && size.InnerText != "")
             {
                 cy = Convert.ToInt32(size.InnerText);
             }
@@ -411,6 +411,8 @@ namespace CybeNex
                 return res;
             }
 
+            if (position == null)
+                throw new System.Exception("Error: there is no image for resource '" + resourceName + "'");
             string str = position.InnerText;
             res = null;
             try

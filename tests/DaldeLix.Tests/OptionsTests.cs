@@ -1,4 +1,5 @@
 using System.Collections;
+using System.IO;
 using CybeNex;
 using Xunit;
 
@@ -42,6 +43,9 @@ namespace DaldeLix.Tests
             // the 2 s placeholder track plays through and starts again
             Assert.True(GameHarness.PumpUntil(() => (int)Player(game).GetType().GetProperty("ProcentPosition").GetValue(Player(game), null) > 50, 5000));
             Assert.True(GameHarness.PumpUntil(() => (int)Player(game).GetType().GetProperty("ProcentPosition").GetValue(Player(game), null) < 20, 5000));
+            Assert.True(Playing(game));
+            // a jump within the track keeps it playing
+            ((MP3Play)Player(game)).SetPosition(50);
             Assert.True(Playing(game));
 
             game.Click(PanelX + 10 + 5, PanelY + 140 + 5);
@@ -99,6 +103,44 @@ namespace DaldeLix.Tests
             new GameHarness(freshSettings: false);
             Assert.Equal("Russian", MultiLang.GetLanguage());
             MultiLang.SetLanguage("English");
+        }
+
+        [Fact]
+        public void ALanguageLoadedAfterAnotherReplacesItsTextsAndLeavesTheRestToEnglish()
+        {
+            new GameHarness();
+            string english = MultiLang.Item("exit");
+            string lang = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(lang);
+            File.WriteAllText(Path.Combine(lang, "a.lng"), "<language lang=\"Alpha\" appl=\"DaldeLix\"><back>A back</back><exit>A exit</exit></language>");
+            File.WriteAllText(Path.Combine(lang, "b.lng"), "<language lang=\"Beta\" appl=\"DaldeLix\"><back>B back</back></language>");
+            // the text files that MultiLang.start and ChangeLanguageFile read
+            string texts = Path.Combine(Directory.GetCurrentDirectory(), "DaldeLix_ext_data");
+            Directory.CreateDirectory(Path.Combine(texts, "language"));
+            string Texts(string greeting) => "<texts><textitem><id>greet</id><text>" + greeting + "</text></textitem>" +
+                "<numerical_name><id>n</id><count>1</count></numerical_name><numerical_texitem><index>0</index><text>one</text></numerical_texitem></texts>";
+            File.WriteAllText(Path.Combine(texts, "language", "english-obrolix.lng"), Texts("Hello"));
+            File.WriteAllText(Path.Combine(texts, "language", "other.lng"), Texts("Hallo"));
+            File.WriteAllText(Path.Combine(texts, "language", "broken.lng"), "<texts><textitem>");
+            try
+            {
+                MultiLang.InitLanguageEngine("DaldeLix", lang);
+                Assert.True(MultiLang.SetLanguage("Alpha") && MultiLang.SetLanguage("Beta"));
+                Assert.Equal("B back", MultiLang.Item("back"));
+                Assert.Equal(english, MultiLang.Item("exit"));
+
+                MultiLang.start();
+                MultiLang.ChangeLanguageFile("other.lng");
+                Assert.Equal("Hallo", ((XmlLangElement)MultiLang.lang["greet"]).Text);
+                MultiLang.ChangeLanguageFile("broken.lng");
+                Assert.Equal("Hello", ((XmlLangElement)MultiLang.lang["greet"]).Text);
+            }
+            finally
+            {
+                Directory.Delete(lang, true);
+                Directory.Delete(texts, true);
+                MultiLang.InitLanguageEngine("DaldeLix", Path.Combine(GameHarness.Folder, "lang"));
+            }
         }
     }
 }

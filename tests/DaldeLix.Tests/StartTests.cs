@@ -1,4 +1,5 @@
 using System.Windows.Forms;
+using CybeNex;
 using Xunit;
 
 namespace DaldeLix.Tests
@@ -15,6 +16,12 @@ namespace DaldeLix.Tests
             Assert.False(game.Shown("about"));
             Assert.True(game.Shown("new_game"));
             Assert.False(game.Find("continue_game").Enabled);
+            // a text button takes a new label
+            ScreenObjArgs relabel = new ScreenObjArgs();
+            relabel.screenEvent = screenObject.objectEvent.Message;
+            relabel.message = "new_game:NEW_TEXT:Play";
+            game.Engine.gameControlEvents(relabel);
+            Assert.Equal("Play", GameHarness.Field(game.Find("new_game"), "ButtonText"));
         }
 
         [Fact]
