@@ -6,7 +6,7 @@ namespace DaldeLix
 {
     /// <summary>
     /// Sorts card codes by rank only, so cards of the same rank but different first characters
-    /// compare as unordered.
+    /// compare as equal.
     /// </summary>
     public class CardsComparer3 : IComparer
     {
@@ -24,6 +24,8 @@ namespace DaldeLix
             // Codes need at least two characters; the second one is the rank, with "0" for ten.
             cardNumS = cS[1].ToString();
             cardNumT = cT[1].ToString();
+            if (cardNumS == cardNumT)
+                return 0;
             ret = 0;
             switch (cardNumS)
             {
@@ -86,8 +88,7 @@ namespace DaldeLix
                     ret = -1;
                     break;
             }
-            // Equal ranks return 1 or -1 from the first card's side, except two aces, which return
-            // 1 both ways; unknown rank characters give 0.
+            // Unknown rank characters give 0.
             return ret;
         }
     }

@@ -2591,8 +2591,8 @@ namespace DaldeLix
 		
 		/// <summary>
 		/// Shows the trump card sideways at its spot under the deck, behind everything (zorder 0).
-		/// Once the deck is empty it is stood upright and left unopened, to show it is the last
-		/// card.
+		/// Once the deck is empty the card is in play: it is stood upright where it lies and only
+		/// hands its face on to the trump mark.
 		/// </summary>
 		private void SetAndShowTrump()
 		{				
@@ -2622,6 +2622,7 @@ namespace DaldeLix
 			soa.screenEvent=screenObject.objectEvent.Message;
 			soa.message=trump+":SET_AS_TRUMP";
 			lEngineCore.gameControlEvents(soa);
+			if(StartPack.Count==0) return;
 			soa=new ScreenObjArgs();
 			soa.screenEvent=screenObject.objectEvent.Message;
 			soa.X=resourceCollector.getX("trump");
@@ -4784,7 +4785,8 @@ namespace DaldeLix
 			}
 			else
 			{
-				if(CheckRules(cardPlacedByHuman))
+				// A card is added only while the computer still holds a card to answer it.
+				if(Player2Pack.Count>0 && CheckRules(cardPlacedByHuman))
 				{
 					tableCard newCard=new tableCard();
 					newCard.player1=cardPlacedByHuman;

@@ -134,7 +134,7 @@ namespace DaldeLix
             this.notifyIcon.Tag = "NS Durak";
             this.notifyIcon.Text = "NS Durak";
             this.notifyIcon.Visible = true;
-            this.notifyIcon.MouseClick += new System.Windows.Forms.MouseEventHandler(this.notifyIcon_MouseDoubleClick);
+            this.notifyIcon.MouseDoubleClick += new System.Windows.Forms.MouseEventHandler(this.notifyIcon_MouseDoubleClick);
             // 
             // MainForm
             // 

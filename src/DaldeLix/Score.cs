@@ -148,7 +148,7 @@ namespace DaldeLix {
 			sCompRect.Width = resourceCollector.getSize("score_computer_stupid").Width;
 			sCompRect.Height = resourceCollector.getSize("score_computer_stupid").Height;
 
-			sCompFont = new Font(resourceCollector.getFont("score_computer_stupid"), resourceCollector.getFontSize("score_against_computer"), FontStyle.Bold);
+			sCompFont = new Font(resourceCollector.getFont("score_computer_stupid"), resourceCollector.getFontSize("score_computer_stupid"), FontStyle.Bold);
 			sCompColor = resourceCollector.getColor("score_computer_stupid");
 			sCompBrush = new SolidBrush(sCompColor);
 

@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Reflection;
 using System.Windows.Forms;
+using CybeNex;
 using Xunit;
 
 namespace DaldeLix.Tests
@@ -111,6 +112,11 @@ namespace DaldeLix.Tests
             Assert.Equal(6, game.Get<ArrayList>("Player1Pack").Count);
             Assert.Equal(6, game.Get<ArrayList>("Player2Pack").Count);
             Assert.True(game.Shown("trump"));
+            // the trump card lay sideways while still closed: its back was turned too
+            screenObject trumpCard = game.Find(game.Get<string>("trump"));
+            System.Drawing.Bitmap back = (System.Drawing.Bitmap)GameHarness.Field(trumpCard, "verticalClosed");
+            System.Drawing.Bitmap sideways = (System.Drawing.Bitmap)GameHarness.Field(trumpCard, "horizontalClosed");
+            Assert.Equal(back.GetPixel(0, 0), sideways.GetPixel(0, sideways.Height - 1));
 
             PlayToTheEnd(game);
 
@@ -248,6 +254,34 @@ namespace DaldeLix.Tests
             Assert.True(GameHarness.PumpUntil(() => OpenAttack(next) != null || next.Get<bool>("Player1Turn"), 3000), "the computer's move");
             PlayToTheEnd(next);
             Assert.False(next.Get<bool>("activeGame"));
+        }
+
+        [Fact]
+        public void ACardDoubleClickedWithTheMouseIsPlayedAndThenStaysWhereTheTablePutIt()
+        {
+            GameHarness game = new GameHarness();
+            StartSingle(game);
+            ArrayList hand = game.Get<ArrayList>("Player1Pack"), table = game.Get<ArrayList>("tableCards");
+            PlayUntil(game, () => game.Get<bool>("Player1Turn") && table.Count == 0 && hand.Count > 1);
+            Assert.True(GameHarness.PumpUntil(() => !game.Shown("popup_message"), 3000), "turn popup");
+            string card = (string)hand[0];
+            Timer moving = (Timer)GameHarness.Field(game.Find(card), "moveTimer");
+            Assert.True(GameHarness.PumpUntil(() => !moving.Enabled, 3000), "card at rest");
+            System.Drawing.Rectangle at = game.Find(card).getBounds();
+            // a click well before the double-click leaves it its whole 700 ms
+            game.Click(at.X + 2, at.Y + 5);
+            GameHarness.Pump(1050);
+            game.Click(at.X + 2, at.Y + 5);
+            GameHarness.Pump(525);
+            game.Click(at.X + 2, at.Y + 5);
+            Assert.False(hand.Contains(card), "double-clicked " + card);
+
+            Assert.True(GameHarness.PumpUntil(() => !moving.Enabled, 3000), "card on the table");
+            at = game.Find(card).getBounds();
+            game.Engine.processMouseDownEvent(new MouseEventArgs(MouseButtons.Left, 1, at.X + 5, at.Y + 5, 0));
+            game.Engine.processMouseMoveEvent(new MouseEventArgs(MouseButtons.Left, 0, at.X + 25, at.Y + 25, 0));
+            game.Engine.processMouseUpEvent(new MouseEventArgs(MouseButtons.Left, 1, at.X + 25, at.Y + 25, 0));
+            Assert.Equal(at, game.Find(card).getBounds());
         }
 
         [Fact]

@@ -53,6 +53,20 @@ namespace DaldeLix.Tests
         }
 
         [Fact]
+        public void TheLightComparerOrdersByRankAlone()
+        {
+            IComparer light = new CardsComparer3();
+            Assert.Equal(0, light.Compare("pk", "bk"));
+            Assert.Equal(0, light.Compare("ca", "ha"));
+            Assert.True(light.Compare("p6", "b7") < 0 && light.Compare("b7", "p6") > 0);
+            ArrayList hand = new ArrayList { "pk", "c6", "bk", "ha", "c0", "pa" };
+            hand.Sort(light);
+            string ranks = "";
+            foreach (string card in hand) ranks += card[1];
+            Assert.Equal("60kkaa", ranks);
+        }
+
+        [Fact]
         public void ThrowInNeedsARankOnTheTableAndADefenceMustBeat()
         {
             SetTrump("h6");
@@ -90,6 +104,23 @@ namespace DaldeLix.Tests
             Assert.True(hand.Contains("p7"));
             Assert.Single(table);
             Assert.True(game.Shown("popup_message"));
+        }
+
+        [Fact]
+        public void NoCardIsAddedWhileTheComputerHasNoneLeftAndTheDeckHasMore()
+        {
+            SetTrump("h6");
+            Call("setAcctiveGame", true);
+            Set("gameType", 0);
+            Set("Player1Turn", true);
+            Pack("StartPack", "c6", "c8");
+            ArrayList hand = Pack("Player1Pack", "p7", "b8");
+            Pack("Player2Pack");
+            Table("c7", "c9");
+            game.Report("GAMECONTROL:DOUBLECLICK:p7");
+            Assert.True(game.Get<bool>("activeGame"));
+            Assert.True(hand.Contains("p7"));
+            Assert.Single(game.Get<ArrayList>("tableCards"));
         }
 
         [Fact]
