@@ -110,6 +110,13 @@ namespace DaldeLix.Tests
             Engine.processMouseUpEvent(new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
         }
 
+        public void Drag(int x, int y, int tx, int ty)
+        {
+            Engine.processMouseDownEvent(new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
+            Engine.processMouseMoveEvent(new MouseEventArgs(MouseButtons.Left, 0, tx, ty, 0));
+            Engine.processMouseUpEvent(new MouseEventArgs(MouseButtons.Left, 1, tx, ty, 0));
+        }
+
         /// <summary>Presses the about box's OK, at (15,163) inside the box centred on the screen.</summary>
         public void CloseAbout() { Click(10 + 15 + 5, 60 + 163 + 5); }
 

@@ -256,14 +256,25 @@ namespace DaldeLix.Tests
             Assert.False(next.Get<bool>("activeGame"));
         }
 
-        [Fact]
-        public void ACardDoubleClickedWithTheMouseIsPlayedAndThenStaysWhereTheTablePutIt()
+        /// <summary>
+        /// A single game played on until the human is to open an attack with two cards or more;
+        /// input reaches the hand once the turn's popup has gone.
+        /// </summary>
+        static GameHarness HumanToAttack()
         {
             GameHarness game = new GameHarness();
             StartSingle(game);
             ArrayList hand = game.Get<ArrayList>("Player1Pack"), table = game.Get<ArrayList>("tableCards");
             PlayUntil(game, () => game.Get<bool>("Player1Turn") && table.Count == 0 && hand.Count > 1);
             Assert.True(GameHarness.PumpUntil(() => !game.Shown("popup_message"), 3000), "turn popup");
+            return game;
+        }
+
+        [Fact]
+        public void ACardDoubleClickedWithTheMouseIsPlayedAndThenStaysWhereTheTablePutIt()
+        {
+            GameHarness game = HumanToAttack();
+            ArrayList hand = game.Get<ArrayList>("Player1Pack");
             string card = (string)hand[0];
             Timer moving = (Timer)GameHarness.Field(game.Find(card), "moveTimer");
             Assert.True(GameHarness.PumpUntil(() => !moving.Enabled, 3000), "card at rest");
@@ -278,23 +289,16 @@ namespace DaldeLix.Tests
 
             Assert.True(GameHarness.PumpUntil(() => !moving.Enabled, 3000), "card on the table");
             at = game.Find(card).getBounds();
-            game.Engine.processMouseDownEvent(new MouseEventArgs(MouseButtons.Left, 1, at.X + 5, at.Y + 5, 0));
-            game.Engine.processMouseMoveEvent(new MouseEventArgs(MouseButtons.Left, 0, at.X + 25, at.Y + 25, 0));
-            game.Engine.processMouseUpEvent(new MouseEventArgs(MouseButtons.Left, 1, at.X + 25, at.Y + 25, 0));
+            game.Drag(at.X + 5, at.Y + 5, at.X + 25, at.Y + 25);
             Assert.Equal(at, game.Find(card).getBounds());
         }
 
         [Fact]
         public void TheHumanPlaysACardWithTheKeyboardAndByDraggingItOntoTheTable()
         {
-            GameHarness game = new GameHarness();
-            StartSingle(game);
+            GameHarness game = HumanToAttack();
             ArrayList hand = game.Get<ArrayList>("Player1Pack"), table = game.Get<ArrayList>("tableCards");
-
-            PlayUntil(game, () => game.Get<bool>("Player1Turn") && table.Count == 0 && hand.Count > 1);
             ArrayList before = (ArrayList)hand.Clone();
-            // keys reach the hand once the turn's popup has gone
-            Assert.True(GameHarness.PumpUntil(() => !game.Shown("popup_message"), 3000), "turn popup");
             game.Key(Keys.Right);
             game.Key(Keys.Space);
             // the card that left the hand lies on the table, or the computer has already taken it
@@ -318,9 +322,7 @@ namespace DaldeLix.Tests
             System.Drawing.Rectangle from = game.Find(defence).getBounds(), to = game.Find("card_table").getBounds();
             int x = from.X + 2, y = from.Y + from.Height / 2;
             int tx = to.X + to.Width / 2, ty = to.Y + to.Height / 2;
-            game.Engine.processMouseDownEvent(new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
-            game.Engine.processMouseMoveEvent(new MouseEventArgs(MouseButtons.Left, 0, tx, ty, 0));
-            game.Engine.processMouseUpEvent(new MouseEventArgs(MouseButtons.Left, 1, tx, ty, 0));
+            game.Drag(x, y, tx, ty);
             Assert.False(hand.Contains(defence), "dragged " + defence + " from " + from);
             onTable = false;
             foreach (object tc in table) onTable |= Side(tc, "player1") == defence;
