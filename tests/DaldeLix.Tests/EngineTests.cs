@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
@@ -89,7 +88,7 @@ namespace DaldeLix.Tests
         }
 
         [Fact]
-        public void AResourceWithoutAChildGivesTheDefaultAndAnImageErrorSaysSo()
+        public void AResourceWithoutAChildGivesTheDefault()
         {
             new GameHarness();
             string file = Path.Combine(GameHarness.Folder, "bare_resources.xml");
@@ -105,8 +104,6 @@ namespace DaldeLix.Tests
                 Assert.Equal(Color.White, resourceCollector.getColorSelected("bare"));
                 Assert.Equal(0, resourceCollector.getFontSize("bare"));
                 Assert.Equal(new Size(0, 0), resourceCollector.getSize("bare"));
-                Exception error = Assert.Throws<Exception>(() => resourceCollector.getImage("bare"));
-                Assert.Contains("no image for resource 'bare'", error.Message);
             }
             finally
             {

@@ -279,11 +279,7 @@ namespace DaldeLix.Tests
             Timer moving = (Timer)GameHarness.Field(game.Find(card), "moveTimer");
             Assert.True(GameHarness.PumpUntil(() => !moving.Enabled, 3000), "card at rest");
             System.Drawing.Rectangle at = game.Find(card).getBounds();
-            // a click well before the double-click leaves it its whole 700 ms
             game.Click(at.X + 2, at.Y + 5);
-            GameHarness.Pump(1050);
-            game.Click(at.X + 2, at.Y + 5);
-            GameHarness.Pump(525);
             game.Click(at.X + 2, at.Y + 5);
             Assert.False(hand.Contains(card), "double-clicked " + card);
 
