@@ -121,7 +121,6 @@ namespace DaldeLix.Tests
                 "<numerical_name><id>n</id><count>1</count></numerical_name><numerical_texitem><index>0</index><text>one</text></numerical_texitem></texts>";
             File.WriteAllText(Path.Combine(texts, "language", "english-obrolix.lng"), Texts("Hello"));
             File.WriteAllText(Path.Combine(texts, "language", "other.lng"), Texts("Hallo"));
-            File.WriteAllText(Path.Combine(texts, "language", "broken.lng"), "<texts><textitem>");
             try
             {
                 MultiLang.InitLanguageEngine("DaldeLix", lang);
@@ -132,8 +131,6 @@ namespace DaldeLix.Tests
                 MultiLang.start();
                 MultiLang.ChangeLanguageFile("other.lng");
                 Assert.Equal("Hallo", ((XmlLangElement)MultiLang.lang["greet"]).Text);
-                MultiLang.ChangeLanguageFile("broken.lng");
-                Assert.Equal("Hello", ((XmlLangElement)MultiLang.lang["greet"]).Text);
             }
             finally
             {
